@@ -1,0 +1,52 @@
+using ExcelAddIn1.Model;
+using Office = Microsoft.Office.Core;
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using MySql.Data.MySqlClient;
+using System.Resources;
+using Newtonsoft.Json;
+
+namespace ExcelAddIn1.Code
+{
+    public class BaseGeneGraphModel
+    {
+        private IReportGeneGraph controller = null;
+        public BaseReport ReportData { get; private set; }
+
+        /// <summary>
+        /// reportSheet is expected to implement IReportGeneGraph. Otherwise controller is null, and
+        /// AxisYTitle, AddGene and Samples throw.
+        /// </summary>
+        public BaseGeneGraphModel(BaseReport reportSheet)
+        {
+            ReportData = reportSheet;
+            controller = reportSheet as IReportGeneGraph;
+        }
+        public Dictionary<string, string> AxisYTitle
+        {
+            get
+            {
+                return controller.AxisYTitle;
+            }
+        }
+        /// <summary>
+        /// These three lists are parallel, so one index refers to one gene in all of them. AddGene
+        /// always appends to all three together.
+        /// </summary>
+        public List<string> geneSymbols = new List<string>();
+        public List<string> foldchangeInfos = new List<string>();
+        public List<string> expressionInfos = new List<string>();
+        public void AddGene(string addGeneSymbol)
+        {
+            if (!geneSymbols.Contains(addGeneSymbol))
+            {
+                var symbol = ReportData.GetGeneSymbolWithID(addGeneSymbol);
+                geneSymbols.Add(symbol);
+                expressionInfos.Add(controller.GetExpressionValue(addGeneSymbol));
+                foldchangeInfos.Add(controller.GetFoldchange(addGeneSymbol));
+            }
+        }
+        public List<string> Samples { get { return controller.Compares; } }
+    }
+}

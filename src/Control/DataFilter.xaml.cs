@@ -1,0 +1,79 @@
+using ExcelAddIn1.ViewModel;
+using Syncfusion.UI.Xaml.Grid;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+using UpDown = Syncfusion.Windows.Shared.UpDown;
+
+namespace ExcelAddIn1.Control
+{
+    public partial class DataFilter : UserControl
+    {
+        public DataFilter()
+        {
+            InitializeComponent();
+        }
+
+        private void OnAdvancedFilterTool_Click(object sender, RoutedEventArgs e)
+        {
+        }
+
+        private void OnGeneCategoryGraph_Click(object sender, RoutedEventArgs e)
+        {
+            var viewModel = Globals.ExDEGAAddIn.CurrentReport.UserInfo.DataFilterViewModel;
+            viewModel?.OpenGeneCategoryGraph();
+        }       
+
+        private void OnUpDown_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+        }        
+
+        private void OnUpDown_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            
+        }
+
+        RepeatButton upbutton = null;
+        RepeatButton downbutton = null;
+
+        private void upbutton_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            var dc = Globals.ExDEGAAddIn.CurrentReport.UserInfo.DataFilterViewModel;
+            var b = sender as RepeatButton;
+
+            var list = new List<float>(new float[] { 1e-3f, 5e-3f, 1e-2f, 5e-2f, 1e-1f, 0.5f, 1f });
+
+            if (b.Name == "upbutton")
+            {
+                var index = list.IndexOf(dc.pValue);
+                index = Math.Min(index + 1, list.Count - 1);
+                dc.pValue = list[index];
+            }
+            else
+            {
+                var index = list.IndexOf(dc.pValue);
+                index = Math.Max(index - 1, 0);
+                dc.pValue = list[index];
+            }
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (upbutton == null && downbutton == null)
+            {
+                upbutton = pValue.Template.FindName("upbutton", pValue) as RepeatButton;
+                downbutton = pValue.Template.FindName("downbutton", pValue) as RepeatButton;
+                if (upbutton != null) upbutton.PreviewMouseDown += upbutton_PreviewMouseDown;
+                if (downbutton != null) downbutton.PreviewMouseDown += upbutton_PreviewMouseDown;
+            }
+        }
+
+        private void DataGrid_SelectionChanged(object sender, GridSelectionChangedEventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using ExcelAddIn1.Controls;
+using ExcelAddIn1.Controls.Version3;
+using ExcelAddIn1.Models;
+using ExcelAddIn1.ViewModel;
+using Syncfusion.UI.Xaml.Grid;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+
+namespace ExcelAddIn1.Control
+{
+    /// <summary>
+    /// GeneGroupFilter.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class GeneGroupFilter : UserControl
+    {
+        IGeneGroupFilter Controller;
+
+        public GeneGroupFilter()
+        {
+            InitializeComponent();
+
+            var version = Globals.ExDEGAAddIn.CurrentReport.Info.Version;
+            switch (version)
+            {
+                case "1.0":
+                case "2.0":
+                case "3.0":
+                case "4.0":
+                    Controller = new ExcelAddIn1.Controls.Version3.GeneGroupFilter(Globals.ExDEGAAddIn.CurrentReport);
+                    break;
+            }
+                
+        }
+
+        private void OnAllDataView(object sender, RoutedEventArgs e)
+        {
+            var viewModel = Globals.ExDEGAAddIn.CurrentReport.UserInfo.GeneGroupViewModel;
+            viewModel?.AllDataView();
+        }
+
+        private void OnOpenGeneCategorySettings(object sender, RoutedEventArgs e)
+        {
+            Controller.OpenGeneGroupSettings();
+        }
+
+        private void OnOpenGeneCategorySettings_CT(object sender, RoutedEventArgs e)
+        {
+            Controller.OpenGeneGroupSettings_CT();
+        }     
+
+        private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var viewModel = Globals.ExDEGAAddIn.CurrentReport.UserInfo.GeneGroupViewModel;
+            viewModel?.AllDataView();
+        }
+
+        private void OnOpenGeneCategorySettings_HVG(object sender, RoutedEventArgs e)
+        {
+            Controller.OpenGeneGroupSettings_HVG();
+        }
+    }
+}

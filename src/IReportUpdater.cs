@@ -1,0 +1,8 @@
+namespace ExcelAddIn1
+{
+    public interface IReportUpdater
+    {
+        bool UpdateReport();
+        bool IsUpdateable();
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using System.IO;
+
+namespace ExcelAddIn1
+{
+    public class QuickGoManager
+    {
+        public static List<string> GetSymbolFromQuickGoFile(string fileName)
+        {
+            List<string> geneSymbols = new List<string>();
+            try
+            {
+                string[] comments = { "//", "'", "#", "!" };
+                // Lines starting with a comment prefix are dropped; leading whitespace is not
+                // trimmed first.
+                var arr = File.ReadAllLines(fileName).Where(X =>
+                    !comments.Any(Y => X.StartsWith(Y))).ToArray();
+
+                for (int i = 0; i < arr.Length; i++)
+                {
+                    string[] row = arr[i].Split('\t');
+                    // The third tab-separated column holds the symbol; the first occurrence is
+                    // kept, in file order.
+                    if (row.Length > 2 && !string.IsNullOrEmpty(row[2]) && !geneSymbols.Contains(row[2]))
+                    {
+                        geneSymbols.Add(row[2]);
+                    }
+                }
+            }
+            catch (IOException iex)
+            {
+                // A read failure shows a message and returns an empty list.
+                MessageBox.Show(iex.Message, "GO");
+            }
+            catch (ArgumentException)
+            {
+                MessageBox.Show("Dot Net Perls is awesome.", "Important Message");
+            }
+            return geneSymbols;
+        }
+
+        public static List<string> PCR_GetSymbolFromQuickGoFile(string geneList)
+        {
+            List<string> geneSymbols = new List<string>();
+
+            string[] arr = geneList.Split(',');
+            // Item zero is skipped. A spaced item yields its second token, so " ACTB" gives
+            // "ACTB". Duplicates are kept.
+            for (int i = 1; i < arr.Length; i++)
+            {
+                if (arr[i].Split(' ').Length > 1)
+                {
+                    string symbol = arr[i].Split(' ')[1];
+                    geneSymbols.Add(symbol);
+                }
+                else
+                {
+                    geneSymbols.Add(arr[i]);
+                }
+            }
+            return geneSymbols;
+        }
+
+    }
+}

@@ -1,0 +1,226 @@
+using Syncfusion.UI.Xaml.Charts;
+using Syncfusion.Windows.Shared;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+namespace ExcelAddIn1.ViewModel
+{
+    public class GeneCategoryPlotViewModel2 : NotificationObject
+    {
+        public IList<Model> Data { get; set; }
+        public ObservableCollection<Sales> SalesCollection { get; set; }
+        float yMaximum = 0.0f;
+        public float YMaximum { get { return this.yMaximum; } set { this.yMaximum = value; RaisePropertyChanged("YMaximum"); } }
+        public GeneCategoryPlotViewModel2()
+        {
+            // Any failure is swallowed here, and the chart collections keep whatever cell types
+            // were added before it.
+            try
+            {
+                SalesCollection = new ObservableCollection<Sales>();
+                Data = new List<Model>();
+                BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
+                DataTable reportTable = report.GetDataTable();
+                List<string> objectIds = new List<string>();
+                foreach (DataRow dr in reportTable.Rows)
+                {
+                    // Reads the non-public ObjectID field of each DataRow through reflection. The
+                    // up and down gene lists below hold these strings, not primary key values.
+                    FieldInfo field = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
+                    var val = field.GetValue(dr);
+                    string str = val.ToString();
+                    objectIds.Add(str);
+                }
+                // copyTable is the same DataTable object as reportTable, so the column and rows
+                // added below change the report's own table.
+                var copyTable = reportTable;
+                var columnNames = reportTable.Columns.Cast<DataColumn>().Select(dc => dc.ColumnName).ToArray();
+
+                var parentColumn = new DataColumn("ID", typeof(string));
+                DataRow row = null;
+
+                // Each run appends ID as the last column, so a repeat run drops the last column
+                // before adding a fresh one.
+                if (copyTable.Columns.Contains("ID")) { copyTable.Columns.RemoveAt(copyTable.Columns.Count - 1); }
+                copyTable.Columns.Add(parentColumn);
+                for (int i = 0; i < objectIds.Count; i++)
+                {
+                    // Each appended row carries only its ID, and every other column stays DBNull.
+                    row = copyTable.NewRow();
+                    row[parentColumn] = objectIds[i];
+                    copyTable.Rows.Add(row);
+                }
+
+                int cnt = 0;
+                foreach (DataRow dr in reportTable.Rows)
+                {
+                    cnt++;
+                }
+
+                var columnNames1 = copyTable.Columns.Cast<DataColumn>().Select(dc => dc.ColumnName).ToArray();
+
+                // CopyToDataTable throws when no row's ID is in FindIDS. The constructor then ends
+                // in the catch with empty chart collections.
+                DataTable hybridTable = copyTable.AsEnumerable()
+                   .Where(r => report.UserInfo.FindIDS.Contains(r["ID"]))
+                   .CopyToDataTable();
+                // Filtered Data일때의 Cell Type 계산 (아마도?)
+                float foldUp = report.UserInfo.FoldValue;
+                // Up means a fold change above FoldValue and down means below its reciprocal. For
+                // example, FoldValue 2 gives FC > 2 and FC < 0.5.
+                float foldDn = 1.0f / report.UserInfo.FoldValue;
+                List<string> upGenes = null;
+                List<string> dnGenes = null;
+                string queryString = string.Empty;
+                foreach (string selectedSample in report.UserInfo.FilterSamples)
+                {
+                    if (!string.IsNullOrEmpty(queryString))
+                    {
+                        queryString += " AND ";
+                    }
+
+                    // Conditions are joined with AND, so a gene counts only if every filter sample
+                    // passes. With no filter samples the expression stays empty, and Select
+                    // returns every row.
+                    queryString += "([" + selectedSample + "_FC] > " + foldUp.ToString() + ")";
+                }
+                cnt = 0;
+                foreach (DataRow dr in reportTable.Rows)
+                {
+
+                }
+                Debug.WriteLine(cnt);
+                DataRow[] filteredRows = copyTable.Select(queryString);
+                List<string> upGenes1 = new List<string>();
+                foreach (DataRow dr in filteredRows)
+                {
+                    FieldInfo field = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
+                    upGenes1.Add(field.GetValue(dr).ToString());
+                }
+                upGenes = upGenes1;
+                queryString = string.Empty;
+                foreach (string selectedSample in report.UserInfo.FilterSamples)
+                {
+                    if (!string.IsNullOrEmpty(queryString))
+                    {
+                        queryString += " AND ";
+                    }
+
+                    queryString += "([" + selectedSample + "_FC] < " + foldDn.ToString() + ")";
+                }
+                filteredRows = copyTable.Select(queryString);
+                dnGenes = filteredRows.AsEnumerable().Select(r => r.Field<string>(report.PrimaryKey)).ToList<string>();
+                List<string> dnGenes1 = new List<string>();
+                foreach (DataRow dr in filteredRows)
+                {
+                    FieldInfo field = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
+                    dnGenes1.Add(field.GetValue(dr).ToString());
+                }
+                dnGenes = dnGenes1;
+                // Start
+                List<string> totalGenes = null;
+                List<string> upGenes2 = null;
+                List<string> dnGenes2 = null;
+                List<string> geneList = null;
+                float maxValue = 0.0f;
+                foreach (string celltype in report.CellType)
+                {
+                    geneList = report.GetGeneListWithGeneGroup(celltype);
+                    // Intersect compares strings exactly and drops duplicates from the group's
+                    // gene list.
+                    upGenes2 = geneList.Intersect(upGenes).ToList();
+                    dnGenes2 = geneList.Intersect(dnGenes).ToList();
+
+                    totalGenes = upGenes2.Union(dnGenes2).ToList();
+
+                    // This is a percent of the cell type's gene list: 12 up of 240 genes gives 5.
+                    // An empty gene list gives NaN, not an exception.
+                    float upPercent = (float)upGenes2.Count() / (float)geneList.Count() * 100;
+                    float dnPercent = (float)dnGenes2.Count() / (float)geneList.Count() * 100;
+                    maxValue = Math.Max(upPercent, maxValue);
+                    maxValue = Math.Max(dnPercent, maxValue);
+                    SalesCollection.Add(new Sales { Category = celltype, UpPercent = upPercent, DnPercent = dnPercent, Up = upGenes2.Count(), Down = dnGenes2.Count(), UpGenes = upGenes2, DownGenes = dnGenes2 });
+                    // Pie Chart Data
+                    float percent = (((float)upGenes2.Count() + (float)dnGenes2.Count()) / (float)geneList.Count());
+                    Data.Add(new Model() { Category = celltype, Percent = percent, Count = geneList.Count(), SignificantCount = totalGenes.Count(), SignificantUpCount = upGenes2.Count(), SignificantDnCount = dnGenes2.Count(), Genes = totalGenes });
+                }
+                // Leaves headroom above the tallest bar: a top value of 37.6 gives an axis maximum
+                // of 39.
+                YMaximum = (float)Math.Round(maxValue) + 1;
+            }
+            catch (Exception e)
+            {
+
+            }
+        }
+        /// <summary>
+        /// Clears all three group lists, then selects the gene group whose name equals the slice's
+        /// category, which reruns Filter.
+        /// </summary>
+        internal void PieChart_Selected(ChartSegment selectedSegment)
+        {
+            Model data = selectedSegment.Item as Model;
+
+            if (data == null) return;
+
+            Debug.WriteLine(data.Category);
+
+            BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
+            report.UserInfo.GeneGroupViewModel.Select(data.Category);
+        }
+        public void BarChard_UpSelected(ChartSegment selectedSegment)
+        {
+            Sales data = selectedSegment.Item as Sales;
+
+            if (data == null) return;
+
+            BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
+            report.UserInfo.GeneGroupViewModel.Select(data.Category);
+            // Runs after Select, so the key filter with this category's up genes is applied last.
+            report.FilterWithKey(data.UpGenes.ToArray(), true);
+        }
+        public void BarChard_DownSelected(ChartSegment selectedSegment)
+        {
+            Sales data = selectedSegment.Item as Sales;
+
+            if (data == null) return;
+
+            BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
+            report.UserInfo.GeneGroupViewModel.Select(data.Category);
+            // Same order as the up handler, using the down genes.
+            report.FilterWithKey(data.DownGenes.ToArray(), true);
+        }
+        public class Model
+        {
+            public string Category { get; set; }
+            public float Percent { get; set; }
+            public int Count { get; set; }
+            public int SignificantCount { get; set; }
+            public int SignificantUpCount { get; set; }
+            public int SignificantDnCount { get; set; }
+            public List<string> Genes { get; set; }
+            /// <summary>
+            /// Tooltip text, with one field per line.
+            /// </summary>
+            public string Info { get { return Category + "\nTotal Count: " + Count + "\nSignificant Count: " + SignificantCount + "\nSignificant Up Count: " + SignificantUpCount + "\nSignificant Down Count: " + SignificantDnCount; } }
+        }
+        public class Sales
+        {
+            public string Category { get; set; }
+
+            public double UpPercent { get; set; }
+            public double DnPercent { get; set; }
+            /// <summary>
+            /// Counts of up and down genes, stored as double.
+            /// </summary>
+            public double Up { get; set; }
+            public double Down { get; set; }
+            public List<string> UpGenes { get; set; }
+            public List<string> DownGenes { get; set; }
+        }
+    }
+}
