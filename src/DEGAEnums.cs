@@ -5,6 +5,7 @@ namespace ExcelAddIn1
         Single,
         Single_One,
         Single_Two,
+        Pair,
         Repeat,
         Repeat_One,
         Repeat_Two,

@@ -31,7 +31,7 @@ namespace ExcelAddIn1
         /// <summary>
         /// 시트 보호 암호
         /// </summary>
-        private const string SheetPassword = "SHEET_PASSWORD_PLACEHOLDER";
+        private const string SheetPassword = "SHEET_PROTECTION_PASSWORD";
         #endregion
 
         #region 작성한 레포트들을 관리하는 인스턴스 변수
@@ -327,6 +327,46 @@ namespace ExcelAddIn1
         }
         #endregion
 
+
+        #region Add-In 시작과 종료, 레포트 열기
+        /// <summary>
+        /// Hooks the add-in to the Excel events it handles.
+        /// </summary>
+        private void ThisAddIn_Startup(object sender, EventArgs e)
+        {
+            Application.WorkbookOpen += OnApplication_WorkbookOpen;
+            Application.WorkbookActivate += OnApplication_WorkbookActivate;
+            Application.WorkbookBeforeSave += Application_WorkbookBeforeSave;
+            Application.WorkbookAfterSave += Application_WorkbookAfterSave;
+            Application.WorkbookBeforeClose += Application_WorkbookBeforeClose;
+            Application.SheetBeforeRightClick += Application_SheetBeforeRightClick;
+            Application.AfterCalculate += Application_AfterCalculate;
+            Monitor = new Code.WorkbookClosedMonitor(Application);
+            Monitor.WorkbookClosed += OnApplication_WorkbookClosed;
+        }
+
+        private void ThisAddIn_Shutdown(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Builds the report of the workbook being opened (ExDEGADlg's Start): an older report is
+        /// updated where it can be, its data is read from the sheet properties, and the report sheet
+        /// is guarded against edits.
+        /// </summary>
+        public void OnExDEGAStart()
+        {
+            BaseReport report = ReportFactory.Create(OpenReportInfo);
+            if (report == null)
+                return;
+            if (!OpenReportInfo.IsLUVCheck() && report is IReportUpdater updater && updater.IsUpdateable())
+                updater.UpdateReport();
+            report.GenerateReportData();
+            AddReport(OpenReportInfo.Workbook.Name, report);
+            report.FreezePane();
+            OpenReportInfo.Worksheet.Change += OnSheet_Change;
+        }
+        #endregion
 
         #region VSTO 에서 자동으로 생성한 코드 부분 수제 코드가 아님
         private void InternalStartup()

@@ -42,6 +42,17 @@ namespace ExcelAddIn1
             return geneSymbols;
         }
 
+        /// <summary>
+        /// Reads the pathway list shipped with the add-in (tab-separated ID, name and comma-separated
+        /// gene symbols; '#' starts a comment) into the picker's entries "ID+Name+,GENE1,GENE2": the
+        /// name is read after the first '+' and the genes after the first ','.
+        /// </summary>
+        public static List<string> GetPathwayEntries(string fileName)
+        {
+            return File.ReadAllLines(fileName).Where(x => !x.StartsWith("#")).Select(x => x.Split('\t'))
+                .Where(row => row.Length > 2).Select(row => row[0] + "+" + row[1] + "+," + row[2]).ToList();
+        }
+
         public static List<string> PCR_GetSymbolFromQuickGoFile(string geneList)
         {
             List<string> geneSymbols = new List<string>();

@@ -8,6 +8,8 @@ namespace ExcelAddIn1
         private RibbonTab Tab1;
         internal RibbonGroup group3;
         internal RibbonSeparator separator1;
+        internal RibbonToggleButton GOTool;
+        internal RibbonToggleButton DEGTool;
 
         private void OnGOTool_Click(object sender, RibbonControlEventArgs e)
         {

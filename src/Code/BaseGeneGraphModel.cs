@@ -1,9 +1,7 @@
-using ExcelAddIn1.Model;
 using Office = Microsoft.Office.Core;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using MySql.Data.MySqlClient;
 using System.Resources;
 using Newtonsoft.Json;
 

@@ -1,4 +1,3 @@
-using ExcelAddIn1.Model;
 using ExcelAddIn1.ViewModel;
 using System.Collections.Generic;
 

@@ -1,6 +1,7 @@
 using ExcelAddIn1.ViewModel;
 using Syncfusion.UI.Xaml.Grid;
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -67,7 +68,7 @@ namespace ExcelAddIn1.Commands
                         if (viewModel != null)
                         {
                             grid.SelectAll();
-                            foreach (var item in viewModel.GridItems)
+                            foreach (var item in (IEnumerable<GeneGroupViewModel.ElementModel>)grid.ItemsSource)
                             {
                                 if (!item.IsSelected)
                                     item.IsSelected = true;
@@ -80,7 +81,7 @@ namespace ExcelAddIn1.Commands
                         if (viewModel != null)
                         {
                             grid.ClearSelections(false);
-                            foreach (var item in viewModel.GridItems)
+                            foreach (var item in (IEnumerable<GeneGroupViewModel.ElementModel>)grid.ItemsSource)
                             {
                                 if (item.IsSelected)
                                     item.IsSelected = false;

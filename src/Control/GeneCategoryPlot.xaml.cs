@@ -209,30 +209,34 @@ namespace ExcelAddIn1.Control
 
             switch (s)
             {
-                case "PieSave": { PiePlotSave(); } break;
-                case "BarSave": { BarPlotSave(); } break;
+                case "PieSave": { PiePlotSave(Graph3); } break;
+                case "BarSave": { BarPlotSave(Graph4); } break;
+                case "PieSave2": { PiePlotSave(Graph5); } break;
+                case "BarSave2": { BarPlotSave(Graph6); } break;
+                case "PieSave3": { PiePlotSave(Graph1); } break;
+                case "BarSave3": { BarPlotSave(Graph2); } break;
             }
         }
 
         /// <summary>
         /// ParをPNGファイルに保存する。
         /// </summary>
-        private void PiePlotSave()
+        private void PiePlotSave(FrameworkElement graph)
         {
             // The encoder is picked in Save from the file name's extension, not from the chosen
             // filter index.
             var saveFileDialog = new SaveFileDialog() { FileName = "Untitled", Filter = "PNG(*.png)|*.png|" + "JPEG(*.jpg,*.jpeg)|*.jpg;*.jpeg|" + "Gif (*.gif)|*.gif|" + "Bitmap(*.bmp)|*.bmp|" + "All files (*.*)|*.*" };
             if (saveFileDialog.ShowDialog() == true)
             {
-                Save(Graph1, saveFileDialog.FileName);
+                Save(graph, saveFileDialog.FileName);
             }
         }
-        private void BarPlotSave()
+        private void BarPlotSave(FrameworkElement graph)
         {
             var saveFileDialog = new SaveFileDialog() { FileName = "Untitled", Filter = "PNG(*.png)|*.png|" + "JPEG(*.jpg,*.jpeg)|*.jpg;*.jpeg|" + "Gif (*.gif)|*.gif|" + "Bitmap(*.bmp)|*.bmp|" + "All files (*.*)|*.*" };
             if (saveFileDialog.ShowDialog() == true)
             {
-                Save(Graph2, saveFileDialog.FileName);
+                Save(graph, saveFileDialog.FileName);
             }
         }
 

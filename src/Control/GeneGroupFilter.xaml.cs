@@ -20,6 +20,8 @@ namespace ExcelAddIn1.Control
         public GeneGroupFilter()
         {
             InitializeComponent();
+            // 뷰 모델은 생성자에서 현재 레포트의 UserInfo에 자신을 등록하고 목록을 채운다.
+            DataContext = new GeneGroupViewModel();
 
             var version = Globals.ExDEGAAddIn.CurrentReport.Info.Version;
             switch (version)
@@ -52,6 +54,8 @@ namespace ExcelAddIn1.Control
 
         private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // 탭 안의 AND / OR 콤보 박스의 SelectionChanged도 여기로 올라온다: 탭 변경만 처리한다.
+            if (e.Source != tabControl) return;
             var viewModel = Globals.ExDEGAAddIn.CurrentReport.UserInfo.GeneGroupViewModel;
             viewModel?.AllDataView();
         }

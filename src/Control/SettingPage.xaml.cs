@@ -1,4 +1,3 @@
-using ExcelAddIn1.Properties;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,6 +1,5 @@
 using ExcelAddIn1.Code;
 using ExcelAddIn1.Commands;
-using ExcelAddIn1.Model;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.Windows.Shared;
 using System;

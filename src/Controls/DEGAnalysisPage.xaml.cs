@@ -7,7 +7,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Command = ExcelAddIn1.ViewModel.Command;
+using Command = ExcelAddIn1.Commands.BaseCommand;
 using Excel = Microsoft.Office.Interop.Excel;
 
 namespace ExcelAddIn1.Controls
@@ -53,6 +53,11 @@ namespace ExcelAddIn1.Controls
             IReportInfo rpt = report as IReportInfo;
 
             GeneGraphTitle = rpt.GeneGraphTitle;
+            A_Controller_Title = rpt.FC_Title_Values;
+            B_Controller_Title = rpt.B_Controller_Title;
+            C_Controller_Title = rpt.C_Controller_Title;
+            // Set after DataContext, so the bound titles are read again.
+            OnPropertyChanged(string.Empty);
         }
 
         public string A_Controller_Title { get; set; }
@@ -197,24 +202,35 @@ namespace ExcelAddIn1.Controls
             }
         }
 
+        /// <summary>
+        /// Gives an embedded control its view model once; Loaded is raised again whenever the pane is shown.
+        /// </summary>
+        private static void SetViewModel<T>(object sender) where T : new()
+        {
+            var element = (FrameworkElement)sender;
+            if (!(element.DataContext is T))
+                element.DataContext = new T();
+        }
+
         private void Heatmap_Loaded(object sender, RoutedEventArgs e)
         {
-
+            SetViewModel<HeatmapViewModel>(sender);
         }
 
         private void DataFilter_Loaded(object sender, RoutedEventArgs e)
         {
-
+            SetViewModel<DataFilterViewModel>(sender);
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             Control.GenePatternPage dialog = new Control.GenePatternPage();
+            dialog.Show();
         }
 
         private void GraphMenu_Loaded(object sender, RoutedEventArgs e)
         {
-
+            SetViewModel<GraphMenuViewModel>(sender);
         }
 
         private void Button_Click_1(object sender, RoutedEventArgs e)
@@ -225,23 +241,24 @@ namespace ExcelAddIn1.Controls
         private void OnDataExport_KEGG(object sender, RoutedEventArgs e)
         {
 
-            ViewModel.HeatmapViewModel listview = new ViewModel.HeatmapViewModel();
+            ViewModel.HeatmapViewModel listview = keggInput.DataContext as ViewModel.HeatmapViewModel;
 
             listview.ExportData3();
         }
 
         private void OnDataExport_DAVID(object sender, RoutedEventArgs e)
         {
+            (davidInput.DataContext as HeatmapViewModel).ExportData2();
         }
 
         private void KEGG_Input_Loaded(object sender, RoutedEventArgs e)
         {
-
+            SetViewModel<HeatmapViewModel>(sender);
         }
 
         private void DAVID_Input_Loaded(object sender, RoutedEventArgs e)
         {
-
+            SetViewModel<HeatmapViewModel>(sender);
         }
     }
 }

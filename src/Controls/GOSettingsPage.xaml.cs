@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using ExcelAddIn1.Commons;
 
 namespace ExcelAddIn1.Controls
 {

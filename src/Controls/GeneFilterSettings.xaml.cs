@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using ExcelAddIn1.Commons;
 using ExcelAddIn1.Dialogs;
 using ExcelAddIn1.Control;
 
@@ -33,6 +32,45 @@ namespace ExcelAddIn1.Controls
         #endregion
 
         public BaseReport Report { get; set; }
+
+        /// <summary>
+        /// The groups this control edits: 1 gene categories (geneGroupDict), 2 cell types (geneGroupDict2),
+        /// 3 HVG (geneGroupDict3). Set by the settings tool that hosts it.
+        /// </summary>
+        public int GroupType { get; set; } = 1;
+
+        private List<string> GroupNames()
+        {
+            return (GroupType == 2 ? Report.geneGroupDict2.Keys : GroupType == 3 ? Report.geneGroupDict3.Keys : (IEnumerable<string>)Report.geneGroupDict.Keys).ToList();
+        }
+
+        private bool IsGroup(string name)
+        {
+            return GroupType == 2 ? Report.IsGeneGroup2(name) : GroupType == 3 ? Report.IsGeneGroup3(name) : Report.IsGeneGroup(name);
+        }
+
+        /// <summary>
+        /// A cell-type or HVG group is handed out as a GeneGroupInfo copy with its name and IDs.
+        /// </summary>
+        private GeneGroupInfo GetGroup(string name)
+        {
+            switch (GroupType)
+            {
+                case 2: var group2 = Report.GetGeneGroup2(name); return new GeneGroupInfo { GroupName = group2.GroupName, GroupIDs = group2.GroupIDs2 };
+                case 3: var group3 = Report.GetGeneGroup3(name); return new GeneGroupInfo { GroupName = group3.GroupName, GroupIDs = group3.GroupIDs3 };
+                default: return Report.GetGeneGroup(name);
+            }
+        }
+
+        private bool AddGroup(string name, List<string> symbols, Color color)
+        {
+            switch (GroupType)
+            {
+                case 2: return Report.AddGeneGroup2(name, new GeneGroupInfo2(name, Report.GetIDListWithGeneSymbol2(symbols), color));
+                case 3: return Report.AddGeneGroup3(name, new GeneGroupInfo3(name, Report.GetIDListWithGeneSymbol3(symbols), color));
+                default: return Report.AddGeneGroup(name, new GeneGroupInfo(name, Report.GetIDListWithGeneSymbol(symbols), color));
+            }
+        }
 
         /// <summary>
         /// Within this class the flag is only ever raised, after categories are deleted. Clearing
@@ -164,9 +202,9 @@ namespace ExcelAddIn1.Controls
         /// </summary>
         public void UpdateGeneGroupList()
         {
-            if (Report?.geneGroupDict?.Count > 0)
+            if (Report != null && GroupNames().Count > 0)
             {
-                List<GeneGroupInfo> geneGroupInfos = new List<GeneGroupInfo>(Report.geneGroupDict.Values);
+                List<GeneGroupInfo> geneGroupInfos = GroupNames().ConvertAll(GetGroup);
                 foreach (var i in geneGroupInfos)
                 {
                     i.IsSelected = false;
@@ -239,11 +277,11 @@ namespace ExcelAddIn1.Controls
             // the group.
             currentSelectGeneGroup = selectedItems.Last();
 
-            GeneGroupInfo geneGroup = Report.GetGeneGroup(currentSelectGeneGroup);
+            GeneGroupInfo geneGroup = GetGroup(currentSelectGeneGroup);
             AddGroupName = geneGroup.GroupName;
             if (geneGroup.GroupIDs.Count > 0)
             {
-                AddGeneSymbols = string.Join("\r\n", Report.GetGeneSymbolListWithID(geneGroup.GroupIDs));
+                AddGeneSymbols = string.Join("\r\n", GroupType == 2 ? Report.GetGeneSymbolListWithID2(geneGroup.GroupIDs) : Report.GetGeneSymbolListWithID(geneGroup.GroupIDs));
             }
             else
             {
@@ -259,11 +297,11 @@ namespace ExcelAddIn1.Controls
         private void OnEditGroup_Add(string GOName)
         {
             currentSelectGeneGroup = GOName;
-            GeneGroupInfo geneGroup = Report.GetGeneGroup(currentSelectGeneGroup);
+            GeneGroupInfo geneGroup = GetGroup(currentSelectGeneGroup);
             AddGroupName = geneGroup.GroupName;
             if (geneGroup.GroupIDs.Count > 0)
             {
-                AddGeneSymbols = string.Join("\r\n", Report.GetGeneSymbolListWithID(geneGroup.GroupIDs));
+                AddGeneSymbols = string.Join("\r\n", GroupType == 2 ? Report.GetGeneSymbolListWithID2(geneGroup.GroupIDs) : Report.GetGeneSymbolListWithID(geneGroup.GroupIDs));
             }
             else
             {
@@ -305,7 +343,7 @@ namespace ExcelAddIn1.Controls
                 return false;
             }
 
-            if (Report.IsGeneGroup(addGroupName))
+            if (IsGroup(addGroupName))
             {
                 MessageBox.Show("The same category name exists.", "ExSCEA", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 return false;
@@ -323,7 +361,7 @@ namespace ExcelAddIn1.Controls
                 return false;
             }
             // When the report rejects the group, no message is shown and false is returned.
-            if (Report.AddGeneGroup(AddGroupName, new GeneGroupInfo(AddGroupName, Report.GetIDListWithGeneSymbol(symbolList), color)))
+            if (AddGroup(AddGroupName, symbolList, color))
             {
                 ExDEGAEventManager.UpdateGeneGroupEvent?.Invoke();
                 return true;
@@ -340,8 +378,12 @@ namespace ExcelAddIn1.Controls
             if (selectedItems.Contains(delGroupName))
             {
                 selectedItems.Remove(delGroupName);
-                Report.DelGeneGroup(delGroupName);
-                Report.DelSelectGeneGroup(delGroupName);
+                switch (GroupType)
+                {
+                    case 2: Report.DelGeneGroup2(delGroupName); Report.DelSelectGeneGroup2(delGroupName); break;
+                    case 3: Report.DelGeneGroup3(delGroupName); Report.DelSelectGeneGroup3(delGroupName); break;
+                    default: Report.DelGeneGroup(delGroupName); Report.DelSelectGeneGroup(delGroupName); break;
+                }
             }
         }
         
@@ -406,7 +448,7 @@ namespace ExcelAddIn1.Controls
                         }
                         else
                         {
-                            if (Report.IsGeneGroup(GOName))
+                            if (IsGroup(GOName))
                             {
                                 if (MessageBox.Show("The same category name exists. Do you want to change the name?", "ExSCEA", MessageBoxButton.YesNo, MessageBoxImage.Asterisk) == MessageBoxResult.Yes)
                                 {
@@ -424,9 +466,8 @@ namespace ExcelAddIn1.Controls
                             // whatever name is then entered.
                             if (type == 1) // Edit
                             {
-                                if (!Report.AddGeneGroup(GOName, new GeneGroupInfo(GOName, Report.GetIDListWithGeneSymbol(symbolList), Colors.Green)))
+                                if (!AddGroup(GOName, symbolList, Colors.Green))
                                 {
-                                    OpenAddQuickGO = Visibility.Hidden;
                                     MessageBox.Show("The same category name exists.");
                                     OnEditGroup_Add(GOName);
                                 }
@@ -438,7 +479,7 @@ namespace ExcelAddIn1.Controls
                             {
                                 // The result of the add is not checked here, and the loop moves on
                                 // to the next file.
-                                Report.AddGeneGroup(GOName, new GeneGroupInfo(GOName, Report.GetIDListWithGeneSymbol(symbolList), Colors.Green));
+                                AddGroup(GOName, symbolList, Colors.Green);
                                 LoadQuickGO = false;
                                 break;
                             }
@@ -455,11 +496,11 @@ namespace ExcelAddIn1.Controls
         {
             currentSelectGeneGroup = str;
 
-            GeneGroupInfo geneGroup = Report.GetGeneGroup(currentSelectGeneGroup);
+            GeneGroupInfo geneGroup = GetGroup(currentSelectGeneGroup);
             AddGroupName = geneGroup.GroupName;
             if (geneGroup.GroupIDs.Count > 0)
             {
-                AddGeneSymbols = string.Join("\r\n", Report.GetGeneSymbolListWithID(geneGroup.GroupIDs));
+                AddGeneSymbols = string.Join("\r\n", GroupType == 2 ? Report.GetGeneSymbolListWithID2(geneGroup.GroupIDs) : Report.GetGeneSymbolListWithID(geneGroup.GroupIDs));
             }
             else
             {
@@ -576,7 +617,7 @@ namespace ExcelAddIn1.Controls
                     return;
                 }
 
-                if (Report.IsGeneGroup(addGroupName))
+                if (IsGroup(addGroupName))
                 {
                     MessageBox.Show("The same category name exists.", "ExSCEA", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     return;
@@ -660,7 +701,7 @@ namespace ExcelAddIn1.Controls
                 List<string> symbolList = QuickGoManager.PCR_GetSymbolFromQuickGoFile(p_datas[index]);
                 // On a name clash the existing group is opened in the editor instead of being
                 // replaced.
-                if (!Report.AddGeneGroup(GOName, new GeneGroupInfo(GOName, Report.GetIDListWithGeneSymbol(symbolList), Colors.Green)))
+                if (!AddGroup(GOName, symbolList, Colors.Green))
                 {
                     MessageBox.Show("The same category name exists.");
                     OnEditGroup_Add(GOName);

@@ -57,8 +57,6 @@ namespace ExcelAddIn1.Controls
         /// </summary>
         public void OnLoaded()
         {
-            // Bindings to Option1 and Option3 resolve against this control.
-            this.DataContext = this;
             foreach (string key in this.report.Compares)
             {
                 AddSampleFilter(key);
@@ -67,6 +65,8 @@ namespace ExcelAddIn1.Controls
             InitFVController();
             InitRCVController();
             InitPVController();
+            // Bindings to Option1 to Option3 resolve against this control, once they are set.
+            this.DataContext = this;
         }
         void AddSampleFilter(string name)
         {
@@ -107,6 +107,14 @@ namespace ExcelAddIn1.Controls
             ComboBoxItem item = null;
             IReportInfo report = this.report as IReportInfo;
             Option1 = report.FC_Title_Values;
+            foreach (string value in report.FC_Values)
+            {
+                item = new ComboBoxItem();
+                item.Content = value;
+                item.Selected += this.OnFoldchange_Changed;
+                this.mFoldchangeComboBox.Items.Add(item);
+            }
+            this.mFoldchangeComboBox.SelectedIndex = report.Default_FC_Index;
 
         }
 
@@ -121,13 +129,16 @@ namespace ExcelAddIn1.Controls
         {
             ComboBoxItem item = null;
             IReportInfo report = this.report as IReportInfo;
+            Option2 = report.B_Controller_Title;
             string[] rc = new string[] { "0.2", "0.4", "0.6", "0.8", "1.0" };
             foreach (string value in rc)
             {
                 item = new ComboBoxItem();
                 item.Content = value;
                 item.Selected += this.OnRCV_Changed;
+                this.mRCComboBox.Items.Add(item);
             }
+            this.mRCComboBox.SelectedIndex = 0;
         }
 
         private void OnRCV_Changed(object sender, RoutedEventArgs e)
@@ -168,7 +179,8 @@ namespace ExcelAddIn1.Controls
         {
             ComboBoxItem item = sender as ComboBoxItem;
             string value = item.Content as string;
-            this.pValue = float.Parse(value);
+            // "-" means no p-value condition.
+            this.pValue = value == "-" ? float.NaN : float.Parse(value);
         }
         public float UPFoldchange
         {
@@ -208,6 +220,7 @@ namespace ExcelAddIn1.Controls
                     break;
             }
 
+            BaseVennDiagramModel.GeneFilterType = report.GeneGroupFilterType;
             float rc;
             // NormalizedRC stays null until an RC item is selected. Any unparsable value becomes
             // float.MaxValue.

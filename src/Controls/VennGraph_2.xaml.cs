@@ -18,7 +18,7 @@ namespace ExcelAddIn1.Controls {
     /// </summary>
     public partial class VennGraph_2 : System.Windows.Controls.UserControl, Controls.IVennGraphController {
         
-        private Data.VennDiagram.IVennDiagramModel model;
+        private IVennDiagramModel model;
         private System.Windows.Shapes.Shape selectRegion;
 
         /// <summary>
@@ -30,7 +30,6 @@ namespace ExcelAddIn1.Controls {
         public VennGraph_2() {
             
             this.InitializeComponent();
-            this.DataContext = this;
             mBackground.MouseRightButtonUp += new MouseButtonEventHandler(OnOpenMenu);
             RegionA.MouseRightButtonUp += new MouseButtonEventHandler(OnOpenMenuA);
             RegionB.MouseRightButtonUp += new MouseButtonEventHandler(OnOpenMenuA);
@@ -41,7 +40,7 @@ namespace ExcelAddIn1.Controls {
         /// SampleNames needs at least two entries because index 1 is read. The count keys match the
         /// region names without the "Region" prefix.
         /// </summary>
-        public void SetModel(Data.VennDiagram.IVennDiagramModel model)
+        public void SetModel(IVennDiagramModel model)
         {
             this.model = model;
 
@@ -80,6 +79,8 @@ namespace ExcelAddIn1.Controls {
             AB_DnCount = model.GetDnCount("AB").ToString();
             // Only the overlap has a contra count.
             AB_ContraCount = model.GetContraCount("AB").ToString();
+            // Bound only now: these properties raise no change notice.
+            this.DataContext = this;
 
 
         }

@@ -19,7 +19,7 @@ namespace ExcelAddIn1.Controls {
     /// </summary>
     public partial class VennGraph_3 : System.Windows.Controls.UserControl, IVennGraphController {
         
-        private Data.VennDiagram.IVennDiagramModel model;
+        private IVennDiagramModel model;
         private System.Windows.Shapes.Shape selectRegion;
         
         /// <summary>
@@ -30,7 +30,6 @@ namespace ExcelAddIn1.Controls {
         /// </summary>
         public VennGraph_3() {
             this.InitializeComponent();
-            this.DataContext = this;
             mBackground.MouseRightButtonUp += new MouseButtonEventHandler(OnOpenMenu);
             RegionA.MouseRightButtonUp += new MouseButtonEventHandler(OnOpenMenuA);
             RegionB.MouseRightButtonUp += new MouseButtonEventHandler(OnOpenMenuA);
@@ -47,7 +46,7 @@ namespace ExcelAddIn1.Controls {
         /// index 2 is read. The region keys "A" to "ABC" are the control names with the "Region"
         /// prefix cut off, which the click handlers rely on.
         /// </summary>
-        public void SetModel(Data.VennDiagram.IVennDiagramModel model)
+        public void SetModel(IVennDiagramModel model)
         {
             this.model = model;
 
@@ -100,6 +99,8 @@ namespace ExcelAddIn1.Controls {
             ABC_UpCount = model.GetUpCount("ABC").ToString();
             ABC_DnCount = model.GetDnCount("ABC").ToString();
             ABC_ContraCount = model.GetContraCount("ABC").ToString();
+            // Bound only now: these properties raise no change notice.
+            this.DataContext = this;
         }
 
         /// <summary>

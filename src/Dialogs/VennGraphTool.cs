@@ -1,4 +1,5 @@
 using ExcelAddIn1.Controls;
+using ExcelAddIn1.Models;
 using ExcelAddIn1.TaskPane;
 using System;
 using System.Collections.Generic;
@@ -33,6 +34,10 @@ namespace ExcelAddIn1.Dialogs
             this.vennDiagramTool2.OnLoaded();
             this.vennDiagramTool2.OnView += OnView;
             this.vennDiagramTool2.OnAll += OnAll;
+            // The gene groups ticked in the Cat. pane reach GeneGroupList through these events.
+            ExDEGAEventManager.AddGeneGroupEvent = name => OnSelectedGeneGroup(name, true);
+            ExDEGAEventManager.DelGeneGroupEvent = name => OnSelectedGeneGroup(name, false);
+            ExDEGAEventManager.AllGeneEvent = OnRemoveSelectedGeneGroup;
             
             // The generic graph is shown only until OnView replaces it with one sized to the
             // sample count.

@@ -317,11 +317,13 @@ namespace ExcelAddIn1.ViewModel
                 if (info.IsSelected)
                 {
                     report.AddSelectGeneGroup(info.Name);
+                    ExDEGAEventManager.AddGeneGroupEvent?.Invoke(info.Name);
                     selectedItem += 1;
                 }
                 else
                 {
                     report.DelSelectGeneGroup(info.Name);
+                    ExDEGAEventManager.DelGeneGroupEvent?.Invoke(info.Name);
                 }
             }
 
@@ -336,11 +338,13 @@ namespace ExcelAddIn1.ViewModel
                     if (info.IsSelected)
                     {
                         report.AddSelectGeneGroup2(info.Name);
+                        ExDEGAEventManager.AddGeneGroupEvent?.Invoke(info.Name);
                         selectedItem_CT += 1;
                     }
                     else
                     {
                         report.DelSelectGeneGroup2(info.Name);
+                        ExDEGAEventManager.DelGeneGroupEvent?.Invoke(info.Name);
                     }
                 }
             }
@@ -356,11 +360,13 @@ namespace ExcelAddIn1.ViewModel
                     if (info.IsSelected)
                     {
                         report.AddSelectGeneGroup3(info.Name);
+                        ExDEGAEventManager.AddGeneGroupEvent?.Invoke(info.Name);
                         selectedItem_HVG += 1;
                     }
                     else
                     {
                         report.DelSelectGeneGroup3(info.Name);
+                        ExDEGAEventManager.DelGeneGroupEvent?.Invoke(info.Name);
                     }
                 }
             }
@@ -410,6 +416,7 @@ namespace ExcelAddIn1.ViewModel
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
             this.IsSelectAll = false;
             this.IsUpDnState = "Both";
+            ExDEGAEventManager.AllGeneEvent?.Invoke();
 
            
             foreach (ElementModel info in this.GridItems)

@@ -21,7 +21,23 @@ namespace ExcelAddIn1.ViewModel
         private List<string> compares;
         private List<string> samples;
         public ObservableCollection<ElementModel> ExportElements { get; set; }
-        public bool IsSelectAll { get; set; }
+        private bool isSelectAll;
+        /// <summary>
+        /// Ticks or clears every element of the list.
+        /// </summary>
+        public bool IsSelectAll
+        {
+            get { return this.isSelectAll; }
+            set
+            {
+                this.isSelectAll = value;
+                foreach (ElementModel m in ExportElements)
+                {
+                    m.IsSelected = value;
+                }
+                RaisePropertyChanged("IsSelectAll");
+            }
+        }
         /// <summary>
         /// The Type property stores these values as int, so comparisons elsewhere cast the enum to
         /// int.
@@ -466,6 +482,52 @@ namespace ExcelAddIn1.ViewModel
 
         }
         /// <summary>
+        /// Writes the ticked columns of the genes in the user's find list as a GSEA expression file
+        /// (.gct 1.2): the version line, the row and column counts, the header line, then one line
+        /// per gene (symbol, description, values).
+        /// </summary>
+        internal void ExportData_Gasegct()
+        {
+            if (!IsSelectedElement())
+            {
+                MessageBox.Show("Please select at least one column.");
+                return;
+            }
+            BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
+            System.Data.DataTable source = report.GetDataTable();
+            FieldInfo field = typeof(System.Data.DataRow).GetField("ObjectID", BindingFlags.Instance | BindingFlags.NonPublic);
+            List<string> IDS = source.Rows.Cast<DataRow>().Select(row => field.GetValue(row).ToString()).ToList();
+            if (source.Columns.Contains("ID"))
+            {
+                source.Columns.RemoveAt(source.Columns.Count - 1);
+            }
+            source.Columns.Add("ID");//last column
+            for (int i = 0; i < source.Rows.Count; i++)
+            {
+                source.Rows[i]["ID"] = IDS[i];
+            }
+            var rows = source.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r[report.PrimaryKey])).ToList();
+            var selected = ExportElements.Where(m => m.IsSelected).ToList();
+            var header = type == (int)TYPE.Foldchange ? BaseReport.HEADERTYPE.Foldchange : BaseReport.HEADERTYPE.NormalizedRC_Log2;
+
+            Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
+            saveFileDialog.FileName = "Untitled";
+            saveFileDialog.Filter = "GSEA Expression File(*.gct)|*.gct|All files (*.*)|*.*";
+            if (saveFileDialog.ShowDialog() == true)
+            {
+                StringBuilder sb = new StringBuilder();
+                sb.AppendLine("#1.2");
+                sb.AppendLine(rows.Count + "\t" + selected.Count);
+                sb.AppendLine("NAME\tDescription\t" + string.Join("\t", selected.Select(m => m.Name)));
+                foreach (DataRow row in rows)
+                {
+                    sb.AppendLine(row[report.GetGeneSymbol()] + "\tna\t" + string.Join("\t", selected.Select(m => row[report.GetHeaderName(m.Name, header)])));
+                }
+                File.WriteAllText(saveFileDialog.FileName, sb.ToString());
+            }
+        }
+
+        /// <summary>
         /// Inserts a string column at position 0. genes must hold at least one entry per table row,
         /// in the same order.
         /// </summary>
@@ -601,6 +663,13 @@ namespace ExcelAddIn1.ViewModel
         /// </summary>
         private void CalculateFoldchange2(System.Data.DataTable selected)
         {
+            // The codes are text, which the report's number columns can't hold, so the columns are
+            // first replaced by object columns holding the same values.
+            System.Data.DataTable values = selected.Copy();
+            selected.Rows.Clear();
+            selected.Columns.Clear();
+            foreach (DataColumn column in values.Columns) selected.Columns.Add(column.ColumnName, typeof(object));
+            foreach (DataRow row in values.Rows) selected.Rows.Add(row.ItemArray);
             int col = selected.Columns.Count;
             for (int i = 0; i < selected.Rows.Count; i++)
             {

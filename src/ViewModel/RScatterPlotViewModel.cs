@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Data;
 using System.IO;
@@ -48,7 +49,7 @@ namespace ExcelAddIn1.ViewModel
         /// <summary>
         /// Abs(foldchange) &gt;= FoldValue
         /// </summary>
-        public float FoldValue { get; set; }
+        public float FoldValue { get; set; } = 2;
 
         readonly private CollectionView colorList;
         readonly private CollectionView colorList2; 
@@ -58,20 +59,27 @@ namespace ExcelAddIn1.ViewModel
         /// <summary>
         /// up color:
         /// </summary>
-        public String UpColor { get; set; }
+        public String UpColor { get; set; } = "Red";
 
         /// <summary>
         /// down color
         /// </summary>
-        public String DownColor { get; set; }
+        public String DownColor { get; set; } = "Blue";
 
         public bool Updateable { get; set; } = true;
+
+        public ObservableCollection<ScatterModel> UpPoints { get; set; }
+        public ObservableCollection<ScatterModel> DnPoints { get; set; }
+        public ObservableCollection<ScatterModel> OtherPoints { get; set; }
 
         /// <summary>
         /// Any failure reading the report leaves compareEntries null.
         /// </summary>
         public RScatterPlotViewModel()
         {
+            string[] colors = { "Red", "Orange", "Green", "Blue", "Purple", "Black" };
+            colorList = new CollectionView(colors);
+            colorList2 = new CollectionView(colors);
             try
             {
                 BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
@@ -130,10 +138,26 @@ namespace ExcelAddIn1.ViewModel
             public override string ToString() { return Name; }
         }
 
+        /// <summary>
+        /// Splits the genes of GetData into up (Sample - Control &gt;= log2 FoldValue), down (&lt;= -log2
+        /// FoldValue) and the rest, and shows them with the chosen colours.
+        /// </summary>
         internal void Update()
         {
-
-
+            DataTable data = GetData();
+            double fold = Math.Log(FoldValue, 2);
+            UpPoints = new ObservableCollection<ScatterModel>();
+            DnPoints = new ObservableCollection<ScatterModel>();
+            OtherPoints = new ObservableCollection<ScatterModel>();
+            foreach (DataRow row in data.Rows)
+            {
+                var point = new ScatterModel { XValue = Convert.ToDouble(row["Control"]), YValue = Convert.ToDouble(row["Sample"]) };
+                double log2fc = point.YValue - point.XValue;
+                (log2fc >= fold ? UpPoints : log2fc <= -fold ? DnPoints : OtherPoints).Add(point);
+            }
+            Title = CompareName;
+            foreach (string name in new[] { "UpPoints", "DnPoints", "OtherPoints", "Title", "UpColor", "DownColor" })
+                RaisePropertyChanged(name);
         }
 
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

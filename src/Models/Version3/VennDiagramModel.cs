@@ -1,4 +1,3 @@
-using ExcelAddIn1.Model;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Json;

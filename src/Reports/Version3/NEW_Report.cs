@@ -1,4 +1,3 @@
-using Accord.Statistics.Formats;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;

@@ -1,5 +1,4 @@
 using ExcelAddIn1.Dialogs;
-using Syncfusion.Windows.Controls.Grid;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -271,8 +270,9 @@ namespace ExcelAddIn1.Reports.Version3
         }
 
         /// <summary>
-        /// key is used as a zero-based row index. Negative keys give an empty string, and
-        /// non-numeric text throws. Returns each comparison's FC joined by commas, e.g. "2,0.5".
+        /// key is used as a one-based row index, as in GetExpressionValue. Negative keys give an
+        /// empty string, and non-numeric text throws. Returns each comparison's FC joined by
+        /// commas, e.g. "2,0.5".
         /// </summary>
         string IReportGeneGraph.GetFoldchange(string key)
         {
@@ -280,7 +280,7 @@ namespace ExcelAddIn1.Reports.Version3
             innerValue = Convert.ToInt32(key);
             if (innerValue >= 0)
             {
-                var row = this.table.Rows[innerValue];
+                var row = this.table.Rows[innerValue - 1];
                 var foldChangeList = new List<float>();
                 foreach (var compare in this.compareList)
                 {

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
-using ExLib.Data;
-using ExLib.IO;
-using ExLib.Utils;
 using Newtonsoft.Json;
 using System.Windows.Forms;
-using ExLib.VersionChecker;
 
 namespace ExcelAddIn1.Reports.Version4
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using ExLib.Data;
-using ExcelAddIn1.Reports.Migration;
 using Newtonsoft.Json;
 using System.Collections;
 

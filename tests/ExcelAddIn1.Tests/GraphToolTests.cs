@@ -1,0 +1,35 @@
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Runtime.Serialization;
+using ExcelAddIn1.ViewModel;
+using Xunit;
+using ConditionModel = ExcelAddIn1.ViewModel.GenePatternViewModel.ConditionModel;
+
+namespace ExcelAddIn1.Tests
+{
+    /// <summary>
+    /// What of the volcano, scatter and gene-pattern tools runs on Mono. The volcano and scatter view models hold
+    /// WPF CollectionView fields, so Mono can't load them; the pattern search filters the sheet through DataRow's
+    /// ObjectID, which Mono names otherwise.
+    /// </summary>
+    public class GraphToolTests
+    {
+        [Fact]
+        public void PatternSearchComparesEachSamplesAverageWithTheNextAndLeavesTheSheetOnAnUnknownSample()
+        {
+            var report = ReportSheet.Load();
+            // The constructor's first conditions can show a WPF message box: the conditions are set here instead.
+            var model = (GenePatternViewModel)FormatterServices.GetUninitializedObject(typeof(GenePatternViewModel));
+            model.Conditions = new ObservableCollection<ConditionModel>
+            {
+                new ConditionModel { SampleName = "C", Pattern = "<" },
+                new ConditionModel { SampleName = "T1", Pattern = "=" },
+                new ConditionModel { SampleName = "T3", Pattern = "=" },
+            };
+
+            var error = Assert.Throws<EvaluateException>(() => model.PatternSearch());
+            Assert.Contains("T3_Avg_NRC_Log2", error.Message);
+            Assert.Equal(20, ReportSheet.VisibleDataRows(report.Sheet).Count);
+        }
+    }
+}
