@@ -42,6 +42,29 @@ namespace ExcelAddIn1.Tests
         }
 
         [Fact]
+        public void TickingAGroupInThePaneSelectsItInTheReportAndTellsTheVennTool()
+        {
+            var report = ReportSheet.Load();
+            var pane = new ViewModel.GeneGroupViewModel { Type2 = (int)FilterType.OR };
+            var ticked = new List<string>();
+            ExDEGAEventManager.AddGeneGroupEvent = name => ticked.Add(name);
+            ExDEGAEventManager.AllGeneEvent = () => ticked.Clear();
+            try
+            {
+                pane.GridItems_CT.Single(item => item.Name == "B cell").IsSelected = true;
+                Assert.Same(pane, report.UserInfo.GeneGroupViewModel);
+                Assert.Equal(FilterType.OR, report.GeneGroupFilterType);
+                Assert.Equal(new[] { "11", "12" }, report.GetGeneListWithSelectGeneGroup(FilterType.OR));
+                Assert.Equal("B cell", ticked.Distinct().Single());
+
+                pane.UnSelectAll();
+                Assert.Equal(0, report.SelectedGeneGroupCount);
+                Assert.Empty(ticked);
+            }
+            finally { ExDEGAEventManager.AddGeneGroupEvent = null; ExDEGAEventManager.AllGeneEvent = null; }
+        }
+
+        [Fact]
         public void AQuickGoFileBecomesAGeneCategoryOfTheRowsOfItsSymbols()
         {
             var report = ReportSheet.Load();
