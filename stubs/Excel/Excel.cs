@@ -15,12 +15,11 @@ using System.Text.RegularExpressions;
 
 namespace Microsoft.Office.Interop.Excel
 {
-    public enum XlAutoFilterOperator { xlAnd = 1, xlOr = 2, xlFilterValues = 7 }
+    public enum XlAutoFilterOperator { xlAnd = 1, xlFilterValues = 7 }
     public enum XlCellType { xlCellTypeVisible = 12 }
     public enum XlLookAt { xlWhole = 1, xlPart = 2 }
-    public enum XlSearchDirection { xlNext = 1, xlPrevious = 2 }
+    public enum XlSearchDirection { xlNext = 1 }
     public enum XlReferenceStyle { xlA1 = 1 }
-    public enum XlSheetVisibility { xlSheetVisible = -1, xlSheetHidden = 0, xlSheetVeryHidden = 2 }
 
     public delegate void AppEvents_WorkbookOpenEventHandler(Workbook Wb);
     public delegate void AppEvents_WorkbookActivateEventHandler(Workbook Wb);
@@ -142,10 +141,6 @@ namespace Microsoft.Office.Interop.Excel
 
         public int Count => List.Count;
 
-        public Workbook this[object Index] =>
-            Index is string name ? List.FirstOrDefault(wb => string.Equals(wb.Name, name, StringComparison.OrdinalIgnoreCase)) ?? throw Com.BadIndex()
-            : Com.At(List, Index);
-
         /// <summary>Reads a workbook file; raises WorkbookOpen, then WorkbookActivate. An open file is only activated.</summary>
         public Workbook Open(string Filename)
         {
@@ -195,11 +190,10 @@ namespace Microsoft.Office.Interop.Excel
         public void Save()
         {
             if (!hasFile)
-                throw Com.Error(Name + " has never been saved: Excel would ask for a file name (use SaveAs)");
+                throw Com.Error(Name + " has never been saved: Excel would ask for a file name");
             Write(FullName);
         }
 
-        public void SaveAs(string Filename) => Write(Path.GetFullPath(Filename));
 
         private void Write(string path)
         {
@@ -243,10 +237,6 @@ namespace Microsoft.Office.Interop.Excel
 
         public int Count => List.Count;
 
-        public dynamic this[object Index] =>
-            Index is string name ? List.FirstOrDefault(ws => string.Equals(ws.Name, name, StringComparison.OrdinalIgnoreCase)) ?? throw Com.BadIndex()
-            : Com.At(List, Index);
-
         public IEnumerator GetEnumerator() => List.ToArray().GetEnumerator();
     }
 
@@ -273,7 +263,6 @@ namespace Microsoft.Office.Interop.Excel
         internal Application Application => Book.Application;
         public string Name { get; set; }
         public dynamic Parent => Book;
-        public XlSheetVisibility Visible { get; set; } = XlSheetVisibility.xlSheetVisible;
         public CustomProperties CustomProperties { get; } = new CustomProperties();
         public event DocEvents_ChangeEventHandler Change;
 
@@ -393,15 +382,6 @@ namespace Microsoft.Office.Interop.Excel
                 SetHidden(row, !FilterCriteria.All(c => c.Value(Get(row, area.C1 + c.Key - 1))));
         }
 
-        public void Delete()
-        {
-            if (Book.Worksheets.List.Count(ws => ws.Visible == XlSheetVisibility.xlSheetVisible && ws != this) == 0)
-                throw Com.Error("A workbook must contain at least one visible worksheet.");
-            Book.Worksheets.List.Remove(this);
-            if (Book.ActiveSheetObject == this)
-                Book.ActiveSheetObject = Book.Worksheets.List.First(ws => ws.Visible == XlSheetVisibility.xlSheetVisible);
-        }
-
         public void Activate() => Book.ActiveSheetObject = this;
 
         /// <summary>
@@ -445,7 +425,6 @@ namespace Microsoft.Office.Interop.Excel
         internal readonly List<CustomProperty> List = new List<CustomProperty>();
 
         public int Count => List.Count;
-        public CustomProperty this[object Index] => Com.At(List, Index);
 
         public CustomProperty Add(string Name, object Value)
         {
@@ -650,14 +629,14 @@ namespace Microsoft.Office.Interop.Excel
             if (Com.Given(LookAt))
                 app.findLookAt = (XlLookAt)Convert.ToInt32(LookAt);
             app.lastFind = Pattern(Text(What), app.findLookAt == XlLookAt.xlWhole, Com.Given(MatchCase) && Convert.ToBoolean(MatchCase));
-            return Search(app.lastFind, After, SearchDirection == XlSearchDirection.xlPrevious);
+            return Search(app.lastFind, After);
         }
 
         private bool IsOneCell => Areas.Length == 1 && First.Rows == 1 && First.Columns == 1;
 
         /// <summary>Goes on with the last Find's conditions, after After, wrapping round.</summary>
         public Range FindNext(object After = null) =>
-            Sheet.Application.lastFind == null ? null : Search(Sheet.Application.lastFind, After, false);
+            Sheet.Application.lastFind == null ? null : Search(Sheet.Application.lastFind, After);
 
         internal static Regex Pattern(string what, bool whole, bool matchCase)
         {
@@ -672,13 +651,13 @@ namespace Microsoft.Office.Interop.Excel
                 RegexOptions.Singleline | RegexOptions.CultureInvariant | (matchCase ? RegexOptions.None : RegexOptions.IgnoreCase));
         }
 
-        private Range Search(Regex pattern, object after, bool backwards)
+        private Range Search(Regex pattern, object after)
         {
             Area start = Com.Given(after) ? ((Range)after).First : First;
             Area[] scope = IsOneCell ? Sheet.Cells.Areas : Areas;
             int startArea = Math.Max(0, Array.FindIndex(scope, a => a.Contains(start.R1, start.C1)));
             (int, int, int) startKey = (startArea, start.R1, start.C1);
-            (int Area, int Row, int Column)? first = null, last = null, before = null;
+            (int Area, int Row, int Column)? first = null;
             Area used = Sheet.UsedArea;  // beyond it every cell is empty
             for (int k = 0; k < scope.Length; k++)
             {
@@ -691,22 +670,19 @@ namespace Microsoft.Office.Interop.Excel
                             continue;
                         var key = (k, r, c);
                         int order = Comparer<(int, int, int)>.Default.Compare(key, startKey);
-                        if (!backwards && order > 0)
+                        if (order > 0)
                             return Cell(r, c);
                         first = first ?? key;
-                        last = key;
-                        if (order < 0) before = key;
                     }
             }
-            var hit = backwards ? before ?? last : first;
-            return hit == null ? null : Cell(hit.Value.Row, hit.Value.Column);
+            return first == null ? null : Cell(first.Value.Row, first.Value.Column);
         }
 
         /// <summary>
         /// The range's first row holds the headers, the rows below are filtered; rows are hidden per sheet. Field left out
         /// toggles the AutoFilter; Criteria1 left out clears that field. "=" keeps blank cells, "&lt;&gt;" non-blank ones;
         /// "=x", "&lt;&gt;x", "&gt;x", "&lt;x", "&gt;=x", "&lt;=x" or "x" compare (numbers as numbers, text case-insensitively,
-        /// * and ? as wildcards); xlAnd / xlOr join Criteria1 and Criteria2; xlFilterValues keeps the cells whose text is in
+        /// * and ? as wildcards); xlFilterValues keeps the cells whose text is in
         /// the array Criteria1. The fields' criteria all apply together.
         /// </summary>
         public dynamic AutoFilter(object Field = null, object Criteria1 = null, XlAutoFilterOperator Operator = XlAutoFilterOperator.xlAnd,
@@ -733,9 +709,7 @@ namespace Microsoft.Office.Interop.Excel
             }
             else
             {
-                Func<object, bool> one = Criterion(Criteria1), two = Com.Given(Criteria2) ? Criterion(Criteria2) : null;
-                Sheet.FilterCriteria[field] = two == null ? one
-                    : Operator == XlAutoFilterOperator.xlOr ? (Func<object, bool>)(v => one(v) || two(v)) : v => one(v) && two(v);
+                Sheet.FilterCriteria[field] = Criterion(Criteria1);
             }
             Sheet.ApplyFilter();
             return true;
@@ -872,13 +846,5 @@ namespace Microsoft.Office.Interop.Excel
         public static bool Given(object value) => value != null && !(value is System.Reflection.Missing);
 
         public static COMException Error(string message) => new COMException(message, unchecked((int)0x800A03EC));
-
-        public static COMException BadIndex() => new COMException("Subscript out of range", unchecked((int)0x8002000B));
-
-        public static T At<T>(List<T> list, object index)
-        {
-            int i = Convert.ToInt32(index);
-            return i >= 1 && i <= list.Count ? list[i - 1] : throw BadIndex();
-        }
     }
 }

@@ -1,11 +1,10 @@
 // Stand-in for Excel's interop, a plain in-memory Excel: the workbook file it opens and saves, a format of its own
 // (any file name; the project uses .xlsj). UTF-8 JSON:
 // {
-//   "ActiveSheet": "Report",                  optional: the sheet active on opening (default: the first visible one)
+//   "ActiveSheet": "Report",                  optional: the sheet active on opening (default: the first one)
 //   "Sheets": [
 //     {
 //       "Name": "Report",
-//       "Visible": "xlSheetVisible",          optional: xlSheetVisible (default), xlSheetHidden, xlSheetVeryHidden (or -1, 0, 2)
 //       "Protection": {                       optional: absent = not protected
 //         "Password": "secret",               "" or absent = no password
 //         "Flags": { "Contents": true, "AllowFiltering": true }   Worksheet.Protect's flags; absent ones take Excel's defaults
@@ -21,7 +20,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
 
 namespace Microsoft.Office.Interop.Excel
 {
@@ -36,8 +34,6 @@ namespace Microsoft.Office.Interop.Excel
         private class SheetFile
         {
             public string Name;
-            [JsonConverter(typeof(StringEnumConverter))]
-            public XlSheetVisibility Visible = XlSheetVisibility.xlSheetVisible;
             [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
             public ProtectionFile Protection;
             public Dictionary<string, string> Properties = new Dictionary<string, string>();
@@ -80,7 +76,7 @@ namespace Microsoft.Office.Interop.Excel
             var book = new Workbook(app, path, true);
             foreach (SheetFile s in file.Sheets)
             {
-                var sheet = new Worksheet(book, s.Name) { Visible = s.Visible };
+                var sheet = new Worksheet(book, s.Name);
                 if (s.Protection != null)
                 {
                     sheet.Password = s.Protection.Password ?? "";
@@ -101,8 +97,8 @@ namespace Microsoft.Office.Interop.Excel
                 book.Worksheets.List.Add(sheet);
             }
             book.ActiveSheetObject = book.Worksheets.List.FirstOrDefault(ws => ws.Name == file.ActiveSheet)
-                ?? book.Worksheets.List.FirstOrDefault(ws => ws.Visible == XlSheetVisibility.xlSheetVisible)
-                ?? throw Com.Error(path + " holds no visible sheet");
+                ?? book.Worksheets.List.FirstOrDefault()
+                ?? throw Com.Error(path + " holds no sheet");
             return book;
         }
 
@@ -111,7 +107,7 @@ namespace Microsoft.Office.Interop.Excel
             var file = new BookFile { ActiveSheet = book.ActiveSheetObject?.Name };
             foreach (Worksheet sheet in book.Worksheets.List)
             {
-                var s = new SheetFile { Name = sheet.Name, Visible = sheet.Visible };
+                var s = new SheetFile { Name = sheet.Name };
                 if (sheet.Protection != null)
                     s.Protection = new ProtectionFile { Password = sheet.Password, Flags = sheet.Protection };
                 foreach (CustomProperty property in sheet.CustomProperties.List)

@@ -28,8 +28,7 @@ namespace Microsoft.Office.Core
         {
             CommandBarControl control = Type is MsoControlType t && t == MsoControlType.msoControlPopup
                 ? new CommandBarPopup() : (CommandBarControl)new CommandBarButton();
-            int at = Before is int i && i >= 1 && i <= Count + 1 ? i - 1 : Count;
-            Insert(at, control);
+            Add(control);
             return control;
         }
     }

@@ -111,16 +111,12 @@ namespace Microsoft.Office.Tools
 
     public sealed class CustomTaskPane : IDisposable
     {
-        internal CustomTaskPane(UserControl control, string title, object window)
+        internal CustomTaskPane(UserControl control)
         {
             Control = control;
-            Title = title;
-            Window = window;
         }
 
         public UserControl Control { get; }
-        public string Title { get; }
-        public object Window { get; }
         public MsoCTPDockPosition DockPosition { get; set; } = MsoCTPDockPosition.msoCTPDockPositionRight;
         public bool Visible { get; set; }
         public int Width { get; set; }
@@ -136,11 +132,9 @@ namespace Microsoft.Office.Tools
     {
         private readonly List<CustomTaskPane> panes = new List<CustomTaskPane>();
 
-        public int Count => panes.Count;
-
         public CustomTaskPane Add(UserControl control, string title, object window)
         {
-            var pane = new CustomTaskPane(control, title, window);
+            var pane = new CustomTaskPane(control);
             panes.Add(pane);
             return pane;
         }

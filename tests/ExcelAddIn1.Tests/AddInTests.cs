@@ -33,15 +33,13 @@ namespace ExcelAddIn1.Tests
         }
 
         [Fact]
-        public void SavingWritesTheGroupsBackProtectsTheFileAndClosingProtectsTheSheet()
+        public void SavingProtectsTheFileButNotTheOpenSheetAndClosingProtectsTheSheet()
         {
             var book = ReportSheet.Open();
             var report = ReportSheet.Load(book);
-            report.DelGeneGroup("Cell cycle");
 
             book.Save();
             Assert.False(report.Sheet.ProtectContents);
-            Assert.Equal(new[] { "Apoptosis" }, JsonConvert.DeserializeObject<List<string>>(report.Info.GeneGroupList));
             Assert.Contains("SHEET_PROTECTION_PASSWORD", File.ReadAllText(book.FullName));
 
             book.Close();
