@@ -36,21 +36,23 @@ static class Program
         Step("Open " + Path.GetFileName(path), () => book = app.Workbooks.Open(path));
         book = book ?? app.ActiveWorkbook;
         var info = new ReportInfo(book);
-        Console.WriteLine($"  the workbook is a company report: {info.IsLORDALOR()} ({info.ReportType}, {info.AnalysisType}, version {info.Version}); at the last version: {info.IsLUVCheck()}");
-        Console.WriteLine($"  report sheet protected: {info.Worksheet.ProtectContents}; report registered: {addIn.GetReport(book.Name) != null}; ribbon tab visible: {tab.Visible}");
+        Excel.Worksheet sheet = info.Worksheet ?? book.ActiveSheet;
+        Console.WriteLine($"  the workbook is a company report: {info.IsLORDALOR()}");
+        if (info.IsLORDALOR())
+            Console.WriteLine($"  {info.ReportType}, {info.AnalysisType}, version {info.Version}; at the last version: {info.IsLUVCheck()}");
+        Console.WriteLine($"  sheet protected: {sheet.ProtectContents}; report registered: {addIn.GetReport(book.Name) != null}; ribbon tab visible: {tab.Visible}");
 
-        Excel.Worksheet sheet = info.Worksheet;
         Step("Edit cell B3", () => sheet.Cells[3, 2].Value2 = "EDITED");
         Console.WriteLine($"  B3 now holds: {sheet.Cells[3, 2].Value2}");
         Step("Right-click B3", () => sheet.RightClick(sheet.Cells[3, 2]));
         Step("Recalculate", () => app.Calculate());
         Step("Save", () => book.Save());
-        Console.WriteLine($"  report sheet protected: {sheet.ProtectContents}");
+        Console.WriteLine($"  sheet protected: {sheet.ProtectContents}");
         foreach (var button in buttons)
             Step($"Click \"{button.Label}\"", () => button.PerformClick());
         Console.WriteLine($"  task panes: {AddInRuntime.TaskPanes(addIn).Count}");
         Step("Close " + book.Name, () => book.Close());
-        Console.WriteLine($"  report sheet protected: {sheet.ProtectContents}; open workbooks: {app.Workbooks.Count}");
+        Console.WriteLine($"  sheet protected: {sheet.ProtectContents}; open workbooks: {app.Workbooks.Count}");
 
         AddInRuntime.Unload(addIn);
         Console.WriteLine("ExSCEA shut down");

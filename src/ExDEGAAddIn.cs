@@ -191,6 +191,7 @@ namespace ExcelAddIn1
 
             int key = sheetName.GetHashCode();
             paneDict.Remove(key);
+            paneDict.Remove($"{e.Name}|GoAnalysisPane".GetHashCode());
         }
         #endregion
 

@@ -38,6 +38,12 @@ namespace ExcelAddIn1.Dialogs
             ExDEGAEventManager.AddGeneGroupEvent = name => OnSelectedGeneGroup(name, true);
             ExDEGAEventManager.DelGeneGroupEvent = name => OnSelectedGeneGroup(name, false);
             ExDEGAEventManager.AllGeneEvent = OnRemoveSelectedGeneGroup;
+            // The groups ticked before this window opened count too.
+            OnRemoveSelectedGeneGroup();
+            var groups = Globals.ExDEGAAddIn.GetReport(bookName)?.UserInfo.GeneGroupViewModel;
+            var lists = new[] { groups?.GridItems, groups?.GridItems_CT, groups?.GridItems_HVG };
+            foreach (var item in lists.Where(l => l != null).SelectMany(l => l).Where(i => i.IsSelected))
+                OnSelectedGeneGroup(item.Name, true);
             
             // The generic graph is shown only until OnView replaces it with one sized to the
             // sample count.

@@ -93,9 +93,10 @@ namespace ExcelAddIn1.ViewModel
                 var report = Globals.ExDEGAAddIn.CurrentReport;
                 var dt_full = report.GetDataTable();
                 var ids = new List<string>();
-                int i = 0;
-                // ids holds each row's position as a string ("0", "1", ...), so the loop below
-                // needs the row count unchanged between the two passes.
+                int i = 1;
+                // ids holds each row's 1-based position as a string ("1", "2", ...), the gene's ID
+                // as FindIDS holds it, so the loop below needs the row count unchanged between the
+                // two passes.
                 foreach (DataRow dr in dt_full.Rows)
                 {
                     ids.Add(i.ToString());
@@ -215,7 +216,7 @@ namespace ExcelAddIn1.ViewModel
                 var report_CT = Globals.ExDEGAAddIn.CurrentReport;
                 var dt_full_CT = report_CT.GetDataTable();
                 var ids_CT = new List<string>();
-                i = 0;
+                i = 1;
                 foreach (DataRow dr in dt_full_CT.Rows)
                 {
                     ids_CT.Add(i.ToString());
@@ -312,7 +313,7 @@ namespace ExcelAddIn1.ViewModel
                 var report_HVG = Globals.ExDEGAAddIn.CurrentReport;
                 var dt_full_HVG = report_HVG.GetDataTable();
                 var ids_HVG = new List<string>();
-                i = 0;
+                i = 1;
                 foreach (DataRow dr in dt_full_HVG.Rows)
                 {
                     ids_HVG.Add(i.ToString());

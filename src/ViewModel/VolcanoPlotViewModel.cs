@@ -269,13 +269,6 @@ namespace ExcelAddIn1.ViewModel
             float foldup = (float)Math.Log(FoldValue, 2);
             float folddn = -(float)Math.Log(FoldValue, 2);
             Title = exp_name + " / " + control_name;
-            // Selected and Selected2 append "ID" with Columns.Add, so it is always the last
-            // column; this removes the last column by position, not by name, and relies on that
-            // order.
-            if (dt.Columns.Contains("ID"))
-            {
-                dt.Columns.RemoveAt(dt.Columns.Count - 1);
-            }
             List<double> Xlist = new List<double>();
             String[] headerNames = dt.Columns.Cast<DataColumn>().Select(dc => dc.ColumnName).ToArray();
             int c = 0;
@@ -691,11 +684,11 @@ namespace ExcelAddIn1.ViewModel
             DataTable dt = report.GetDataTable();
             DataTable selectedDataTable = dt;
             List<string> ids = new List<string>();
-            int n = 0;
+            int n = 1;
             foreach (DataRow dr in selectedDataTable.Rows)
             {
-                // IDs are 0-based row positions as text ("0", "1", ...), gathered before the
-                // column changes, so an id matches the row at that index.
+                // IDs are 1-based row positions as text ("1", "2", ...), as column A numbers the
+                // genes, gathered before the column changes.
                 ids.Add(n.ToString());
                 n++;
             }
@@ -732,7 +725,7 @@ namespace ExcelAddIn1.ViewModel
             DataTable dt = report.GetDataTable();
             DataTable selectedDataTable = dt;
             List<string> ids = new List<string>();
-            int n = 0;
+            int n = 1;
             foreach (DataRow dr in selectedDataTable.Rows)
             {
                 ids.Add(n.ToString());

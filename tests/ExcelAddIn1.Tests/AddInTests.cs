@@ -68,10 +68,13 @@ namespace ExcelAddIn1.Tests
         {
             var info = new ReportInfo(ReportSheet.Open());
             Assert.IsType<RNARepeat>(ReportFactory.Create(info));
+            info.SetProperties("Version", "2.0");
+            Assert.Null(ReportFactory.Create(info));
+            info.SetProperties("Version", "3.0");
+            Assert.IsType<RNARepeat>(ReportFactory.Create(info));
             info.SetProperties("AnalysisType", "Repeat");
             Assert.Null(ReportFactory.Create(info));
             info.SetProperties("Version", "2.0");
-            Assert.Null(ReportFactory.Create(info));
             info.SetProperties("ReportType", "TEST");
             Assert.IsType<NEW_Report>(ReportFactory.Create(info));
         }
@@ -157,7 +160,8 @@ namespace ExcelAddIn1.Tests
             Assert.Equal(2.5, table.Rows[1]["FC"]);
             Assert.Equal("3", table.Rows[1]["Mixed"]);
             Assert.Equal(DBNull.Value, table.Rows[0]["Gap"]);
-            Assert.Equal(2, table.Select("[FC] > 1").Length + table.Select("[Gap] = 1").Length);
+            Assert.Single(table.Select("[FC] > 1"));
+            Assert.Single(table.Select("[Gap] = 1"));
         }
 
         [Fact]
@@ -169,6 +173,19 @@ namespace ExcelAddIn1.Tests
             string name = book.Name;
             book.Close();
             Assert.Equal(new[] { name }, closed);
+        }
+
+        [Fact]
+        public void ClosingAWorkbookDropsBothItsTaskPanes()
+        {
+            var book = ReportSheet.Open();
+            string[] keys = { book.Name + "|GoToolPane", book.Name + "|GoAnalysisPane" };
+            // The panes host WPF, which Mono can't run: their entries are made without them.
+            var panes = (Dictionary<int, Microsoft.Office.Tools.CustomTaskPane>)typeof(ExDEGAAddIn).GetField("paneDict", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ReportSheet.AddIn);
+            foreach (var key in keys)
+                panes[key.GetHashCode()] = null;
+            book.Close();
+            Assert.DoesNotContain(keys, key => panes.ContainsKey(key.GetHashCode()));
         }
 
         [Fact]

@@ -183,10 +183,9 @@ namespace ExcelAddIn1.Reports.Version3
         }
 
         /// <summary>
-        /// Returns row keys rather than IDs: the DataRow's ObjectID plus 2, so ObjectID 5 gives
-        /// "7". Fold change is tested on the log2 column, and the read-count threshold is fixed at
-        /// 0. options must hold float values for "FoldChange(Log2)" and "pValue"; the default null
-        /// throws.
+        /// Returns each row's key as Report.Filter reads it, the DataRow's ObjectID. Fold change is
+        /// tested on the log2 column, and the read-count threshold is fixed at 0. options must hold
+        /// float values for "FoldChange(Log2)" and "pValue"; the default null throws.
         /// </summary>
         List<string> IReportVennController_3.GetUp(string sample, List<string> ids, FilterType type, Hashtable options = null)
         {
@@ -214,7 +213,7 @@ namespace ExcelAddIn1.Reports.Version3
                 // Reads the non-public ObjectID field of DataRow through reflection.
                 var fieldInfo = typeof(DataRow).GetField("ObjectID", BindingFlags.Instance | BindingFlags.NonPublic);
                 int innerValue = (int)fieldInfo.GetValue(rows[i]);
-                signGenes.Add((innerValue + 2).ToString());
+                signGenes.Add(innerValue.ToString());
             }
             // An empty ids list skips the gene-group filter.
             if (ids.Count > 0)
@@ -249,7 +248,7 @@ namespace ExcelAddIn1.Reports.Version3
             {
                 var fieldInfo = typeof(DataRow).GetField("ObjectID", BindingFlags.Instance | BindingFlags.NonPublic);
                 int innerValue = (int)fieldInfo.GetValue(rows[i]);
-                signGenes.Add((innerValue + 2).ToString());
+                signGenes.Add(innerValue.ToString());
             }
             if (ids.Count > 0)
             {
