@@ -1,4 +1,5 @@
 // Stand-in for Accord.Statistics' Mann-Whitney-Wilcoxon test (Accord.NET is not served here),
+// with the one hypothesis the add-in tests (the first sample greater than the second),
 // computed for real from the definition: rank-sum U with tied ranks averaged; exact null
 // distribution for small samples without ties, else the normal approximation with tie and
 // continuity correction, using MathNet.Numerics for the normal distribution.
@@ -8,16 +9,15 @@ using MathNet.Numerics.Distributions;
 
 namespace Accord.Statistics.Testing
 {
-    public enum TwoSampleHypothesis { ValuesAreDifferent, FirstValueIsGreaterThanSecond, FirstValueIsSmallerThanSecond }
+    public enum TwoSampleHypothesis { FirstValueIsGreaterThanSecond = 1 }
 
     public class MannWhitneyWilcoxonTest
     {
-        /// <summary>U of the first sample: pairs (x in sample1, y in sample2) with x &gt; y, ties counting 1/2.</summary>
-        public double Statistic { get; }
+        /// <summary>P(U &gt;= u) under the null hypothesis, u being U of the first sample: pairs (x in sample1, y in sample2)
+        /// with x &gt; y, ties counting 1/2.</summary>
         public double PValue { get; }
 
-        public MannWhitneyWilcoxonTest(double[] sample1, double[] sample2,
-            TwoSampleHypothesis alternate = TwoSampleHypothesis.ValuesAreDifferent)
+        public MannWhitneyWilcoxonTest(double[] sample1, double[] sample2, TwoSampleHypothesis alternate)
         {
             int n1 = sample1.Length, n2 = sample2.Length, n = n1 + n2;
             if (n1 == 0 || n2 == 0) throw new ArgumentException("Both samples must be non-empty.");
@@ -30,7 +30,7 @@ namespace Accord.Statistics.Testing
                 ties += t * t * t - t;
                 for (int k = a; k < b; k++) if (all[k].i < n1) r1 += rank;
             }
-            double u = Statistic = r1 - n1 * (n1 + 1) / 2.0, upper, lower; // P(U >= u), P(U <= u)
+            double u = r1 - n1 * (n1 + 1) / 2.0;
             if (ties == 0 && n1 <= 30 && n2 <= 30)
             {
                 // f[j][w]: orderings of i sample1 and j sample2 values with U = w; the largest value is
@@ -44,19 +44,14 @@ namespace Accord.Statistics.Testing
                             f[j][w] = (w >= j ? f[j][w - j] : 0) + f[j - 1][w];
                 double[] d = f[n2];
                 double total = d.Sum();
-                upper = d.Skip((int)u).Sum() / total;
-                lower = d.Take((int)u + 1).Sum() / total;
+                PValue = d.Skip((int)u).Sum() / total;
             }
             else
             {
                 double mean = n1 * (double)n2 / 2,
                     sd = Math.Sqrt(Math.Max(0, n1 * (double)n2 / 12 * (n + 1 - ties / ((double)n * (n - 1)))));
-                upper = Normal.CDF(0, 1, -(u - mean - 0.5) / sd);
-                lower = Normal.CDF(0, 1, (u - mean + 0.5) / sd);
+                PValue = Normal.CDF(0, 1, -(u - mean - 0.5) / sd);
             }
-            PValue = alternate == TwoSampleHypothesis.FirstValueIsGreaterThanSecond ? upper
-                : alternate == TwoSampleHypothesis.FirstValueIsSmallerThanSecond ? lower
-                : Math.Min(1, 2 * Math.Min(upper, lower));
         }
     }
 }

@@ -235,8 +235,6 @@ namespace Microsoft.Office.Interop.Excel
     {
         internal readonly List<Worksheet> List = new List<Worksheet>();
 
-        public int Count => List.Count;
-
         public IEnumerator GetEnumerator() => List.ToArray().GetEnumerator();
     }
 
@@ -262,7 +260,6 @@ namespace Microsoft.Office.Interop.Excel
         internal Workbook Book { get; }
         internal Application Application => Book.Application;
         public string Name { get; set; }
-        public dynamic Parent => Book;
         public CustomProperties CustomProperties { get; } = new CustomProperties();
         public event DocEvents_ChangeEventHandler Change;
 
@@ -382,8 +379,6 @@ namespace Microsoft.Office.Interop.Excel
                 SetHidden(row, !FilterCriteria.All(c => c.Value(Get(row, area.C1 + c.Key - 1))));
         }
 
-        public void Activate() => Book.ActiveSheetObject = this;
-
         /// <summary>
         /// The user's gesture, not Excel API: a right click on target raises Application.SheetBeforeRightClick.
         /// Returns whether a handler cancelled the context menu.
@@ -394,26 +389,22 @@ namespace Microsoft.Office.Interop.Excel
         {
             if (cell is Range range)
                 return range.Sheet == this ? range : throw Com.Error("Method 'Range' of object '_Worksheet' failed");
-            if (cell is string text)
-                return new Range(this, text.Split(',').Select(Area.Parse).ToArray());
             throw Com.Error("Method 'Range' of object '_Worksheet' failed");
         }
     }
 
-    /// <summary>Worksheet.Range[Cell1, Cell2] (a COM indexed property): "A1", "A1:C4" or Range objects.</summary>
+    /// <summary>Worksheet.Range[Cell1, Cell2] (a COM indexed property): the rectangle spanning two Range objects.</summary>
     public class WorksheetRangeProperty
     {
         private readonly Worksheet sheet;
 
         internal WorksheetRangeProperty(Worksheet sheet) { this.sheet = sheet; }
 
-        public Range this[object Cell1, object Cell2 = null]
+        public Range this[object Cell1, object Cell2]
         {
             get
             {
                 Range first = sheet.Resolve(Cell1);
-                if (!Com.Given(Cell2))
-                    return first;
                 Area[] all = first.Areas.Concat(sheet.Resolve(Cell2).Areas).ToArray();
                 return new Range(sheet, new Area(all.Min(a => a.R1), all.Min(a => a.C1), all.Max(a => a.R2), all.Max(a => a.C2)));
             }
@@ -424,11 +415,9 @@ namespace Microsoft.Office.Interop.Excel
     {
         internal readonly List<CustomProperty> List = new List<CustomProperty>();
 
-        public int Count => List.Count;
-
         public CustomProperty Add(string Name, object Value)
         {
-            var property = new CustomProperty(this, Name, Value);
+            var property = new CustomProperty(Name, Value);
             List.Add(property);
             return property;
         }
@@ -438,18 +427,14 @@ namespace Microsoft.Office.Interop.Excel
 
     public class CustomProperty
     {
-        private readonly CustomProperties owner;
-
-        internal CustomProperty(CustomProperties owner, string name, object value)
+        internal CustomProperty(string name, object value)
         {
-            this.owner = owner;
             Name = name;
             Value = value;
         }
 
         public string Name { get; }
         public dynamic Value { get; set; }
-        public void Delete() => owner.List.Remove(this);
     }
 
     /// <summary>A rectangle of cells, 1-based and inclusive.</summary>
@@ -466,40 +451,22 @@ namespace Microsoft.Office.Interop.Excel
         public int Columns => C2 - C1 + 1;
         public bool Contains(int row, int column) => row >= R1 && row <= R2 && column >= C1 && column <= C2;
 
-        public static Area Parse(string text)
-        {
-            string[] ends = text.Trim().Split(':');
-            var first = Cell(ends[0]);
-            var last = ends.Length == 2 ? Cell(ends[1]) : ends.Length == 1 ? first : throw Com.Error("Bad reference: " + text);
-            return new Area(first.Row, first.Column, last.Row, last.Column);
-        }
-
-        private static (int Row, int Column) Cell(string text)
-        {
-            Match m = Regex.Match(text.Trim(), @"^\$?([A-Za-z]{1,3})\$?([0-9]{1,7})$");
-            int column = m.Success ? m.Groups[1].Value.ToUpperInvariant().Aggregate(0, (n, ch) => n * 26 + ch - 'A' + 1) : 0;
-            int row = m.Success ? int.Parse(m.Groups[2].Value) : 0;
-            if (row < 1 || row > Worksheet.MaxRows || column < 1 || column > Worksheet.MaxColumns)
-                throw Com.Error("Bad reference: " + text);
-            return (row, column);
-        }
-
-        public string Address(bool rowAbsolute, bool columnAbsolute)
+        public string Address()
         {
             string Ref(int row, int column)
             {
                 string letters = "";
                 for (int n = column; n > 0; n = (n - 1) / 26)
                     letters = (char)('A' + (n - 1) % 26) + letters;
-                return (columnAbsolute ? "$" : "") + letters + (rowAbsolute ? "$" : "") + row;
+                return "$" + letters + "$" + row;
             }
             return R1 == R2 && C1 == C2 ? Ref(R1, C1) : Ref(R1, C1) + ":" + Ref(R2, C2);
         }
     }
 
     /// <summary>
-    /// One or more rectangles of a worksheet. How Count, the one-argument indexer and enumeration count (cells, rows
-    /// or columns) depends on whether the range came from Cells, Rows or Columns, as in Excel.
+    /// One or more rectangles of a worksheet. What Count counts (cells, rows or columns) depends on whether the range
+    /// came from Cells, Rows or Columns, as in Excel.
     /// </summary>
     public class Range : IEnumerable
     {
@@ -535,25 +502,13 @@ namespace Microsoft.Office.Interop.Excel
             row < 1 || column < 1 || row > Worksheet.MaxRows || column > Worksheet.MaxColumns
                 ? throw Com.Error("The cell is outside the worksheet") : new Range(Sheet, new Area(row, column, row, column));
 
-        /// <summary>Relative to the range's first cell, 1-based. One index counts cells across, or rows, or columns.</summary>
-        public dynamic this[object RowIndex, object ColumnIndex = null]
-        {
-            get
-            {
-                int i = Convert.ToInt32(RowIndex) - 1;
-                if (Com.Given(ColumnIndex))
-                    return Cell(First.R1 + i, First.C1 + Convert.ToInt32(ColumnIndex) - 1);
-                if (kind == Kind.Rows)
-                    return new Range(Sheet, Kind.Rows, new[] { new Area(First.R1 + i, First.C1, First.R1 + i, First.C2) });
-                if (kind == Kind.Columns)
-                    return new Range(Sheet, Kind.Columns, new[] { new Area(First.R1, First.C1 + i, First.R2, First.C1 + i) });
-                return Cell(First.R1 + i / First.Columns, First.C1 + i % First.Columns);
-            }
-        }
+        /// <summary>Relative to the range's first cell, 1-based.</summary>
+        public dynamic this[object RowIndex, object ColumnIndex] =>
+            Cell(First.R1 + Convert.ToInt32(RowIndex) - 1, First.C1 + Convert.ToInt32(ColumnIndex) - 1);
 
         /// <summary>
         /// A single cell gives its value (null when empty), an area a 1-based object[,]; a range of several areas gives its
-        /// first area. Setting writes one value to every cell, or an array cell by cell; it can be undone and raises Change.
+        /// first area. Setting writes one value to every cell; it can be undone and raises Change.
         /// </summary>
         public dynamic Value2
         {
@@ -578,22 +533,11 @@ namespace Microsoft.Office.Interop.Excel
                         for (int c = 0; c < a.Columns; c++)
                         {
                             old.Add((a.R1 + r, a.C1 + c, Sheet.Get(a.R1 + r, a.C1 + c)));
-                            Sheet.Set(a.R1 + r, a.C1 + c, Normalize(v is Array array ? Element(array, r, c) : v));
+                            Sheet.Set(a.R1 + r, a.C1 + c, Normalize(v));
                         }
                 Sheet.Application.RecordEdit(Sheet, old);
                 Sheet.RaiseChange(this);
             }
-        }
-
-        // A one-dimensional array is one row; a row or column of one is repeated; past the array's end cells are emptied.
-        private static object Element(Array array, int r, int c)
-        {
-            if (array.Rank == 1)
-                return c < array.Length ? array.GetValue(array.GetLowerBound(0) + c) : null;
-            int rows = array.GetLength(0), columns = array.GetLength(1);
-            r = rows == 1 ? 0 : r;
-            c = columns == 1 ? 0 : c;
-            return r < rows && c < columns ? array.GetValue(array.GetLowerBound(0) + r, array.GetLowerBound(1) + c) : null;
         }
 
         // Excel keeps numbers as double, dates as their serial number, and turns text that is a number into one; "" empties a cell.
@@ -679,22 +623,14 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// The range's first row holds the headers, the rows below are filtered; rows are hidden per sheet. Field left out
-        /// toggles the AutoFilter; Criteria1 left out clears that field. "=" keeps blank cells, "&lt;&gt;" non-blank ones;
-        /// "=x", "&lt;&gt;x", "&gt;x", "&lt;x", "&gt;=x", "&lt;=x" or "x" compare (numbers as numbers, text case-insensitively,
-        /// * and ? as wildcards); xlFilterValues keeps the cells whose text is in
+        /// The range's first row holds the headers, the rows below are filtered; rows are hidden per sheet. Criteria1 left
+        /// out clears that field; "=" keeps blank cells; xlFilterValues keeps the cells whose text is in
         /// the array Criteria1. The fields' criteria all apply together.
         /// </summary>
-        public dynamic AutoFilter(object Field = null, object Criteria1 = null, XlAutoFilterOperator Operator = XlAutoFilterOperator.xlAnd,
+        public dynamic AutoFilter(object Field, object Criteria1 = null, XlAutoFilterOperator Operator = XlAutoFilterOperator.xlAnd,
             object Criteria2 = null, object VisibleDropDown = null)
         {
             Sheet.CheckEditable();
-            if (!Com.Given(Field))
-            {
-                if (Sheet.AutoFilterMode) Sheet.AutoFilterMode = false;
-                else NewFilter();
-                return true;
-            }
             if (!Sheet.FilterRange.Equals(First))
                 NewFilter();
             int field = Convert.ToInt32(Field);
@@ -707,10 +643,12 @@ namespace Microsoft.Office.Interop.Excel
                 var keep = new HashSet<string>(((IEnumerable)Criteria1).Cast<object>().Select(Text), StringComparer.OrdinalIgnoreCase);
                 Sheet.FilterCriteria[field] = value => keep.Contains(Text(value));
             }
-            else
+            else if (Text(Criteria1) == "=")
             {
-                Sheet.FilterCriteria[field] = Criterion(Criteria1);
+                Sheet.FilterCriteria[field] = value => value == null;
             }
+            else
+                throw new NotSupportedException("The stand-in knows only the criteria \"=\" and xlFilterValues");
             Sheet.ApplyFilter();
             return true;
         }
@@ -720,28 +658,6 @@ namespace Microsoft.Office.Interop.Excel
             Sheet.AutoFilterMode = false;
             Sheet.FilterRange = First;
             Sheet.FilterCriteria = new Dictionary<int, Func<object, bool>>();
-        }
-
-        private static Func<object, bool> Criterion(object criterion)
-        {
-            string text = Text(criterion);
-            string op = new[] { "<>", ">=", "<=", "=", ">", "<" }.FirstOrDefault(o => text.StartsWith(o, StringComparison.Ordinal)) ?? "";
-            string operand = text.Substring(op.Length);
-            if (operand.Length == 0)
-                return op == "<>" ? (Func<object, bool>)(v => v != null) : v => v == null;
-            bool isNumber = double.TryParse(operand, NumberStyles.Float, CultureInfo.InvariantCulture, out double number);
-            Regex like = Pattern(operand, true, false);
-            if (op == "" || op == "=" || op == "<>")
-            {
-                bool equal = op != "<>";
-                return v => equal == (isNumber && v is double d ? d == number : like.IsMatch(Text(v)));
-            }
-            return v =>
-            {
-                int? order = isNumber && v is double d ? d.CompareTo(number)
-                    : !isNumber && v is string s ? string.Compare(s, operand, StringComparison.OrdinalIgnoreCase) : (int?)null;
-                return order != null && (op == ">" ? order > 0 : op == "<" ? order < 0 : op == ">=" ? order >= 0 : order <= 0);
-            };
         }
 
         /// <summary>
@@ -786,26 +702,16 @@ namespace Microsoft.Office.Interop.Excel
             return true;
         }
 
-        /// <summary>"$A$1" or "$A$1:$C$4", areas joined by ","; External adds "[Book]Sheet!".</summary>
+        /// <summary>"$A$1" or "$A$1:$C$4", areas joined by ",".</summary>
         public string get_Address(object RowAbsolute = null, object ColumnAbsolute = null, XlReferenceStyle ReferenceStyle = XlReferenceStyle.xlA1,
-            object External = null, object RelativeTo = null)
-        {
-            bool rows = !Com.Given(RowAbsolute) || Convert.ToBoolean(RowAbsolute);
-            bool columns = !Com.Given(ColumnAbsolute) || Convert.ToBoolean(ColumnAbsolute);
-            string address = string.Join(",", Areas.Select(a => a.Address(rows, columns)));
-            return Com.Given(External) && Convert.ToBoolean(External) ? "[" + Sheet.Book.Name + "]" + Sheet.Name + "!" + address : address;
-        }
+            object External = null, object RelativeTo = null) =>
+            string.Join(",", Areas.Select(a => a.Address()));
 
         public IEnumerator GetEnumerator()
         {
             foreach (Area a in Areas)
-                if (kind == Kind.Rows)
-                    for (int r = a.R1; r <= a.R2; r++) yield return new Range(Sheet, Kind.Rows, new[] { new Area(r, a.C1, r, a.C2) });
-                else if (kind == Kind.Columns)
-                    for (int c = a.C1; c <= a.C2; c++) yield return new Range(Sheet, Kind.Columns, new[] { new Area(a.R1, c, a.R2, c) });
-                else
-                    for (int r = a.R1; r <= a.R2; r++)
-                        for (int c = a.C1; c <= a.C2; c++) yield return Cell(r, c);
+                for (int r = a.R1; r <= a.R2; r++)
+                    for (int c = a.C1; c <= a.C2; c++) yield return Cell(r, c);
         }
     }
 

@@ -6,8 +6,8 @@ namespace Microsoft.Office.Core
 {
     public enum MsoControlType { msoControlButton = 1, msoControlPopup = 10 }
     public enum MsoButtonStyle { msoButtonCaption = 2 }
-    public enum MsoCTPDockPosition { msoCTPDockPositionLeft = 0, msoCTPDockPositionTop = 1, msoCTPDockPositionRight = 2, msoCTPDockPositionBottom = 3 }
-    public enum RibbonControlSize { RibbonControlSizeRegular = 0, RibbonControlSizeLarge = 1 }
+    public enum MsoCTPDockPosition { msoCTPDockPositionLeft = 0, msoCTPDockPositionRight = 2 }
+    public enum RibbonControlSize { RibbonControlSizeLarge = 1 }
 
     public class CommandBarControl
     {

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -20,8 +19,6 @@ namespace Syncfusion.UI.Xaml.Charts
         public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
 
         public event EventHandler<ChartSelectionChangedEventArgs> SelectionChanged;
-
-        internal void OnSelectionChanged(ChartSelectionChangedEventArgs e) => SelectionChanged?.Invoke(this, e);
 
         internal virtual bool IsVertical(ChartAxis axis) => false;
 
@@ -142,47 +139,19 @@ namespace Syncfusion.UI.Xaml.Charts
 
         static DependencyProperty Register<T>(string name) => DependencyProperty.Register(name, typeof(T), typeof(ChartSeriesBase));
 
-        int selectedIndex = -1;
-
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
         public string XBindingPath { get => (string)GetValue(XBindingPathProperty); set => SetValue(XBindingPathProperty, value); }
         public string YBindingPath { get => (string)GetValue(YBindingPathProperty); set => SetValue(YBindingPathProperty, value); }
         public string Label { get => (string)GetValue(LabelProperty); set => SetValue(LabelProperty, value); }
         public Brush Interior { get => (Brush)GetValue(InteriorProperty); set => SetValue(InteriorProperty, value); }
 
-        /// <summary>Index of the selected data point, -1 for none. Selecting a point raises the chart's SelectionChanged
-        /// with a segment holding that item of ItemsSource.</summary>
-        public int SelectedIndex
-        {
-            get => selectedIndex;
-            set
-            {
-                if (selectedIndex == value) return;
-                selectedIndex = value;
-                if (value >= 0 && Parent is ChartBase chart)
-                    chart.OnSelectionChanged(new ChartSelectionChangedEventArgs
-                    {
-                        SelectedSeries = this, SelectedIndex = value, IsDataPointSelection = true,
-                        SelectedSegment = new ChartSegment { Item = SegmentItem(value) },
-                    });
-            }
-        }
-
-        /// <summary>The item a selected point's segment holds: that item of ItemsSource.</summary>
-        internal virtual object SegmentItem(int index) => ItemsSource?.Cast<object>().ElementAtOrDefault(index);
+        /// <summary>Index of the selected data point, -1 for none.</summary>
+        public int SelectedIndex { get; set; } = -1;
     }
 
-    /// <summary>A fast series draws all its points as one segment, whose Item is the list of all items
-    /// (the selected point is SelectedIndex in it).</summary>
-    public class FastScatterBitmapSeries : ChartSeriesBase
-    {
-        internal override object SegmentItem(int index) => ItemsSource?.Cast<object>().ToList();
-    }
+    public class FastScatterBitmapSeries : ChartSeriesBase { }
 
-    public class FastLineSeries : ChartSeriesBase
-    {
-        internal override object SegmentItem(int index) => ItemsSource?.Cast<object>().ToList();
-    }
+    public class FastLineSeries : ChartSeriesBase { }
 
     public class ColumnSeries : ChartSeriesBase { }
 
@@ -190,21 +159,17 @@ namespace Syncfusion.UI.Xaml.Charts
 
     public class PieSeries : ChartSeriesBase { }
 
-    public class ScatterSeries : ChartSeriesBase { }
-
-    public class LineSeries : ChartSeriesBase { }
-
     public class ChartSegment
     {
-        public object Item { get; internal set; }
+        public object Item { get; }
     }
 
     public class ChartSelectionChangedEventArgs : EventArgs
     {
-        public bool IsDataPointSelection { get; internal set; }
-        public int SelectedIndex { get; internal set; }
-        public ChartSegment SelectedSegment { get; internal set; }
-        public ChartSeriesBase SelectedSeries { get; internal set; }
+        public bool IsDataPointSelection { get; }
+        public int SelectedIndex { get; }
+        public ChartSegment SelectedSegment { get; }
+        public ChartSeriesBase SelectedSeries { get; }
     }
 
     public abstract class ChartBehavior : DependencyObject { }

@@ -12,8 +12,6 @@ using System.Windows.Markup;
 
 namespace Syncfusion.UI.Xaml.Grid
 {
-    public enum GridSelectionMode { None, Single, Multiple, Extended }
-
     public class GridSelectionChangedEventArgs : EventArgs { }
 
     public class SfDataGrid : Control
@@ -22,13 +20,10 @@ namespace Syncfusion.UI.Xaml.Grid
         public static readonly DependencyProperty AutoGenerateColumnsProperty = Register<bool>(nameof(AutoGenerateColumns), true);
         public static readonly DependencyProperty AllowEditingProperty = Register<bool>(nameof(AllowEditing));
         public static readonly DependencyProperty ColumnsProperty = Register<ObservableCollection<GridColumn>>(nameof(Columns));
-        public static readonly DependencyProperty SelectionModeProperty = Register<GridSelectionMode>(nameof(SelectionMode), GridSelectionMode.Single);
-        public static readonly DependencyProperty SelectedItemProperty = Register<object>(nameof(SelectedItem), null, true);
         public static readonly DependencyProperty SelectedItemsProperty = Register<ObservableCollection<object>>(nameof(SelectedItems));
 
-        static DependencyProperty Register<T>(string name, object value = null, bool twoWay = false) =>
-            DependencyProperty.Register(name, typeof(T), typeof(SfDataGrid), new FrameworkPropertyMetadata(value ?? default(T),
-                twoWay ? FrameworkPropertyMetadataOptions.BindsTwoWayByDefault : FrameworkPropertyMetadataOptions.None));
+        static DependencyProperty Register<T>(string name, object value = null) =>
+            DependencyProperty.Register(name, typeof(T), typeof(SfDataGrid), new FrameworkPropertyMetadata(value ?? default(T)));
 
         public SfDataGrid()
         {
@@ -40,26 +35,19 @@ namespace Syncfusion.UI.Xaml.Grid
         public bool AutoGenerateColumns { get => (bool)GetValue(AutoGenerateColumnsProperty); set => SetValue(AutoGenerateColumnsProperty, value); }
         public bool AllowEditing { get => (bool)GetValue(AllowEditingProperty); set => SetValue(AllowEditingProperty, value); }
         public ObservableCollection<GridColumn> Columns { get => (ObservableCollection<GridColumn>)GetValue(ColumnsProperty); set => SetValue(ColumnsProperty, value); }
-        public GridSelectionMode SelectionMode { get => (GridSelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
-        public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
         public ObservableCollection<object> SelectedItems { get => (ObservableCollection<object>)GetValue(SelectedItemsProperty); set => SetValue(SelectedItemsProperty, value); }
-
-        public event EventHandler<GridSelectionChangedEventArgs> SelectionChanged;
 
         /// <summary>Selects every row of ItemsSource.</summary>
         public void SelectAll() => Select(ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>());
 
-        /// <summary>Clears the selection; with exceptCurrentRow the current item stays selected.</summary>
-        public void ClearSelections(bool exceptCurrentRow) =>
-            Select(exceptCurrentRow && SelectedItem != null ? new[] { SelectedItem } : new object[0]);
+        /// <summary>Clears the selection.</summary>
+        public void ClearSelections(bool exceptCurrentRow) => Select(new object[0]);
 
         void Select(System.Collections.Generic.IEnumerable<object> items)
         {
             var selected = SelectedItems ?? (SelectedItems = new ObservableCollection<object>());
             selected.Clear();
             foreach (var item in items.ToList()) selected.Add(item);
-            SelectedItem = selected.FirstOrDefault();
-            SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs());
         }
     }
 
