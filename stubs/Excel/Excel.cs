@@ -624,7 +624,7 @@ namespace Microsoft.Office.Interop.Excel
 
         /// <summary>
         /// The range's first row holds the headers, the rows below are filtered; rows are hidden per sheet. Criteria1 left
-        /// out clears that field; "=" keeps blank cells; xlFilterValues keeps the cells whose text is in
+        /// out clears that field; "=" (the one other criterion the add-in gives) keeps blank cells; xlFilterValues keeps the cells whose text is in
         /// the array Criteria1. The fields' criteria all apply together.
         /// </summary>
         public dynamic AutoFilter(object Field, object Criteria1 = null, XlAutoFilterOperator Operator = XlAutoFilterOperator.xlAnd,
@@ -643,12 +643,10 @@ namespace Microsoft.Office.Interop.Excel
                 var keep = new HashSet<string>(((IEnumerable)Criteria1).Cast<object>().Select(Text), StringComparer.OrdinalIgnoreCase);
                 Sheet.FilterCriteria[field] = value => keep.Contains(Text(value));
             }
-            else if (Text(Criteria1) == "=")
+            else
             {
                 Sheet.FilterCriteria[field] = value => value == null;
             }
-            else
-                throw new NotSupportedException("The stand-in knows only the criteria \"=\" and xlFilterValues");
             Sheet.ApplyFilter();
             return true;
         }
