@@ -143,9 +143,21 @@ namespace ExcelAddIn1.Control
             BackgroundWorker bgWorker = new BackgroundWorker();
 
             bgWorker.DoWork += new DoWorkEventHandler(OnExDEGAStart);
+            bgWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnExDEGAStartCompleted);
 
             bgWorker.RunWorkerAsync();
 
+        }
+
+        private void OnExDEGAStartCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+            {
+                MessageBox.Show(this, e.Error.ToString(), "ExSCEA");
+                this.Description = null;
+                IsStartEnabled = true;
+                IsUpdateEnabled = ExDEGAUpdater.UpdateCheck(Globals.ExDEGAAddIn.Version);
+            }
         }
 
         private void OnExDEGAStart(object sender, DoWorkEventArgs e)
@@ -179,6 +191,7 @@ namespace ExcelAddIn1.Control
 
             if (result == MessageBoxResult.Yes)
             {
+                testVersionUpdate = false;
                 BackgroundWorker bgWorker = new BackgroundWorker();
 
                 bgWorker.DoWork += new DoWorkEventHandler(OnExDEGAUpdate);
@@ -203,10 +216,12 @@ namespace ExcelAddIn1.Control
 
                 RemoveSetupFile();
 
-                RegistryKey regKey = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings\ZoneMap\Domains")
-                                                            .CreateSubKey("genereport.example")
-                                                            .CreateSubKey("www");
-                regKey.SetValue("http", 2);
+                using (RegistryKey domains = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings\ZoneMap\Domains"))
+                using (RegistryKey domain = domains.CreateSubKey("genereport.example"))
+                using (RegistryKey regKey = domain.CreateSubKey("www"))
+                {
+                    regKey.SetValue("http", 2);
+                }
 
                 SetupFileDownload(directoryPath, this.testVersionUpdate);
 
