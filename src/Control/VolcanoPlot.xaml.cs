@@ -209,18 +209,25 @@ namespace ExcelAddIn1.Control
                 MessageBox.Show("Please use [ID] number.");
             }
         }
+        /// <summary>
+        /// The list holds [ID] numbers, as for Add; each ID's label shows its gene symbol, or the
+        /// ID where the symbol is empty, so only those labels are deleted.
+        /// </summary>
         private void OnDeleteCommand(object sender, RoutedEventArgs e)
         {
-            scatterchart.Annotations.Clear();
-
             Debug.WriteLine("DeleteCommand");
             ViewModel.VolcanoPlotViewModel viewModel = DataContext as ViewModel.VolcanoPlotViewModel;
             string[] rowDelimiter = { "\r\n" };
             string[] genes = viewModel.GeneSelectList.Split(rowDelimiter, System.StringSplitOptions.RemoveEmptyEntries);
 
+            var report = Globals.ExDEGAAddIn.CurrentReport;
             foreach (string gene in genes)
             {
-                AnnotationDelete(gene);
+                foreach (var row in report.GetDataTable().Select($"([ID] = '{gene.Replace("'", "''")}')"))
+                {
+                    var symbol = row[report.GetGeneSymbol()] as string;
+                    AnnotationDelete(String.IsNullOrEmpty(symbol) ? gene : symbol);
+                }
             }
         }
         /// <summary>
@@ -252,16 +259,16 @@ namespace ExcelAddIn1.Control
 
             if (btn.Name == "upbutton")
             {
-                // The current value must match a ladder entry exactly as a float. If it matches
-                // none, IndexOf returns -1 and both directions land on 0.001.
-                var value = p.IndexOf(viewModel.pValue);
-                value = Math.Min(value + 1, p.Count - 1);
+                // The nearest entry above or below is taken, so a value between entries, e.g. 0.03,
+                // goes up to 0.05 and down to 0.01.
+                var value = p.FindIndex(v => v > viewModel.pValue);
+                value = value < 0 ? p.Count - 1 : value;
                 viewModel.pValue = p[value];
             }
             else
             {
-                var value = p.IndexOf(viewModel.pValue);
-                value = Math.Max(value - 1, 0);
+                var value = p.FindLastIndex(v => v < viewModel.pValue);
+                value = Math.Max(value, 0);
                 viewModel.pValue = p[value];
             }
         }
