@@ -370,20 +370,17 @@ namespace ExcelAddIn1.Controls
         }
 
         /// <summary>
-        /// A name is removed from the report and from the report's selection only while it is
-        /// ticked. Names that are not ticked are ignored.
+        /// A name is removed from the report, from the report's selection and from the ticked
+        /// names, ticked or not: the editor opened on a name clash edits an unticked group.
         /// </summary>
         private void DelGeneGroup(string delGroupName)
         {
-            if (selectedItems.Contains(delGroupName))
+            selectedItems.Remove(delGroupName);
+            switch (GroupType)
             {
-                selectedItems.Remove(delGroupName);
-                switch (GroupType)
-                {
-                    case 2: Report.DelGeneGroup2(delGroupName); Report.DelSelectGeneGroup2(delGroupName); break;
-                    case 3: Report.DelGeneGroup3(delGroupName); Report.DelSelectGeneGroup3(delGroupName); break;
-                    default: Report.DelGeneGroup(delGroupName); Report.DelSelectGeneGroup(delGroupName); break;
-                }
+                case 2: Report.DelGeneGroup2(delGroupName); Report.DelSelectGeneGroup2(delGroupName); break;
+                case 3: Report.DelGeneGroup3(delGroupName); Report.DelSelectGeneGroup3(delGroupName); break;
+                default: Report.DelGeneGroup(delGroupName); Report.DelSelectGeneGroup(delGroupName); break;
             }
         }
         
@@ -416,6 +413,12 @@ namespace ExcelAddIn1.Controls
 
         private void WorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, "ExSCEA", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                LoadQuickGO = false;
+                OpenAddQuickGO = Visibility.Hidden;
+            }
             ExDEGAEventManager.UpdateGeneGroupEvent?.Invoke();
         }
 
@@ -445,6 +448,7 @@ namespace ExcelAddIn1.Controls
                         if (string.IsNullOrEmpty(GOName))
                         {
                             MessageBox.Show("Please specify category name.", "ExSCEA", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                            LoadQuickGO = false;
                         }
                         else
                         {
@@ -456,6 +460,7 @@ namespace ExcelAddIn1.Controls
                                 }
                                 else
                                 {
+                                    LoadQuickGO = false;
                                     break;
                                 }
                             }
@@ -604,8 +609,9 @@ namespace ExcelAddIn1.Controls
         }
 
         /// <summary>
-        /// The empty-name and clash checks run only when the name was changed. The old group is
-        /// deleted before the new one is added, so an unchanged name never collides with itself.
+        /// The empty-name and clash checks run only when the name was changed; an empty symbol list
+        /// is refused before anything changes. The old group is deleted before the new one is
+        /// added, so an unchanged name never collides with itself.
         /// </summary>
         private void OnGroupEditOK(object sender, RoutedEventArgs e)
         {
@@ -622,6 +628,14 @@ namespace ExcelAddIn1.Controls
                     MessageBox.Show("The same category name exists.", "ExSCEA", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     return;
                 }
+            }
+
+            // The symbols are split on CRLF, ',' and '|' as AddGeneGroup does; with none left the
+            // old group is kept and the editor stays open.
+            if (IsNullOrEmpty(AddGeneSymbols.Replace(",", "").Replace("|", "")))
+            {
+                MessageBox.Show("Please add on gene symbol.", "ExSCEA", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                return;
             }
 
             DelGeneGroup(currentSelectGeneGroup);
@@ -671,6 +685,10 @@ namespace ExcelAddIn1.Controls
 
         private void WorkerCompleted2(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, "ExSCEA", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            }
             ExDEGAEventManager.UpdateGeneGroupEvent?.Invoke();
         }
 
@@ -711,7 +729,8 @@ namespace ExcelAddIn1.Controls
 
         /// <summary>
         /// The pathway window is modal. Its FormSendEvent stores the selection in datas, and
-        /// HumanProto runs on that value once the window closes.
+        /// HumanProto runs on that value once the window closes; a window closed without sending
+        /// imports nothing.
         /// </summary>
         public void Button_Click_2(object sender, RoutedEventArgs e)
         {
@@ -731,8 +750,12 @@ namespace ExcelAddIn1.Controls
             };
             myWindow.Content = control2;
 
+            datas = null;
             myWindow.ShowDialog();
-            HumanProto(datas);
+            if (datas != null)
+            {
+                HumanProto(datas);
+            }
         }
         private void DataAction(List<string> item)
         {
