@@ -87,8 +87,8 @@ namespace ExcelAddIn1.Controls
 
         private void OnAddButton(object sender, RoutedEventArgs e)
         {
-            // Both a chosen file and a name are required; otherwise nothing happens.
-            if (string.IsNullOrEmpty(_dataPath.Content.ToString()) || string.IsNullOrEmpty(_Name.Text)) return;
+            // A report, a chosen file and a name are required; otherwise nothing happens.
+            if (report == null || string.IsNullOrEmpty(_dataPath.Content.ToString()) || string.IsNullOrEmpty(_Name.Text)) return;
 
             if (report.AddGeneGroupWithQuickGo(_Name.Text, _dataPath.Content.ToString()))
             {
@@ -170,6 +170,8 @@ namespace ExcelAddIn1.Controls
         /// </summary>
         private void OnSelectDelete_Click(object sender, RoutedEventArgs e)
         {
+            if (report == null) return;
+
             foreach (var i in selectItems)
             {
                 report.DelGeneGroupWithQuickGo(i.GoName);
