@@ -280,7 +280,7 @@ namespace ExcelAddIn1.Controls {
                     // Freezing makes the bitmap immutable before encoding.
                     renderBitmap.Freeze();
 
-                    PngBitmapEncoder bitmapEncoder = new PngBitmapEncoder();
+                    JpegBitmapEncoder bitmapEncoder = new JpegBitmapEncoder();
                     bitmapEncoder.Frames.Add(BitmapFrame.Create(renderBitmap));
                     bitmapEncoder.Save(fs);
 
