@@ -122,7 +122,7 @@ namespace ExcelAddIn1.Controls
                     renderBitmap.Render(this);
                     renderBitmap.Freeze();
 
-                    PngBitmapEncoder bitmapEncoder = new PngBitmapEncoder();
+                    JpegBitmapEncoder bitmapEncoder = new JpegBitmapEncoder();
                     bitmapEncoder.Frames.Add(BitmapFrame.Create(renderBitmap));
                     bitmapEncoder.Save(fs);
                 }
