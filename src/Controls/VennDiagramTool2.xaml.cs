@@ -252,7 +252,7 @@ namespace ExcelAddIn1.Controls
             }
             catch(Exception ex)
             {
-
+                MessageBox.Show(ex.Message, "lordalor");
             }
         }
         public Action<IVennDiagramModel> OnView;
@@ -266,7 +266,7 @@ namespace ExcelAddIn1.Controls
             }
             catch(Exception ex)
             {
-
+                MessageBox.Show(ex.Message, "lordalor");
             }
         }
 
