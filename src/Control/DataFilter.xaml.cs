@@ -47,16 +47,17 @@ namespace ExcelAddIn1.Control
 
             var list = new List<float>(new float[] { 1e-3f, 5e-3f, 1e-2f, 5e-2f, 1e-1f, 0.5f, 1f });
 
+            // Steps to the nearest entry above or below, so a value between entries moves too.
             if (b.Name == "upbutton")
             {
-                var index = list.IndexOf(dc.pValue);
-                index = Math.Min(index + 1, list.Count - 1);
+                var index = list.FindIndex(v => v > dc.pValue);
+                index = index < 0 ? list.Count - 1 : index;
                 dc.pValue = list[index];
             }
             else
             {
-                var index = list.IndexOf(dc.pValue);
-                index = Math.Max(index - 1, 0);
+                var index = list.FindLastIndex(v => v < dc.pValue);
+                index = Math.Max(index, 0);
                 dc.pValue = list[index];
             }
         }
