@@ -161,7 +161,8 @@ namespace ExcelAddIn1.Controls
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show("매치되는 데이터가 없습니다.");
+                    // Only a missing first match is "no match"; any other error is shown as it is.
+                    MessageBox.Show(find == null ? "매치되는 데이터가 없습니다." : ex.Message);
                     return;
                 }
 
