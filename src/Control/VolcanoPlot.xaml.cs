@@ -210,8 +210,9 @@ namespace ExcelAddIn1.Control
             }
         }
         /// <summary>
-        /// The list holds [ID] numbers, as for Add; each ID's label shows its gene symbol, or the
-        /// ID where the symbol is empty, so only those labels are deleted.
+        /// The list holds [ID] numbers, as for Add: the 1-based row of the gene. Each ID's label
+        /// shows its gene symbol, or the ID where the symbol is empty; other text is matched as a
+        /// label. Only those labels are deleted.
         /// </summary>
         private void OnDeleteCommand(object sender, RoutedEventArgs e)
         {
@@ -221,13 +222,17 @@ namespace ExcelAddIn1.Control
             string[] genes = viewModel.GeneSelectList.Split(rowDelimiter, System.StringSplitOptions.RemoveEmptyEntries);
 
             var report = Globals.ExDEGAAddIn.CurrentReport;
+            var rows = report.GetDataTable().Rows;
+            int id;
             foreach (string gene in genes)
             {
-                foreach (var row in report.GetDataTable().Select($"([ID] = '{gene.Replace("'", "''")}')"))
+                var label = gene;
+                if (int.TryParse(gene, out id) && id >= 1 && id <= rows.Count)
                 {
-                    var symbol = row[report.GetGeneSymbol()] as string;
-                    AnnotationDelete(String.IsNullOrEmpty(symbol) ? gene : symbol);
+                    var symbol = rows[id - 1][report.GetGeneSymbol()] as string;
+                    label = String.IsNullOrEmpty(symbol) ? gene : symbol;
                 }
+                AnnotationDelete(label);
             }
         }
         /// <summary>
