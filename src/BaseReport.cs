@@ -638,7 +638,7 @@ namespace ExcelAddIn1
             {
                 ri.SetProperties(item.Key, JsonConvert.SerializeObject(item.Value));
             }
-            ExcelUtils.SetProperties(Sheet, "GeneGroupList_CT", JsonConvert.SerializeObject(geneGroupDict.Keys));
+            ExcelUtils.SetProperties(Sheet, "GeneGroupList", JsonConvert.SerializeObject(geneGroupDict.Keys));
 
             foreach (var item in geneGroupDict2)
             {
@@ -1067,7 +1067,7 @@ namespace ExcelAddIn1
                     // ends in a KeyNotFoundException from the last attempt.
                     try
                     {
-                        List<string> retlist = new List<string>(geneGroupDict2[name].GroupIDs2);
+                        List<string> retlist = new List<string>(geneGroupDict2[geneList[0]].GroupIDs2);
                         for (int i = 1; i < geneList.Count; i++)
                         {
                             name = geneList[i];
@@ -1084,7 +1084,7 @@ namespace ExcelAddIn1
                     }
                     catch
                     {
-                        List<string> retlist = new List<string>(geneGroupDict3[name].GroupIDs3);
+                        List<string> retlist = new List<string>(geneGroupDict3[geneList[0]].GroupIDs3);
                         for (int i = 1; i < geneList.Count; i++)
                         {
                             name = geneList[i];

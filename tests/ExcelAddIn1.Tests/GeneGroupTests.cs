@@ -41,6 +41,24 @@ namespace ExcelAddIn1.Tests
             Assert.Equal(new[] { "HV" }, JsonConvert.DeserializeObject<List<string>>(again.Info.GeneGroupList_HVG));
         }
 
+        class PlainReport : BaseReport
+        {
+            public PlainReport(ReportInfo ri) : base(ri) { }
+        }
+
+        [Fact]
+        public void TheBaseReportReadsBackTheGroupsItSaved()
+        {
+            var info = new ReportInfo(ReportSheet.Open());
+            var saved = new PlainReport(info);
+            saved.geneGroupDict.Add("Mine", new GeneGroupInfo { GroupName = "Mine", GroupIDs = new List<string> { "8" } });
+            saved.ApplyChangedReportData();
+
+            var again = new PlainReport(info);
+            again.GenerateReportData();
+            Assert.Equal(new[] { "Mine" }, again.geneGroupDict.Keys);
+        }
+
         [Fact]
         public void TickingAGroupInThePaneSelectsItInTheReportAndTellsTheVennTool()
         {
