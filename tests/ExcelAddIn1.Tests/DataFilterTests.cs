@@ -79,5 +79,13 @@ namespace ExcelAddIn1.Tests
             Assert.Equal(new[] { "C|0.956,T1|3.88,T2|2.318", "C|0.753,T1|0.724,T2|2.012" }, model.expressionInfos);
             Assert.Equal(new[] { "7.589,2.57", "0.98,2.393" }, model.foldchangeInfos);
         }
+
+        [Fact]
+        public void GeneGraphGivesNoValuesForKeyZero()
+        {
+            IReportGeneGraph report = ReportSheet.Load();
+            Assert.Equal("", report.GetExpressionValue("0"));
+            Assert.Equal("", report.GetFoldchange("0"));
+        }
     }
 }

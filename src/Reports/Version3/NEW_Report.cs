@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using System.Globalization;
 
 namespace ExcelAddIn1.Reports.Version3
 {
@@ -47,22 +48,26 @@ namespace ExcelAddIn1.Reports.Version3
 
             if (foldType == FoldType.Both)
             {
-                expression += "([" + sample + "_FC] > " + upfold.ToString() + "OR[" + sample + "_FC] < " + dnfold.ToString() + ")";
+                expression += "([" + sample + "_FC] > " + upfold.ToString(CultureInfo.InvariantCulture) + "OR[" + sample + "_FC] < " + dnfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
             else if (foldType == FoldType.Up)
             {
-                expression += "([" + sample + "_FC] > " + upfold.ToString() + ")";
+                expression += "([" + sample + "_FC] > " + upfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
             else if (foldType == FoldType.Dn)
             {
-                expression += "([" + sample + "_FC] < " + dnfold.ToString() + ")";
+                expression += "([" + sample + "_FC] < " + dnfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
 
             expression += " AND (";
-            expression += "[" + control + "_NRC_Log2] > " + normalizedRC.ToString();
+            expression += "[" + control + "_NRC_Log2] > " + normalizedRC.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + test + "_NRC_Log2] > " + normalizedRC.ToString();
+            expression += "[" + test + "_NRC_Log2] > " + normalizedRC.ToString(CultureInfo.InvariantCulture);
             expression += ")";
+            if (!float.IsNaN(pValue))
+            {
+                expression += " AND [" + sample + "_PV] < " + pValue.ToString(CultureInfo.InvariantCulture);
+            }
             return "(" + expression + ")";
         }
 
@@ -99,11 +104,11 @@ namespace ExcelAddIn1.Reports.Version3
 
             }
 
-            expression += "[" + sample + "_FC] > " + UpFoldChange.ToString();
+            expression += "[" + sample + "_FC] > " + UpFoldChange.ToString(CultureInfo.InvariantCulture);
             expression += " AND (";
-            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += ")";
             return expression;
         }
@@ -127,11 +132,11 @@ namespace ExcelAddIn1.Reports.Version3
                 expression += " AND ";
             }
 
-            expression += "[" + sample + "_FC] < " + DnFoldChange.ToString();
+            expression += "[" + sample + "_FC] < " + DnFoldChange.ToString(CultureInfo.InvariantCulture);
             expression += " AND (";
-            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += ")";
             return expression;
         }
@@ -156,11 +161,11 @@ namespace ExcelAddIn1.Reports.Version3
             float UpFoldChange = base.UPFoldchange;
             float NormaizedValue = base.NormalizedRC;
 
-            expression += "[" + sample + "_FC] > " + UpFoldChange.ToString();
+            expression += "[" + sample + "_FC] > " + UpFoldChange.ToString(CultureInfo.InvariantCulture);
             expression += " AND (";
-            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += ")";
             var list = new List<string>();
             string pk = string.Empty;
@@ -188,11 +193,11 @@ namespace ExcelAddIn1.Reports.Version3
             float DnFoldChange = base.DNFoldchange;
             float NormaizedValue = base.NormalizedRC;
 
-            expression += "[" + sample + "_FC] < " + DnFoldChange.ToString();
+            expression += "[" + sample + "_FC] < " + DnFoldChange.ToString(CultureInfo.InvariantCulture);
             expression += " AND (";
-            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += ")";
             var list = new List<string>();
             string pk = string.Empty;
@@ -220,11 +225,11 @@ namespace ExcelAddIn1.Reports.Version3
             float UpFoldChange = (float)options["FoldChange(Log2)"];
             float NormaizedValue = (float)options["ReadCount(Log2)"];
 
-            expression += "[" + sample + "_FC_Log2] > " + UpFoldChange.ToString();
+            expression += "[" + sample + "_FC_Log2] > " + UpFoldChange.ToString(CultureInfo.InvariantCulture);
             expression += " AND (";
-            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += ")";
             var list = new List<string>();
             string pk = string.Empty;
@@ -258,11 +263,11 @@ namespace ExcelAddIn1.Reports.Version3
             float DnFoldChange = (float)options["FoldChange(Log2)"];
             float NormaizedValue = (float)options["ReadCount(Log2)"];
 
-            expression = "[" + sample + "_FC_Log2] < " + DnFoldChange.ToString();
+            expression = "[" + sample + "_FC_Log2] < " + DnFoldChange.ToString(CultureInfo.InvariantCulture);
             expression += "AND (";
-            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + control + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString();
+            expression += "[" + test + "_NRC_Log2] > " + NormaizedValue.ToString(CultureInfo.InvariantCulture);
             expression += ")";
             var list = new List<string>();
             string pk = string.Empty;

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
+using System.Globalization;
 
 namespace ExcelAddIn1.Reports.Version3
 {
@@ -62,28 +63,28 @@ namespace ExcelAddIn1.Reports.Version3
             // Both keeps genes beyond either threshold.
             if (foldType == FoldType.Both)
             {
-                expression += "([" + sample + "_FC] > " + upfold.ToString() + "OR[" + sample + "_FC] < " + dnfold.ToString() + ")";
+                expression += "([" + sample + "_FC] > " + upfold.ToString(CultureInfo.InvariantCulture) + "OR[" + sample + "_FC] < " + dnfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
             else if (foldType == FoldType.Up)
             {
-                expression += "([" + sample + "_FC] > " + upfold.ToString() + ")";
+                expression += "([" + sample + "_FC] > " + upfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
             else if (foldType == FoldType.Dn)
             {
-                expression += "([" + sample + "_FC] < " + dnfold.ToString() + ")";
+                expression += "([" + sample + "_FC] < " + dnfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
 
             expression += " AND (";
-            expression += "[" + controlName + "_Avg_NRC_Log2] > " + value3.ToString();
+            expression += "[" + controlName + "_Avg_NRC_Log2] > " + value3.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + externalName + "_Avg_NRC_Log2] > " + value3.ToString();
+            expression += "[" + externalName + "_Avg_NRC_Log2] > " + value3.ToString(CultureInfo.InvariantCulture);
             expression += ")";
             
 
             // A NaN pValue leaves the p-value test out.
             if (!float.IsNaN(pValue))
             {
-                expression += " AND [" + sample + "_PV] < " + pValue.ToString();
+                expression += " AND [" + sample + "_PV] < " + pValue.ToString(CultureInfo.InvariantCulture);
             }
             expression = "(" + expression + ")";
             // Sits outside the parentheses, so a zero fold change is excluded whatever the other
@@ -126,15 +127,15 @@ namespace ExcelAddIn1.Reports.Version3
             float avgRC = this.NormalizedRC;
             float pValue = this.pValue;
 
-            expression += "[" + sample + "_FC] > " + foldchange.ToString();
+            expression += "[" + sample + "_FC] > " + foldchange.ToString(CultureInfo.InvariantCulture);
             expression += " AND (";
-            expression += "[" + controlName + "_Avg_NRC_Log2] > " + avgRC.ToString();
+            expression += "[" + controlName + "_Avg_NRC_Log2] > " + avgRC.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + externalName + "_Avg_NRC_Log2] > " + avgRC.ToString();
+            expression += "[" + externalName + "_Avg_NRC_Log2] > " + avgRC.ToString(CultureInfo.InvariantCulture);
             expression += ") AND [" + sample + "_FC] <> 0";
             if (!float.IsNaN(pValue))
             {
-                expression += " AND [" + sample + "_PV] < " + pValue.ToString();
+                expression += " AND [" + sample + "_PV] < " + pValue.ToString(CultureInfo.InvariantCulture);
             }
             var signGenes = new List<string>();
             var rows = this.table.Select(expression);
@@ -160,15 +161,15 @@ namespace ExcelAddIn1.Reports.Version3
             float foldchange = this.DNFoldchange;
             float avgRC = this.NormalizedRC;
             float pValue = this.pValue;
-            expression += "[" + sample + "_FC] < " + foldchange.ToString();
+            expression += "[" + sample + "_FC] < " + foldchange.ToString(CultureInfo.InvariantCulture);
             expression += " AND (";
-            expression += "[" + controlName + "_Avg_NRC_Log2] > " + avgRC.ToString();
+            expression += "[" + controlName + "_Avg_NRC_Log2] > " + avgRC.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + externalName + "_Avg_NRC_Log2] > " + avgRC.ToString();
+            expression += "[" + externalName + "_Avg_NRC_Log2] > " + avgRC.ToString(CultureInfo.InvariantCulture);
             expression += ") AND [" + sample + "_FC] <> 0";
             if (!float.IsNaN(pValue))
             {
-                expression += " AND [" + sample + "_PV] < " + pValue.ToString();
+                expression += " AND [" + sample + "_PV] < " + pValue.ToString(CultureInfo.InvariantCulture);
             }
             var signGenes = new List<string>();
             var rows = this.table.Select(expression);
@@ -196,15 +197,15 @@ namespace ExcelAddIn1.Reports.Version3
             float avgRC = 0.0f;
             float pValue = (float)options["pValue"];
 
-            expression += "[" + sample + "_FC_Log2] > " + foldchange.ToString();
+            expression += "[" + sample + "_FC_Log2] > " + foldchange.ToString(CultureInfo.InvariantCulture);
             expression += " AND (";
-            expression += "[" + controlName + "_Avg_NRC_Log2] > " + avgRC.ToString();
+            expression += "[" + controlName + "_Avg_NRC_Log2] > " + avgRC.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + externalName + "_Avg_NRC_Log2] > " + avgRC.ToString();
+            expression += "[" + externalName + "_Avg_NRC_Log2] > " + avgRC.ToString(CultureInfo.InvariantCulture);
             expression += ") AND [" + sample + "_FC] <> 0";
             if (!float.IsNaN(pValue))
             {
-                expression += " AND [" + sample + "_PV] < " + pValue.ToString();
+                expression += " AND [" + sample + "_PV] < " + pValue.ToString(CultureInfo.InvariantCulture);
             }
             var signGenes = new List<string>();
             var rows = this.table.Select(expression);
@@ -236,11 +237,11 @@ namespace ExcelAddIn1.Reports.Version3
             float avgRC = (float)options["ReadCount(Log2)"];
             float pValue = (float)options["pValue"];
 
-            expression = "[" + sample + "_FC_Log2] < " + foldchange.ToString();
+            expression = "[" + sample + "_FC_Log2] < " + foldchange.ToString(CultureInfo.InvariantCulture);
 
             if (!float.IsNaN(pValue))
             {
-                expression += " AND [" + sample + "_PV] < " + pValue.ToString();
+                expression += " AND [" + sample + "_PV] < " + pValue.ToString(CultureInfo.InvariantCulture);
             }
             var signGenes = new List<string>();
             var rows = this.table.Select(expression);
@@ -269,7 +270,7 @@ namespace ExcelAddIn1.Reports.Version3
         }
 
         /// <summary>
-        /// key is used as a one-based row index, as in GetExpressionValue. Negative keys give an
+        /// key is used as a one-based row index, as in GetExpressionValue. Keys below 1 give an
         /// empty string, and non-numeric text throws. Returns each comparison's FC joined by
         /// commas, e.g. "2,0.5".
         /// </summary>
@@ -277,7 +278,7 @@ namespace ExcelAddIn1.Reports.Version3
         {
             int innerValue = int.MinValue;
             innerValue = Convert.ToInt32(key);
-            if (innerValue >= 0)
+            if (innerValue > 0)
             {
                 var row = this.table.Rows[innerValue - 1];
                 var foldChangeList = new List<float>();
@@ -298,7 +299,7 @@ namespace ExcelAddIn1.Reports.Version3
         {
             int innerValue = int.MinValue;
             innerValue = Convert.ToInt32(key);
-            if (innerValue >= 0)
+            if (innerValue > 0)
             {
                 
                 // key 1 reads the first row.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using System.Globalization;
 
 namespace ExcelAddIn1.Reports.Version3
 {
@@ -141,7 +142,7 @@ namespace ExcelAddIn1.Reports.Version3
                                 // Positions are 1-based and stored as strings, so a p-value in the
                                 // first row gives "1".
                                 index++; //A행부터 반환됨
-                                if (Convert.ToDouble(pValue) < 0.05)
+                                if (pValue != null && Convert.ToDouble(pValue) < 0.05)
                                 {
                                     tempHVG.Add(index.ToString());
                                 }
@@ -150,9 +151,13 @@ namespace ExcelAddIn1.Reports.Version3
                         }
                     }
                     // These groups are derived on each first load rather than read back from the
-                    // workbook.
+                    // workbook. A sample compared with several others gets one group holding the
+                    // genes of all its p-value columns.
                     GeneGroupInfo3 geneGroupInfo_HVG = new GeneGroupInfo3(tempSample, tempHVG, System.Windows.Media.Colors.OrangeRed);
-                    geneGroupDict3.Add(tempSample, geneGroupInfo_HVG);
+                    if (geneGroupDict3.ContainsKey(tempSample))
+                        geneGroupDict3[tempSample].GroupIDs3 = geneGroupDict3[tempSample].GroupIDs3.Union(tempHVG).ToList();
+                    else
+                        geneGroupDict3.Add(tempSample, geneGroupInfo_HVG);
                 }
                 catch (Exception e)
                 {
@@ -247,21 +252,21 @@ namespace ExcelAddIn1.Reports.Version3
 
             if(foldType == FoldType.Both)
             {
-                expression += "([" + sample + "_FC] > " + upfold.ToString() + "OR[" + sample + "_FC] < " + dnfold.ToString() + ")";
+                expression += "([" + sample + "_FC] > " + upfold.ToString(CultureInfo.InvariantCulture) + "OR[" + sample + "_FC] < " + dnfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
             else if(foldType == FoldType.Up)
             {
-                expression += "([" + sample + "_FC] > " + upfold.ToString() + ")";
+                expression += "([" + sample + "_FC] > " + upfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
             else if(foldType == FoldType.Dn)
             {
-                expression += "([" + sample + "_FC] < " + dnfold.ToString() + ")";
+                expression += "([" + sample + "_FC] < " + dnfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
 
             expression += " AND (";
-            expression += "[" + control + "_NRC_Log2] > " + normalizedRC.ToString();
+            expression += "[" + control + "_NRC_Log2] > " + normalizedRC.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + test + "_NRC_Log2] > " + normalizedRC.ToString();
+            expression += "[" + test + "_NRC_Log2] > " + normalizedRC.ToString(CultureInfo.InvariantCulture);
             expression += ")";
             // The trailing clause drops rows whose fold change is exactly zero.
             return "(" + expression + ") AND [" + sample + "_FC] <> 0";
@@ -358,8 +363,8 @@ namespace ExcelAddIn1.Reports.Version3
         }
 
         /// <summary>
-        /// Rows are keyed here by DataRow's internal ObjectID, read through reflection, not by
-        /// PrimaryKey. UserInfo.FindIDS is set in both branches, and can be empty or null.
+        /// Rows are keyed by PrimaryKey, as in Update. UserInfo.FindIDS is set in both branches,
+        /// and can be empty or null.
         /// </summary>
         public override void Filter(string expression)
         {
@@ -375,11 +380,7 @@ namespace ExcelAddIn1.Reports.Version3
 
             for (int i = 0; i < rows.Length; ++i)
             {
-                System.Reflection.FieldInfo info = typeof(DataRow).GetField("ObjectID",
-                      System.Reflection.BindingFlags.NonPublic |
-                      System.Reflection.BindingFlags.Instance);
-                int ii = (int)info.GetValue(rows[i]);
-                pk = ii.ToString();  //발현이 되어있다고 해도 Unigene 이름이 같지 않는 경우 이슈가 발생할 수 있으니,, (한 셀안에 숫자가 2개 있는 경우 등등,,)  데이터 자체 ID로 하기
+                pk = rows[i][base.PrimaryKey] as string;
                 ids.Add(pk); 
             }
 

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json;
 using System.Windows.Forms;
+using System.Globalization;
 
 namespace ExcelAddIn1.Reports.Version4
 {
@@ -226,21 +226,21 @@ namespace ExcelAddIn1.Reports.Version4
 
             if (foldType == FoldType.Both)
             {
-                expression += "([" + sample + "_FC]" + " > " + upfold.ToString() + "OR[" + sample + "_FC]" + " < " + dnfold.ToString() + ")";
+                expression += "([" + sample + "_FC]" + " > " + upfold.ToString(CultureInfo.InvariantCulture) + "OR[" + sample + "_FC]" + " < " + dnfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
             else if (foldType == FoldType.Up)
             {
-                expression += "([" + sample + "_FC]" + " > " + upfold.ToString() + ")";
+                expression += "([" + sample + "_FC]" + " > " + upfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
             else if (foldType == FoldType.Dn)
             {
-                expression += "([" + sample + "_FC]" + " < " + dnfold.ToString() + ")";
+                expression += "([" + sample + "_FC]" + " < " + dnfold.ToString(CultureInfo.InvariantCulture) + ")";
             }
 
             expression += " AND (";
-            expression += "[" + control_name + "_NRC_Log2]" + " > " + normalizedRC.ToString();
+            expression += "[" + control_name + "_NRC_Log2]" + " > " + normalizedRC.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + external_name + "_NRC_Log2]" + " > " + normalizedRC.ToString();
+            expression += "[" + external_name + "_NRC_Log2]" + " > " + normalizedRC.ToString(CultureInfo.InvariantCulture);
             expression += ")";
 
             return "(" + expression + ") AND [" + sample + "_FC] <> 0";
@@ -346,10 +346,8 @@ namespace ExcelAddIn1.Reports.Version4
             rows = this.table.Select(expression);
             for (int index = 0; index < rows.Length; index++)
             {
-                // Keys here are DataRow's non-public ObjectID, read through reflection and turned
-                // into strings. They are not the PrimaryKey column used by Update.
-                FieldInfo fieldInfo = typeof(DataRow).GetField("ObjectID", BindingFlags.Instance | BindingFlags.NonPublic);
-                key = ((int)fieldInfo.GetValue(rows[index])).ToString();
+                // Keys are the PrimaryKey column, as in Update, the gene groups and FilterWithKey.
+                key = rows[index][this.PrimaryKey] as string;
                 ids.Add(key);
             }
 
