@@ -49,14 +49,16 @@ namespace ExcelAddIn1
         {
             get
             {
-                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\Excel\Addins\ExSCEA");
-                if (key != null)
+                using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\Excel\Addins\ExSCEA"))
                 {
-                    var friendlyName = key.GetValue("FriendlyName") as string;
-                    return friendlyName.Remove(0, "ExSCEA ".Length);
+                    if (key != null)
+                    {
+                        var friendlyName = key.GetValue("FriendlyName") as string;
+                        return friendlyName.Remove(0, "ExSCEA ".Length);
+                    }
+                    else
+                        return "1.0.0.0";
                 }
-                else
-                    return "1.0.0.0";
             }
         }
         #endregion
@@ -167,7 +169,7 @@ namespace ExcelAddIn1
         /// <param name="Cancel"></param>
         private void Application_WorkbookBeforeClose(Workbook Wb, ref bool Cancel)
         {
-            CurrentReport?.Sheet.Protect(Password: SheetPassword, UserInterfaceOnly: true, AllowFormattingColumns: true, AllowSorting: true, AllowFiltering: true);
+            GetReport(Wb.Name)?.Sheet.Protect(Password: SheetPassword, UserInterfaceOnly: true, AllowFormattingColumns: true, AllowSorting: true, AllowFiltering: true);
         }
         #endregion
 
@@ -190,8 +192,13 @@ namespace ExcelAddIn1
             string sheetName = $"{e.Name}|GoToolPane";
 
             int key = sheetName.GetHashCode();
+            if (paneDict.ContainsKey(key))
+                CustomTaskPanes.Remove(paneDict[key]);
             paneDict.Remove(key);
-            paneDict.Remove($"{e.Name}|GoAnalysisPane".GetHashCode());
+            key = $"{e.Name}|GoAnalysisPane".GetHashCode();
+            if (paneDict.ContainsKey(key))
+                CustomTaskPanes.Remove(paneDict[key]);
+            paneDict.Remove(key);
         }
         #endregion
 
@@ -300,9 +307,12 @@ namespace ExcelAddIn1
             }
 
             // 서식변경
-            dynamic tmp = Application.ActiveSheet;
-            Worksheet wb = tmp;
-            wb.Unprotect(SheetPassword);
+            if (currentReport != null)
+            {
+                dynamic tmp = Application.ActiveSheet;
+                Worksheet wb = tmp;
+                wb.Unprotect(SheetPassword);
+            }
         }
         #endregion
 

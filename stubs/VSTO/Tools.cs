@@ -139,6 +139,13 @@ namespace Microsoft.Office.Tools
             return pane;
         }
 
+        // Takes the pane out of the collection and disposes it.
+        public bool Remove(CustomTaskPane customTaskPane)
+        {
+            customTaskPane.Dispose();
+            return panes.Remove(customTaskPane);
+        }
+
         public void BeginInit() { }
         public void EndInit() { }
 

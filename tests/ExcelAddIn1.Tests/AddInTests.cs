@@ -97,6 +97,51 @@ namespace ExcelAddIn1.Tests
             Assert.Equal("([G1] = 'O' AND [G2] = 'O')", report.GetGOFilterExpression(new List<string> { "G1", "G2" }, FilterType.AND));
         }
 
+        class PlainV4Report : Reports.Version4.Report
+        {
+            public PlainV4Report(ReportInfo ri) : base(ri) { }
+        }
+
+        [Fact]
+        public void ThresholdsGoIntoExpressionsWithAPointWhateverTheCulture()
+        {
+            var report = ReportSheet.Load();
+            Func<List<object>> select = () => report.GetDataTable().Select(report.GetSignificantExpression("T1/C", 2, 0.5f, 1.5f, 0.05f, FoldType.Both)).Select(r => r["ID"]).ToList();
+            var expected = select();
+            Assert.NotEmpty(expected);
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(expected, select());
+                Assert.Equal("(([T1/C_FC] > 2OR[T1/C_FC] < 0.5) AND ([C_NRC_Log2] > 1.5 OR [T1_NRC_Log2] > 1.5)) AND [T1/C_FC] <> 0",
+                    new PlainV4Report(report.Info).GetSignificantExpression("T1/C", 2, 0.5f, 1.5f, 0.05f, FoldType.Both));
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        }
+
+        [Fact]
+        public void TheNewReportsSignificanceTestsThePValue()
+        {
+            var report = new NEW_Report(new ReportInfo(ReportSheet.Open()));
+            Assert.Equal("(([T1/C_FC] > 2) AND ([C_NRC_Log2] > 1 OR [T1_NRC_Log2] > 1) AND [T1/C_PV] < 0.05)",
+                report.GetSignificantExpression("T1/C", 2, 0.5f, 1, 0.05f, FoldType.Up));
+        }
+
+        [Fact]
+        public void FilterKeysTheRowsItFindsByTheirId()
+        {
+            var book = ReportSheet.Open();
+            var singleCell = new Reports.Version4.SingleCell(new ReportInfo(book));
+            singleCell.GenerateReportData();
+            foreach (BaseReport report in new BaseReport[] { ReportSheet.Load(), singleCell })
+            {
+                try { report.Filter("[T1/C_FC] > 30"); }
+                catch (NullReferenceException) { } // FilterWithKey(string[]) then reads ObjectID, which Mono lacks
+                Assert.Equal(new[] { "19" }, report.UserInfo.FindIDS);
+            }
+        }
+
         [Fact]
         public void SelectedGroupsCombineTheirIdsByAndOr()
         {
@@ -115,6 +160,13 @@ namespace ExcelAddIn1.Tests
             report.RemoveAllSelectGeneGroup();
             Assert.Equal(0, report.SelectedGeneGroupCount);
             Assert.Null(report.GetGeneListWithSelectGeneGroup(FilterType.AND));
+        }
+
+        [Fact]
+        public void GroupsFromDifferentListsDoNotCombine()
+        {
+            var report = ReportSheet.Load();
+            Assert.Throws<KeyNotFoundException>(() => report.GetGeneListWithSelectGeneGroup(new List<string> { "Apoptosis", "B cell" }, FilterType.AND));
         }
 
         [Fact]
@@ -180,12 +232,14 @@ namespace ExcelAddIn1.Tests
         {
             var book = ReportSheet.Open();
             string[] keys = { book.Name + "|GoToolPane", book.Name + "|GoAnalysisPane" };
-            // The panes host WPF, which Mono can't run: their entries are made without them.
+            // The panes host WPF, which Mono can't run: their entries are made with plain controls.
             var panes = (Dictionary<int, Microsoft.Office.Tools.CustomTaskPane>)typeof(ExDEGAAddIn).GetField("paneDict", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ReportSheet.AddIn);
             foreach (var key in keys)
-                panes[key.GetHashCode()] = null;
+                panes[key.GetHashCode()] = ReportSheet.AddIn.CustomTaskPanes.Add(new System.Windows.Forms.UserControl(), " ", null);
+            var added = keys.Select(key => panes[key.GetHashCode()]).ToList();
             book.Close();
             Assert.DoesNotContain(keys, key => panes.ContainsKey(key.GetHashCode()));
+            Assert.DoesNotContain(ReportSheet.AddIn.CustomTaskPanes, added.Contains);
         }
 
         [Fact]
