@@ -35,9 +35,9 @@ namespace ExcelAddIn1
                 // A read failure shows a message and returns an empty list.
                 MessageBox.Show(iex.Message, "GO");
             }
-            catch (ArgumentException)
+            catch (ArgumentException aex)
             {
-                MessageBox.Show("Dot Net Perls is awesome.", "Important Message");
+                MessageBox.Show(aex.Message, "GO");
             }
             return geneSymbols;
         }

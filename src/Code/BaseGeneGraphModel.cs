@@ -37,9 +37,9 @@ namespace ExcelAddIn1.Code
         public List<string> expressionInfos = new List<string>();
         public void AddGene(string addGeneSymbol)
         {
-            if (!geneSymbols.Contains(addGeneSymbol))
+            var symbol = ReportData.GetGeneSymbolWithID(addGeneSymbol);
+            if (!geneSymbols.Contains(symbol))
             {
-                var symbol = ReportData.GetGeneSymbolWithID(addGeneSymbol);
                 geneSymbols.Add(symbol);
                 expressionInfos.Add(controller.GetExpressionValue(addGeneSymbol));
                 foldchangeInfos.Add(controller.GetFoldchange(addGeneSymbol));

@@ -13,6 +13,11 @@ namespace ExcelAddIn1.Models.Version3
             if (report is IReportVennController_3)
             {
                 var controller = report as IReportVennController_3;
+                if (samples.Length > 4)
+                {
+                    MessageBox.Show("Please select min. of 2 to max. of 4.");
+                    return;
+                }
                 sampleNames = new List<string>(samples);
                 var dt = controller.GetDataTable();
                 int j = 0;
