@@ -24,7 +24,8 @@ namespace ExcelAddIn1
 
         /// <summary>
         /// Returns false when the sheet matches neither header layout. Returns true once the
-        /// properties are written and the helper sheets are deleted.
+        /// properties are written and the helper sheets are deleted. A gene row that cannot be
+        /// stored throws before any property is written.
         /// </summary>
         public bool Make()
         {
@@ -268,8 +269,8 @@ namespace ExcelAddIn1
                 }
             }
 
-            // Any exception ends the loop. Rows added so far stay in the returned table and the
-            // remaining genes are dropped.
+            // Any exception ends the loop; it is shown and passed on, so Make writes no property
+            // and deletes no helper sheet from a partial table.
             try
             {
                 for (int i = 0; i < geneSymbols.Count; i++)
@@ -318,6 +319,7 @@ namespace ExcelAddIn1
             }catch(Exception e)
             {
                 System.Windows.Forms.MessageBox.Show(e.ToString());
+                throw;
             }
 
             return table;
