@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using ExcelAddIn1.Models;
 using Xunit;
@@ -46,6 +48,18 @@ namespace ExcelAddIn1.Tests
             Assert.Equal(3, venn.GetUpCount(""));
             Assert.Equal(1, venn.GetContraCount(""));
             Assert.Equal(7, venn.GetAllGenes("").Count);
+        }
+
+        [Fact]
+        public void ASamplesUpAndDownGenesAreKeyedByIdAsTheGroupsAre()
+        {
+            IReportVennController_3 report = ReportSheet.Load();
+            var options = new Hashtable { ["FoldChange(Log2)"] = 1f, ["ReadCount(Log2)"] = 0f, ["pValue"] = 0.05f };
+            // Up: IDs 2, 8 and 12, of which Cell cycle (2, 3, 4) holds 2.
+            Assert.Equal(new[] { "2" }, report.GetUp("T1/C", new List<string> { "Cell cycle" }, FilterType.OR, options));
+            options["FoldChange(Log2)"] = -1f;
+            // Down: IDs 3, 7, 11, 15 and 18, of which Apoptosis (1, 5, 6, 7) holds 7.
+            Assert.Equal(new[] { "7" }, report.GetDn("T1/C", new List<string> { "Apoptosis" }, FilterType.OR, options));
         }
     }
 }

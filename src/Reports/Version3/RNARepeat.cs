@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Globalization;
@@ -184,7 +183,7 @@ namespace ExcelAddIn1.Reports.Version3
         }
 
         /// <summary>
-        /// Returns each row's key as Report.Filter reads it, the DataRow's ObjectID. Fold change is
+        /// Returns each row's key as Report.Filter reads it, its PrimaryKey (ID). Fold change is
         /// tested on the log2 column, and the read-count threshold is fixed at 0. options must hold
         /// float values for "FoldChange(Log2)" and "pValue"; the default null throws.
         /// </summary>
@@ -211,10 +210,7 @@ namespace ExcelAddIn1.Reports.Version3
             var rows = this.table.Select(expression);
             for (int i = 0; i < rows.Length; i++)
             {
-                // Reads the non-public ObjectID field of DataRow through reflection.
-                var fieldInfo = typeof(DataRow).GetField("ObjectID", BindingFlags.Instance | BindingFlags.NonPublic);
-                int innerValue = (int)fieldInfo.GetValue(rows[i]);
-                signGenes.Add(innerValue.ToString());
+                signGenes.Add(rows[i][this.PrimaryKey] as string);
             }
             // An empty ids list skips the gene-group filter.
             if (ids.Count > 0)
@@ -247,9 +243,7 @@ namespace ExcelAddIn1.Reports.Version3
             var rows = this.table.Select(expression);
             for (int i = 0; i < rows.Length; i++)
             {
-                var fieldInfo = typeof(DataRow).GetField("ObjectID", BindingFlags.Instance | BindingFlags.NonPublic);
-                int innerValue = (int)fieldInfo.GetValue(rows[i]);
-                signGenes.Add(innerValue.ToString());
+                signGenes.Add(rows[i][this.PrimaryKey] as string);
             }
             if (ids.Count > 0)
             {
