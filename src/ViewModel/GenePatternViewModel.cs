@@ -50,8 +50,9 @@ namespace ExcelAddIn1.ViewModel
 
         public void DelCondition()
         {
-            // One comparison needs two conditions.
-            if (Conditions.Count == 2)
+            // One comparison needs two conditions; with fewer than two samples the list holds
+            // fewer still, and none is deleted.
+            if (Conditions.Count <= 2)
             {
                 MessageBox.Show("더이상 조건을 삭제 할 수 없습니다.");
             }
