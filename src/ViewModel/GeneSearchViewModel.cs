@@ -20,7 +20,7 @@ namespace ExcelAddIn1.ViewModel
             set
             {
                 this.search = value;
-                this.RaisePropertyChanged("GeneSearch");
+                this.RaisePropertyChanged("KeySearch");
             }
         }
         public void Search()

@@ -20,7 +20,9 @@ namespace ExcelAddIn1.ViewModel
     {
         private List<string> compares;
         private List<string> samples;
-        public ObservableCollection<ElementModel> ExportElements { get; set; }
+        // Empty until the constructor lists the report's comparisons, so a constructor that
+        // fails (no report open) leaves nothing to tick instead of no list.
+        public ObservableCollection<ElementModel> ExportElements { get; set; } = new ObservableCollection<ElementModel>();
         private bool isSelectAll;
         /// <summary>
         /// Ticks or clears every element of the list.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
@@ -67,6 +68,23 @@ namespace ExcelAddIn1.Tests
                 table.Rows.Add(fold);
             typeof(HeatmapViewModel).GetMethod("CalculateFoldchange2", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(export, new object[] { table });
             Assert.Equal(new object[] { "#FF0000,black", "#FF6347,black", ".", "#87CEEB,black", "#1E90FF,black" }, table.AsEnumerable().Select(r => r[0]));
+        }
+
+        [Fact]
+        public void ExportWithNoReportOpenHasNothingTicked()
+        {
+            ReportSheet.Open();
+            Assert.False(new HeatmapViewModel().IsSelectedElement());
+        }
+
+        [Fact]
+        public void GeneSearchTellsItsViewOfANewKeyword()
+        {
+            var search = new GeneSearchViewModel();
+            var changed = new List<string>();
+            search.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            search.KeySearch = "TP53";
+            Assert.Equal(new[] { "KeySearch" }, changed);
         }
 
         [Fact]
