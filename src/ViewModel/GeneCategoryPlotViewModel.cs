@@ -117,10 +117,9 @@ namespace ExcelAddIn1.ViewModel
                     dt_full.Rows[k]["ID"] = ids[k];
                 }
 
-                // CopyToDataTable throws when no row's ID is in FindIDS. The catch at the end then
-                // ends the constructor, so this section's collections stay empty and the cell type
-                // and HVG sets stay null.
-                var dt = dt_full.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).CopyToDataTable();
+                // The found rows, none when no row's ID is in FindIDS (no search run yet), where
+                // CopyToDataTable would throw and end the constructor in its catch.
+                var dt = dt_full.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).ToArray();
                 var foldvalue = report.UserInfo.FoldValue;
                 // The down cutoff is the reciprocal of the up cutoff, so FoldValue 2 means up when
                 // above 2 and down when below 0.5. With a FoldValue above 1 no row can pass both
@@ -237,7 +236,7 @@ namespace ExcelAddIn1.ViewModel
 
                 // The ID filter reads FindIDS from report, not report_CT. Both come from
                 // CurrentReport.
-                var dt_CT = dt_full_CT.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).CopyToDataTable();
+                var dt_CT = dt_full_CT.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).ToArray();
                 var foldvalue_CT = report_CT.UserInfo.FoldValue;
                 var fold_CT = 1.0f / report_CT.UserInfo.FoldValue;
                 List<string> keys_down_CT = null;
@@ -332,7 +331,7 @@ namespace ExcelAddIn1.ViewModel
                     dt_full_HVG.Rows[k]["ID"] = ids_HVG[k];
                 }
 
-                var dt_HVG = dt_full_HVG.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).CopyToDataTable();
+                var dt_HVG = dt_full_HVG.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).ToArray();
                 var foldvalue_HVG = report_HVG.UserInfo.FoldValue;
                 var fold_HVG = 1.0f / report_HVG.UserInfo.FoldValue;
                 List<string> keys_down_HVG = null;

@@ -42,5 +42,16 @@ namespace ExcelAddIn1.Tests
             new GeneCategoryPlotViewModel();
             Assert.Equal(Enumerable.Range(1, 20).Select(i => i.ToString()), report.GetDataTable().AsEnumerable().Select(r => r["ID"]));
         }
+
+        [Fact]
+        public void GeneCategoryPlotBeforeAnySearchStillCountsEachCellType()
+        {
+            var report = ReportSheet.Load();
+            // No gene passes: the up and down keys come from DataRow's ObjectID, which Mono lacks.
+            report.UserInfo.FilterSamples = new List<string> { "T1/C" };
+            report.UserInfo.FoldValue = 1000;
+            var model = new GeneCategoryPlotViewModel();
+            Assert.Equal(new[] { "T cell", "B cell" }, model.Data_CT.Select(d => d.Category_CT));
+        }
     }
 }
