@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 namespace ExcelAddIn1.ViewModel
@@ -35,8 +36,8 @@ namespace ExcelAddIn1.ViewModel
                     string str = val.ToString();
                     objectIds.Add(str);
                 }
-                // copyTable is the same DataTable object as reportTable, so the column and rows
-                // added below change the report's own table.
+                // copyTable is the same DataTable object as reportTable, so the column added below
+                // changes the report's own table.
                 var copyTable = reportTable;
                 var columnNames = reportTable.Columns.Cast<DataColumn>().Select(dc => dc.ColumnName).ToArray();
 
@@ -49,10 +50,9 @@ namespace ExcelAddIn1.ViewModel
                 copyTable.Columns.Add(parentColumn);
                 for (int i = 0; i < objectIds.Count; i++)
                 {
-                    // Each appended row carries only its ID, and every other column stays DBNull.
-                    row = copyTable.NewRow();
+                    // Each row gets its own ID; objectIds was read in the same row order.
+                    row = copyTable.Rows[i];
                     row[parentColumn] = objectIds[i];
-                    copyTable.Rows.Add(row);
                 }
 
                 int cnt = 0;
@@ -63,11 +63,11 @@ namespace ExcelAddIn1.ViewModel
 
                 var columnNames1 = copyTable.Columns.Cast<DataColumn>().Select(dc => dc.ColumnName).ToArray();
 
-                // CopyToDataTable throws when no row's ID is in FindIDS. The constructor then ends
-                // in the catch with empty chart collections.
-                DataTable hybridTable = copyTable.AsEnumerable()
+                // The found rows, none when no row's ID is in FindIDS, where CopyToDataTable would
+                // throw and end the constructor in the catch with empty chart collections.
+                DataRow[] hybridTable = copyTable.AsEnumerable()
                    .Where(r => report.UserInfo.FindIDS.Contains(r["ID"]))
-                   .CopyToDataTable();
+                   .ToArray();
                 // Filtered Data일때의 Cell Type 계산 (아마도?)
                 float foldUp = report.UserInfo.FoldValue;
                 // Up means a fold change above FoldValue and down means below its reciprocal. For
@@ -86,7 +86,7 @@ namespace ExcelAddIn1.ViewModel
                     // Conditions are joined with AND, so a gene counts only if every filter sample
                     // passes. With no filter samples the expression stays empty, and Select
                     // returns every row.
-                    queryString += "([" + selectedSample + "_FC] > " + foldUp.ToString() + ")";
+                    queryString += "([" + selectedSample + "_FC] > " + foldUp.ToString(CultureInfo.InvariantCulture) + ")";
                 }
                 cnt = 0;
                 foreach (DataRow dr in reportTable.Rows)
@@ -110,7 +110,7 @@ namespace ExcelAddIn1.ViewModel
                         queryString += " AND ";
                     }
 
-                    queryString += "([" + selectedSample + "_FC] < " + foldDn.ToString() + ")";
+                    queryString += "([" + selectedSample + "_FC] < " + foldDn.ToString(CultureInfo.InvariantCulture) + ")";
                 }
                 filteredRows = copyTable.Select(queryString);
                 dnGenes = filteredRows.AsEnumerable().Select(r => r.Field<string>(report.PrimaryKey)).ToList<string>();
@@ -129,7 +129,7 @@ namespace ExcelAddIn1.ViewModel
                 float maxValue = 0.0f;
                 foreach (string celltype in report.CellType)
                 {
-                    geneList = report.GetGeneListWithGeneGroup(celltype);
+                    geneList = report.GetGeneListWithGeneGroup2(celltype);
                     // Intersect compares strings exactly and drops duplicates from the group's
                     // gene list.
                     upGenes2 = geneList.Intersect(upGenes).ToList();
@@ -158,7 +158,7 @@ namespace ExcelAddIn1.ViewModel
             }
         }
         /// <summary>
-        /// Clears all three group lists, then selects the gene group whose name equals the slice's
+        /// Clears all three group lists, then selects the cell type whose name equals the slice's
         /// category, which reruns Filter.
         /// </summary>
         internal void PieChart_Selected(ChartSegment selectedSegment)
@@ -170,7 +170,7 @@ namespace ExcelAddIn1.ViewModel
             Debug.WriteLine(data.Category);
 
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select(data.Category);
+            report.UserInfo.GeneGroupViewModel.Select2(data.Category);
         }
         public void BarChard_UpSelected(ChartSegment selectedSegment)
         {
@@ -179,8 +179,8 @@ namespace ExcelAddIn1.ViewModel
             if (data == null) return;
 
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select(data.Category);
-            // Runs after Select, so the key filter with this category's up genes is applied last.
+            report.UserInfo.GeneGroupViewModel.Select2(data.Category);
+            // Runs after Select2, so the key filter with this category's up genes is applied last.
             report.FilterWithKey(data.UpGenes.ToArray(), true);
         }
         public void BarChard_DownSelected(ChartSegment selectedSegment)
@@ -190,7 +190,7 @@ namespace ExcelAddIn1.ViewModel
             if (data == null) return;
 
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select(data.Category);
+            report.UserInfo.GeneGroupViewModel.Select2(data.Category);
             // Same order as the up handler, using the down genes.
             report.FilterWithKey(data.DownGenes.ToArray(), true);
         }
