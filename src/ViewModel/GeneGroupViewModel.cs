@@ -372,22 +372,22 @@ namespace ExcelAddIn1.ViewModel
             }
 
 
-            // Priority is gene group, then HVG, then cell type. The field is assigned rather than
-            // the property because the Type setter would call Filter again. Afterwards Type reads
-            // whichever value was chosen.
+            // Priority is gene group, then HVG, then cell type. The chosen value goes to the
+            // report only, so each list keeps its own type.
+            int filterType;
             if (selectedItem > 0)
             {
-                type = Type;
+                filterType = Type;
             }
             else if (selectedItem_HVG > 0)
             {
-                type = Type1;
+                filterType = Type1;
             }
             else if (selectedItem_CT > 0)
-                type = Type2;
+                filterType = Type2;
             else
-                type = Type;
-            report.GeneGroupFilterType = (FilterType)type;
+                filterType = Type;
+            report.GeneGroupFilterType = (FilterType)filterType;
            
 
             // Stays null until a data filter view model registers itself.

@@ -65,6 +65,16 @@ namespace ExcelAddIn1.Tests
         }
 
         [Fact]
+        public void TickingACellTypeKeepsTheGeneGroupsOwnFilterType()
+        {
+            var report = ReportSheet.Load();
+            var pane = new ViewModel.GeneGroupViewModel { Type = (int)FilterType.OR, Type2 = (int)FilterType.AND };
+            pane.GridItems_CT.Single(item => item.Name == "B cell").IsSelected = true;
+            Assert.Equal(FilterType.AND, report.GeneGroupFilterType);
+            Assert.Equal((int)FilterType.OR, pane.Type);
+        }
+
+        [Fact]
         public void AQuickGoFileBecomesAGeneCategoryOfTheRowsOfItsSymbols()
         {
             var report = ReportSheet.Load();
