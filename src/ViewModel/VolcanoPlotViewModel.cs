@@ -11,6 +11,7 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Diagnostics;
+using System.Globalization;
 using System.Windows.Data;
 using ExcelAddIn1.Common;
 using ExcelAddIn1.ViewModel;
@@ -238,14 +239,10 @@ namespace ExcelAddIn1.ViewModel
                 foreach (var cmp in report.Compares)
                 {
                     array.Add(new CompareEntry(cmp));
-                    string ctl_nm = cmp.Split('/')[0];
-                    ctl_nm = cmp.Split('/')[0];
-                    // Keeps the text before the first '/' and drops its last character: "A / B"
-                    // gives "A ". If a compare has no '/', the whole name loses its last
-                    // character.
-                    ctl_nm = ctl_nm.Substring(0, ctl_nm.Length - 1);
+                    // A compare is "test / control": "T1 / C" gives control "C" and test "T1".
+                    string ctl_nm = report.GetControlName(cmp);
                     array2.Add(new ControlEntry(ctl_nm));
-                    array3.Add(new TestEntry(ctl_nm));
+                    array3.Add(new TestEntry(report.GetExternalName(cmp)));
                 }
                 compareEntries = new CollectionView(array);
                 control = new CollectionView(array2);
@@ -274,19 +271,11 @@ namespace ExcelAddIn1.ViewModel
             int c = 0;
             foreach (DataRow row in dt.Rows)
             {
-                // Rows passed over here leave c unchanged.
-                if(c == 19312) 
-                {
-                   
-                }
-                else 
-                { 
                 object val = row[compare + "_FC_Log2"];
                 // Unboxing needs a double column; DBNull or another numeric type throws
                 // InvalidCastException.
                 Xlist.Add((double)val);
-                    c++;
-                }
+                c++;
             }
 
             // Min and Max throw InvalidOperationException when the table has no rows.
@@ -303,17 +292,10 @@ namespace ExcelAddIn1.ViewModel
             c = 0;
             foreach (DataRow row in dt.Rows)
             {
-                if (c == 19312)
-                {
-
-                }
-                else
-                {
-                    object val = row[compare + "_PV"];
-                    // p = 0.01 plots at 2; p = 0 gives positive infinity.
-                    Ylist.Add(-Math.Log10((double)val));
-                    c++;
-                }
+                object val = row[compare + "_PV"];
+                // p = 0.01 plots at 2; p = 0 gives positive infinity.
+                Ylist.Add(-Math.Log10((double)val));
+                c++;
             }
             YMinimum = (float)Ylist.Min();
             // One unit of headroom above the highest point: a top of 4.2 gives 5.2.
@@ -323,9 +305,9 @@ namespace ExcelAddIn1.ViewModel
             string filter = "";
             // Up: fold at or beyond +foldup and p strictly below pValue. Rows beyond either fold
             // line whose p equals pValue exactly fall in none of the three sets.
-            filter = $"([{compare}_FC_Log2] >= {foldup.ToString()})";
+            filter = $"([{compare}_FC_Log2] >= {foldup.ToString(CultureInfo.InvariantCulture)})";
             filter += " AND ";
-            filter += $"([{compare}_PV] < {pValue.ToString()})";
+            filter += $"([{compare}_PV] < {pValue.ToString(CultureInfo.InvariantCulture)})";
             DataRow[] result = dt.Select(filter);
 
             // list_x and list_y come from the same result array, so index i pairs the X and Y of
@@ -338,9 +320,9 @@ namespace ExcelAddIn1.ViewModel
                 UpPoints.Add(new ScatterModel { XValue = list_x[i], YValue = list_y[i] });
             }
 
-            filter = $"([{compare}_FC_Log2] <= {folddn.ToString()})";
+            filter = $"([{compare}_FC_Log2] <= {folddn.ToString(CultureInfo.InvariantCulture)})";
             filter += " AND ";
-            filter += $"([{compare}_PV] < {pValue.ToString()})";
+            filter += $"([{compare}_PV] < {pValue.ToString(CultureInfo.InvariantCulture)})";
             result = dt.Select(filter);
 
             list_x = result.AsEnumerable().Select(r => r.Field<double>(report.GetHeaderName(compare, BaseReport.HEADERTYPE.Foldchange_Log2))).ToList();
@@ -351,9 +333,9 @@ namespace ExcelAddIn1.ViewModel
                 DnPoints.Add(new ScatterModel { XValue = list_x[i], YValue = list_y[i] });
             }
 
-            filter = $"([{compare}_FC_Log2] >= {foldup.ToString()})";
+            filter = $"([{compare}_FC_Log2] >= {foldup.ToString(CultureInfo.InvariantCulture)})";
             filter += " AND ";
-            filter += $"([{compare}_PV] > {pValue.ToString()})";
+            filter += $"([{compare}_PV] > {pValue.ToString(CultureInfo.InvariantCulture)})";
             result = dt.Select(filter);
 
             list_x = result.AsEnumerable().Select(r => r.Field<double>(report.GetHeaderName(compare, BaseReport.HEADERTYPE.Foldchange_Log2))).ToList();
@@ -364,9 +346,9 @@ namespace ExcelAddIn1.ViewModel
                 OtherPoints.Add(new ScatterModel { XValue = list_x[i], YValue = list_y[i] });
             }
             
-            filter = $"([{compare}_FC_Log2] <= {folddn.ToString()})";
+            filter = $"([{compare}_FC_Log2] <= {folddn.ToString(CultureInfo.InvariantCulture)})";
             filter += " AND ";
-            filter += $"([{compare}_PV] > {pValue.ToString()})";
+            filter += $"([{compare}_PV] > {pValue.ToString(CultureInfo.InvariantCulture)})";
             result = dt.Select(filter);
 
             list_x = result.AsEnumerable().Select(r => r.Field<double>(report.GetHeaderName(compare, BaseReport.HEADERTYPE.Foldchange_Log2))).ToList();
@@ -378,9 +360,9 @@ namespace ExcelAddIn1.ViewModel
 
             // Inside the fold band every row goes to Other whatever its p-value; the strict bounds
             // leave rows exactly on ±foldup to the sets above.
-            filter = $"([{compare}_FC_Log2] < {foldup.ToString()})";
+            filter = $"([{compare}_FC_Log2] < {foldup.ToString(CultureInfo.InvariantCulture)})";
             filter += " AND ";
-            filter += $"([{compare}_FC_Log2] > {folddn.ToString()})";
+            filter += $"([{compare}_FC_Log2] > {folddn.ToString(CultureInfo.InvariantCulture)})";
             result = dt.Select(filter);
 
             list_x = result.AsEnumerable().Select(r => r.Field<double>(report.GetHeaderName(compare, BaseReport.HEADERTYPE.Foldchange_Log2))).ToList();
@@ -433,8 +415,8 @@ namespace ExcelAddIn1.ViewModel
 
         /// <summary>
         /// Averages the given sample groups' _Avg_NRC_Log2 columns per row, sets the X range from
-        /// test/control ratios and runs a rank test per row; the plotted points come from the
-        /// report's FC and PV columns as in Update.
+        /// the test minus control differences and runs a rank test per row; the plotted points
+        /// and the Y range come from the report's FC and PV columns as in Update.
         /// </summary>
         public void Update2(List<string> control_v, List<string> test_v)
         {
@@ -493,9 +475,9 @@ namespace ExcelAddIn1.ViewModel
             List<float> FCs = new List<float>();
             for(int i = 0;i < test.Count ;i++) 
             {
-                // A ratio of log2 averages: control 2.0 and test 3.0 give 1.5; a zero control
-                // gives infinity, or NaN when the test is zero too.
-                FCs.Add(test[i] / control[i]);
+                // The log2 fold change is the difference of the log2 averages: control 2.0 and
+                // test 3.0 give 1.0.
+                FCs.Add(test[i] - control[i]);
             }
 
             DataView dataView = new DataView(report.GetDataTable());
@@ -507,7 +489,7 @@ namespace ExcelAddIn1.ViewModel
             Title = exp_name + " / " + control_name;
 
             XMinimum = FCs.Min();
-            // Min over floats returns NaN if any element is NaN, so one 0/0 row would otherwise
+            // Min over floats returns NaN if any element is NaN, so one NaN row would otherwise
             // set the axis to NaN.
             if (float.IsNaN(FCs.Min()))
             {
@@ -519,6 +501,12 @@ namespace ExcelAddIn1.ViewModel
             float s = Math.Max(Math.Abs(XMinimum), Math.Abs(XMaximum))+1;
             XMinimum = -s;
             XMaximum = s;
+
+            // As in Update: the plotted -log10 p-values, with one unit of headroom above the
+            // highest point; the fold lines below span this range.
+            List<double> Ylist = dt.AsEnumerable().Select(r => -Math.Log10((double)r[compare + "_PV"])).ToList();
+            YMinimum = (float)Ylist.Min();
+            YMaximum = (float)Ylist.Max() + 1;
 
             List<double> PVs = new List<double>();
             double[] control_arr = new double[control_v.Count];
@@ -569,9 +557,9 @@ namespace ExcelAddIn1.ViewModel
             List<int> v = new List<int>();
 
             string filter = "";
-            filter = $"([{compare}_FC_Log2] >= {foldup.ToString()})";
+            filter = $"([{compare}_FC_Log2] >= {foldup.ToString(CultureInfo.InvariantCulture)})";
             filter += " AND ";
-            filter += $"([{compare}_PV] < {pValue.ToString()})";
+            filter += $"([{compare}_PV] < {pValue.ToString(CultureInfo.InvariantCulture)})";
             DataRow[] result = dt.Select(filter);
 
             var list_x = result.AsEnumerable().Select(r => r.Field<double>(report.GetHeaderName(compare, BaseReport.HEADERTYPE.Foldchange_Log2))).ToList();
@@ -582,9 +570,9 @@ namespace ExcelAddIn1.ViewModel
                 UpPoints.Add(new ScatterModel { XValue = list_x[i], YValue = list_y[i] });
             }
 
-            filter = $"([{compare}_FC_Log2] <= {folddn.ToString()})";
+            filter = $"([{compare}_FC_Log2] <= {folddn.ToString(CultureInfo.InvariantCulture)})";
             filter += " AND ";
-            filter += $"([{compare}_PV] < {pValue.ToString()})";
+            filter += $"([{compare}_PV] < {pValue.ToString(CultureInfo.InvariantCulture)})";
             result = dt.Select(filter);
 
             list_x = result.AsEnumerable().Select(r => r.Field<double>(report.GetHeaderName(compare, BaseReport.HEADERTYPE.Foldchange_Log2))).ToList();
@@ -595,9 +583,9 @@ namespace ExcelAddIn1.ViewModel
                 DnPoints.Add(new ScatterModel { XValue = list_x[i], YValue = list_y[i] });
             }
 
-            filter = $"([{compare}_FC_Log2] >= {foldup.ToString()})";
+            filter = $"([{compare}_FC_Log2] >= {foldup.ToString(CultureInfo.InvariantCulture)})";
             filter += " AND ";
-            filter += $"([{compare}_PV] > {pValue.ToString()})";
+            filter += $"([{compare}_PV] > {pValue.ToString(CultureInfo.InvariantCulture)})";
             result = dt.Select(filter);
 
             list_x = result.AsEnumerable().Select(r => r.Field<double>(report.GetHeaderName(compare, BaseReport.HEADERTYPE.Foldchange_Log2))).ToList();
@@ -608,9 +596,9 @@ namespace ExcelAddIn1.ViewModel
                 OtherPoints.Add(new ScatterModel { XValue = list_x[i], YValue = list_y[i] });
             }
 
-            filter = $"([{compare}_FC_Log2] <= {folddn.ToString()})";
+            filter = $"([{compare}_FC_Log2] <= {folddn.ToString(CultureInfo.InvariantCulture)})";
             filter += " AND ";
-            filter += $"([{compare}_PV] > {pValue.ToString()})";
+            filter += $"([{compare}_PV] > {pValue.ToString(CultureInfo.InvariantCulture)})";
             result = dt.Select(filter);
 
             list_x = result.AsEnumerable().Select(r => r.Field<double>(report.GetHeaderName(compare, BaseReport.HEADERTYPE.Foldchange_Log2))).ToList();
@@ -620,9 +608,9 @@ namespace ExcelAddIn1.ViewModel
                 OtherPoints.Add(new ScatterModel { XValue = list_x[i], YValue = list_y[i] });
             }
 
-            filter = $"([{compare}_FC_Log2] < {foldup.ToString()})";
+            filter = $"([{compare}_FC_Log2] < {foldup.ToString(CultureInfo.InvariantCulture)})";
             filter += " AND ";
-            filter += $"([{compare}_FC_Log2] > {folddn.ToString()})";
+            filter += $"([{compare}_FC_Log2] > {folddn.ToString(CultureInfo.InvariantCulture)})";
             result = dt.Select(filter);
 
             list_x = result.AsEnumerable().Select(r => r.Field<double>(report.GetHeaderName(compare, BaseReport.HEADERTYPE.Foldchange_Log2))).ToList();
@@ -812,10 +800,11 @@ namespace ExcelAddIn1.ViewModel
             // Turns the plotted -log10 value back into a p-value, e.g. 2 becomes 0.01, so the row
             // can be looked up by its stored columns.
             double fc = Math.Pow(10, -segitem.YValue);
-            // Rows are matched by exact equality on both columns; with no match nothing is drawn,
-            // and with several matches only the first is labelled.
-            string filter = $"([{fc_cl}] = {segitem.XValue.ToString()})AND([{pv_cl}] = {fc.ToString()})";
-            DataRow[] selectedDataRow = dt.Select(filter);
+            // The point's X is the row's stored value, so it matches exactly; the p-value comes
+            // back from the round trip only close to the stored one, so it matches within a
+            // relative tolerance (0 still matches 0). With no match nothing is drawn, and with
+            // several matches only the first is labelled.
+            DataRow[] selectedDataRow = dt.AsEnumerable().Where(r => r.Field<double>(fc_cl) == segitem.XValue && Math.Abs(r.Field<double>(pv_cl) - fc) <= 1e-9 * r.Field<double>(pv_cl)).ToArray();
             if (selectedDataRow.Length != 0)
             {
                 LineRectangleAnnotation annotation = new LineRectangleAnnotation();
