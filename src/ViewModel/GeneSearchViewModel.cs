@@ -50,7 +50,7 @@ namespace ExcelAddIn1.ViewModel
                     // This is a part match, so the keyword also hits cells that merely contain it.
                     // Find returns null when nothing matches; the address call below then throws,
                     // and the catch reports no matching data.
-                    search = report.Sheet.UsedRange
+                    search = datarange
                         .Find(KeySearch, Type.Missing, Type.Missing, XlLookAt.xlPart, Type.Missing, XlSearchDirection.xlNext, Type.Missing, Type.Missing, Type.Missing);
 
                     List<int> rowindex = new List<int>();
@@ -67,7 +67,10 @@ namespace ExcelAddIn1.ViewModel
                         }
 
                         // FindNext wraps round, so the loop ends on returning to the first hit.
-                        search = report.Sheet.UsedRange.FindNext(search);
+                        // Each hit is released once the next one is found.
+                        Microsoft.Office.Interop.Excel.Range next = datarange.FindNext(search);
+                        Marshal.ReleaseComObject(search);
+                        search = next;
                     }
                     while (search.get_Address(Type.Missing, Type.Missing, XlReferenceStyle.xlA1, Type.Missing, Type.Missing) != firstaddress);
 
