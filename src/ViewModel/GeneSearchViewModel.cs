@@ -100,7 +100,8 @@ namespace ExcelAddIn1.ViewModel
                 }
                 catch (Exception e)
                 {
-                    MessageBox.Show("No matching data.");
+                    // Only a missing first match is "no match"; any other error is shown as it is.
+                    MessageBox.Show(search == null ? "No matching data." : e.Message);
                     
                 }
                 finally
