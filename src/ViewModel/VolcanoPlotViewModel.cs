@@ -268,14 +268,12 @@ namespace ExcelAddIn1.ViewModel
             Title = exp_name + " / " + control_name;
             List<double> Xlist = new List<double>();
             String[] headerNames = dt.Columns.Cast<DataColumn>().Select(dc => dc.ColumnName).ToArray();
-            int c = 0;
             foreach (DataRow row in dt.Rows)
             {
                 object val = row[compare + "_FC_Log2"];
                 // Unboxing needs a double column; DBNull or another numeric type throws
                 // InvalidCastException.
                 Xlist.Add((double)val);
-                c++;
             }
 
             // Min and Max throw InvalidOperationException when the table has no rows.
@@ -289,13 +287,11 @@ namespace ExcelAddIn1.ViewModel
             XMaximum = s;
 
             List<double> Ylist = new List<double>();
-            c = 0;
             foreach (DataRow row in dt.Rows)
             {
                 object val = row[compare + "_PV"];
                 // p = 0.01 plots at 2; p = 0 gives positive infinity.
                 Ylist.Add(-Math.Log10((double)val));
-                c++;
             }
             YMinimum = (float)Ylist.Min();
             // One unit of headroom above the highest point: a top of 4.2 gives 5.2.
