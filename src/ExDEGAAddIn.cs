@@ -221,9 +221,8 @@ namespace ExcelAddIn1
                     dlg.ShowDialog();
 
 
-                    dynamic tmpSheet = Application.ActiveSheet;
-                    Worksheet sheet2 = tmpSheet;
-                    sheet2.Unprotect(SheetPassword);
+                    Worksheet sheet = Application.ActiveSheet;
+                    sheet.Unprotect(SheetPassword);
 
 
                     var report = GetReport(Wb.Name);
@@ -248,9 +247,8 @@ namespace ExcelAddIn1
         private void OpenGoAnalysisToolPane_Metagenome()
         {
             // 서식변경
-            dynamic tmp = Application.ActiveSheet;
-            Worksheet wb = tmp;
-            wb.Unprotect(SheetPassword);
+            Worksheet sheet = Application.ActiveSheet;
+            sheet.Unprotect(SheetPassword);
 
             GoAnalysisToolPane.DockPosition = MsoCTPDockPosition.msoCTPDockPositionRight;
             GoAnalysisToolPane.Width = 350;
@@ -265,9 +263,8 @@ namespace ExcelAddIn1
         private void OpenGoToolPane_Metagenome()
         {
             // 서식변경
-            dynamic tmp = Application.ActiveSheet;
-            Worksheet wb = tmp;
-            wb.Unprotect(SheetPassword);
+            Worksheet sheet = Application.ActiveSheet;
+            sheet.Unprotect(SheetPassword);
 
             GoToolPane.DockPosition = MsoCTPDockPosition.msoCTPDockPositionLeft;
             GoToolPane.Visible = true;
@@ -309,9 +306,8 @@ namespace ExcelAddIn1
             // 서식변경
             if (currentReport != null)
             {
-                dynamic tmp = Application.ActiveSheet;
-                Worksheet wb = tmp;
-                wb.Unprotect(SheetPassword);
+                Worksheet sheet = Application.ActiveSheet;
+                sheet.Unprotect(SheetPassword);
             }
         }
         #endregion
