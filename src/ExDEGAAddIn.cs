@@ -189,9 +189,9 @@ namespace ExcelAddIn1
         /// <param name="e"></param>
         private void OnApplication_WorkbookClosed(object sender, Code.WorkbookClosedEventArgs e)
         {
-            string sheetName = $"{e.Name}|GoToolPane";
+            string paneName = $"{e.Name}|GoToolPane";
 
-            int key = sheetName.GetHashCode();
+            int key = paneName.GetHashCode();
             if (paneDict.ContainsKey(key))
                 CustomTaskPanes.Remove(paneDict[key]);
             paneDict.Remove(key);
@@ -473,8 +473,8 @@ namespace ExcelAddIn1
         {
             get
             {
-                string sheetName = $"{Application.ActiveWorkbook.Name}|GoToolPane";
-                int key = sheetName.GetHashCode();
+                string paneName = $"{Application.ActiveWorkbook.Name}|GoToolPane";
+                int key = paneName.GetHashCode();
                 if (paneDict.ContainsKey(key) == false)
                     paneDict[key] = this.CustomTaskPanes.Add(new TaskPane.GeneGroupPane(), " ", Application.ActiveWindow);
                 return paneDict[key];
@@ -487,8 +487,8 @@ namespace ExcelAddIn1
         /// <returns>GeneGroupPane 클래스</returns>
         public TaskPane.GeneGroupPane GetGOTool(string bookName = "")
         {
-            string sheetName = $"{(string.IsNullOrEmpty(bookName) ? Application.ActiveWorkbook.Name : bookName )}|GoToolPane";
-            int key = sheetName.GetHashCode();
+            string paneName = $"{(string.IsNullOrEmpty(bookName) ? Application.ActiveWorkbook.Name : bookName )}|GoToolPane";
+            int key = paneName.GetHashCode();
             if (paneDict.ContainsKey(key) == false)
                 paneDict[key] = this.CustomTaskPanes.Add(new TaskPane.GeneGroupPane(), " ", Application.ActiveWindow);
             return paneDict[key].Control as TaskPane.GeneGroupPane;
@@ -521,8 +521,8 @@ namespace ExcelAddIn1
         {
             get
             {
-                string sheetName = $"{Application.ActiveWorkbook.Name}|GoAnalysisPane";
-                int key = sheetName.GetHashCode();
+                string paneName = $"{Application.ActiveWorkbook.Name}|GoAnalysisPane";
+                int key = paneName.GetHashCode();
                 if (paneDict.ContainsKey(key) == false)
                     paneDict[key] = this.CustomTaskPanes.Add(new TaskPane.GOAnalysisToolPane(), " ", Application.ActiveWindow);
                 return paneDict[key];
@@ -531,8 +531,8 @@ namespace ExcelAddIn1
 
         public TaskPane.GOAnalysisToolPane GetAnalysisTool(string bookName = "")
         {
-            string sheetName = $"{(string.IsNullOrEmpty(bookName) ? Application.ActiveWorkbook.Name  : bookName)}|GoAnalysisPane";
-            int key = sheetName.GetHashCode();
+            string paneName = $"{(string.IsNullOrEmpty(bookName) ? Application.ActiveWorkbook.Name  : bookName)}|GoAnalysisPane";
+            int key = paneName.GetHashCode();
             if (paneDict.ContainsKey(key) == false)
                 paneDict[key] = this.CustomTaskPanes.Add(new TaskPane.GOAnalysisToolPane(), " ", Application.ActiveWindow);
             return (paneDict[key].Control as TaskPane.GOAnalysisToolPane);
@@ -565,10 +565,10 @@ namespace ExcelAddIn1
         public GeneGraphTool GeneGraph
         {
             get {
-                string sheetName = Application.ActiveWorkbook.Name + "|GeneGraph";
-                int key = sheetName.GetHashCode();
+                string toolName = Application.ActiveWorkbook.Name + "|GeneGraph";
+                int key = toolName.GetHashCode();
                 if (graphDict.ContainsKey(key) == false)
-                    graphDict[key] = new GeneGraphTool(sheetName);
+                    graphDict[key] = new GeneGraphTool(toolName);
                 return graphDict[key] as GeneGraphTool;
             }            
         }
@@ -607,10 +607,10 @@ namespace ExcelAddIn1
         {
             get 
             {
-                string sheetName = Application.ActiveWorkbook.Name + "|VennDiagram";
-                int key = sheetName.GetHashCode();
+                string toolName = Application.ActiveWorkbook.Name + "|VennDiagram";
+                int key = toolName.GetHashCode();
                 if (graphDict.ContainsKey(key) == false)
-                    graphDict[key] = new VennGraphTool(sheetName);
+                    graphDict[key] = new VennGraphTool(toolName);
                 return graphDict[key] as VennGraphTool;
             }
         }
