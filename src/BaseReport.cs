@@ -954,18 +954,18 @@ namespace ExcelAddIn1
             string retval = string.Empty;
 
             List<string> sampleList = new List<string>();
-            string sampleName;
-            string sampleName2;
+            string controlName;
+            string externalName;
 
             foreach (string sample in Compares)
             {
-                sampleName = GetControlName(sample);
-                sampleName2 = GetExternalName(sample);
+                controlName = GetControlName(sample);
+                externalName = GetExternalName(sample);
 
-                if (!sampleList.Contains(sampleName))
-                    sampleList.Add(sampleName);
-                if (!sampleList.Contains(sampleName2))
-                    sampleList.Add(sampleName2);
+                if (!sampleList.Contains(controlName))
+                    sampleList.Add(controlName);
+                if (!sampleList.Contains(externalName))
+                    sampleList.Add(externalName);
             }
 
             foreach (var item in sampleList)
@@ -1161,22 +1161,22 @@ namespace ExcelAddIn1
                     // lookup.
                     var selectedRows = table.AsEnumerable().Where(myRow => geneSymbol.Contains(myRow.Field<string>("Gene Symbol").ToUpper()));
 
-                    foreach (var m_Row in selectedRows)
+                    foreach (var row in selectedRows)
                     {
                         FieldInfo fi = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
                         // GetGeneSymbolListWithID turns these IDs back into row indexes by
                         // subtracting 1. The round trip holds only while ObjectID equals the row
                         // position plus one.
-                        var idValue = (int)(fi.GetValue(m_Row));
+                        var idValue = (int)(fi.GetValue(row));
                         retList.Add(idValue.ToString());
                     }
                     Debug.WriteLine("end");
                 }else if (table.Columns.Contains("Name"))
                 {
                     var selectedRows = table.AsEnumerable().Where(myRow => geneSymbol.Contains(myRow.Field<string>("Name").ToUpper()));
-                    foreach (var m_Row in selectedRows)
+                    foreach (var row in selectedRows)
                     {
-                        retList.Add(m_Row.Field<string>(this.PrimaryKey));
+                        retList.Add(row.Field<string>(this.PrimaryKey));
                     }
                 }
                 return retList;
@@ -1199,10 +1199,10 @@ namespace ExcelAddIn1
                 {
                     var selectedRows = table.AsEnumerable().Where(myRow => geneSymbol.Contains(myRow.Field<string>("Gene Symbol").ToUpper()));
 
-                    foreach (var m_Row in selectedRows)
+                    foreach (var row in selectedRows)
                     {
                         FieldInfo fi = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
-                        var idValue = (int)(fi.GetValue(m_Row));
+                        var idValue = (int)(fi.GetValue(row));
                         retList.Add(idValue.ToString());
                     }
                     Debug.WriteLine("end");
@@ -1210,9 +1210,9 @@ namespace ExcelAddIn1
                 else if (table.Columns.Contains("Name"))
                 {
                     var selectedRows = table.AsEnumerable().Where(myRow => geneSymbol.Contains(myRow.Field<string>("Name").ToUpper()));
-                    foreach (var m_Row in selectedRows)
+                    foreach (var row in selectedRows)
                     {
-                        retList.Add(m_Row.Field<string>(this.PrimaryKey));
+                        retList.Add(row.Field<string>(this.PrimaryKey));
                     }
                 }
                 return retList;
@@ -1233,10 +1233,10 @@ namespace ExcelAddIn1
                 {
                     var selectedRows = table.AsEnumerable().Where(myRow => geneSymbol.Contains(myRow.Field<string>("Gene Symbol").ToUpper()));
 
-                    foreach (var m_Row in selectedRows)
+                    foreach (var row in selectedRows)
                     {
                         FieldInfo fi = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
-                        var idValue = (int)(fi.GetValue(m_Row));
+                        var idValue = (int)(fi.GetValue(row));
                         retList.Add(idValue.ToString());
                     }
                     Debug.WriteLine("end");
@@ -1244,9 +1244,9 @@ namespace ExcelAddIn1
                 else if (table.Columns.Contains("Name"))
                 {
                     var selectedRows = table.AsEnumerable().Where(myRow => geneSymbol.Contains(myRow.Field<string>("Name").ToUpper()));
-                    foreach (var m_Row in selectedRows)
+                    foreach (var row in selectedRows)
                     {
-                        retList.Add(m_Row.Field<string>(this.PrimaryKey));
+                        retList.Add(row.Field<string>(this.PrimaryKey));
                     }
                 }
                 return retList;
@@ -1266,12 +1266,12 @@ namespace ExcelAddIn1
                 Ids = Ids.ConvertAll(x => x.ToUpper());
 
                 List<string> retList = new List<string>();
-                List<int> rowLIst = new List<int>();
+                List<int> rowIndexes = new List<int>();
                 foreach (var item in Ids)
                 {
-                    rowLIst.Add(Convert.ToInt32(item) - 1);
+                    rowIndexes.Add(Convert.ToInt32(item) - 1);
                 }
-                foreach (var item in rowLIst)
+                foreach (var item in rowIndexes)
                 {
                     DataRow row = table.Rows[item];
                     retList.Add(row["Gene Symbol"].ToString());
@@ -1289,12 +1289,12 @@ namespace ExcelAddIn1
                 Ids = Ids.ConvertAll(x => x.ToUpper());
 
                 List<string> retList = new List<string>();
-                List<int> rowLIst = new List<int>();
+                List<int> rowIndexes = new List<int>();
                 foreach (var item in Ids)
                 {
-                    rowLIst.Add(Convert.ToInt32(item) - 1);
+                    rowIndexes.Add(Convert.ToInt32(item) - 1);
                 }
-                foreach (var item in rowLIst)
+                foreach (var item in rowIndexes)
                 {
                     DataRow row = table.Rows[item];
                     retList.Add(row["Gene Symbol"].ToString());
@@ -1309,24 +1309,24 @@ namespace ExcelAddIn1
         /// <summary>
         /// Single-ID form of the same rule: "5" reads the sixth row.
         /// </summary>
-        public string GetGeneSymbolWithID(string ids)
+        public string GetGeneSymbolWithID(string id)
         {
-            ids = ids.ToUpper();
+            id = id.ToUpper();
 
-            int rowLIst = Convert.ToInt32(ids) - 1;
+            int rowIndex = Convert.ToInt32(id) - 1;
 
-            DataRow row = table.Rows[rowLIst];
+            DataRow row = table.Rows[rowIndex];
             string symbol = row["Gene Symbol"].ToString();
 
             return symbol;
         }
-        public string GetGeneSymbolWithID2(string ids)
+        public string GetGeneSymbolWithID2(string id)
         {
-            ids = ids.ToUpper();
+            id = id.ToUpper();
 
-            int rowLIst = Convert.ToInt32(ids) - 1;
+            int rowIndex = Convert.ToInt32(id) - 1;
 
-            DataRow row = table.Rows[rowLIst];
+            DataRow row = table.Rows[rowIndex];
             string symbol = row["Gene Symbol"].ToString();
 
             return symbol;
