@@ -13,13 +13,13 @@ namespace ExcelAddIn1.Code
         public BaseReport ReportData { get; private set; }
 
         /// <summary>
-        /// reportSheet is expected to implement IReportGeneGraph. Otherwise controller is null, and
+        /// report is expected to implement IReportGeneGraph. Otherwise controller is null, and
         /// AxisYTitle, AddGene and Samples throw.
         /// </summary>
-        public BaseGeneGraphModel(BaseReport reportSheet)
+        public BaseGeneGraphModel(BaseReport report)
         {
-            ReportData = reportSheet;
-            controller = reportSheet as IReportGeneGraph;
+            ReportData = report;
+            controller = report as IReportGeneGraph;
         }
         public Dictionary<string, string> AxisYTitle
         {
@@ -35,14 +35,14 @@ namespace ExcelAddIn1.Code
         public List<string> geneSymbols = new List<string>();
         public List<string> foldchangeInfos = new List<string>();
         public List<string> expressionInfos = new List<string>();
-        public void AddGene(string addGeneSymbol)
+        public void AddGene(string id)
         {
-            var symbol = ReportData.GetGeneSymbolWithID(addGeneSymbol);
+            var symbol = ReportData.GetGeneSymbolWithID(id);
             if (!geneSymbols.Contains(symbol))
             {
                 geneSymbols.Add(symbol);
-                expressionInfos.Add(controller.GetExpressionValue(addGeneSymbol));
-                foldchangeInfos.Add(controller.GetFoldchange(addGeneSymbol));
+                expressionInfos.Add(controller.GetExpressionValue(id));
+                foldchangeInfos.Add(controller.GetFoldchange(id));
             }
         }
         public List<string> Samples { get { return controller.Compares; } }
