@@ -26,21 +26,21 @@ namespace ExcelAddIn1.Models.Version3
             var table = controller.GetDataTable();
             Significant significantInfo = null;
 
-            List<string> gene_hdGeneGroup = null; // 추가
+            List<string> geneList = null; // 추가
             foreach (var go in controller.QuickGos)
             {
                 significantInfo = new Significant(go);
-                gene_hdGeneGroup = controller.GetTotalWithGeneSymbol(go);
-                significantInfo.count = gene_hdGeneGroup.Count;
-                significantInfo.AllGene.AddRange(gene_hdGeneGroup);
+                geneList = controller.GetTotalWithGeneSymbol(go);
+                significantInfo.count = geneList.Count;
+                significantInfo.AllGene.AddRange(geneList);
 
-                gene_hdGeneGroup = controller.GetUpWithGeneSymbol(sample, go, options:null);
-                significantInfo.significantUpCount = gene_hdGeneGroup.Count;
-                significantInfo.UpGene.AddRange(gene_hdGeneGroup);
+                geneList = controller.GetUpWithGeneSymbol(sample, go, options:null);
+                significantInfo.significantUpCount = geneList.Count;
+                significantInfo.UpGene.AddRange(geneList);
 
-                gene_hdGeneGroup = controller.GetDnWithGeneSymbol(sample, go, options : null);
-                significantInfo.significantDnCount = gene_hdGeneGroup.Count;
-                significantInfo.DnGene.AddRange(gene_hdGeneGroup);
+                geneList = controller.GetDnWithGeneSymbol(sample, go, options : null);
+                significantInfo.significantDnCount = geneList.Count;
+                significantInfo.DnGene.AddRange(geneList);
 
                 significantInfo.Make(); // significantCount = significantUpCount + significantDnCount;
                 // Add throws on a repeated name. Calling Make twice, or Make_CT after Make with a
