@@ -47,12 +47,12 @@ namespace ExcelAddIn1.Reports.Version3
 
         /// <summary>
         /// Builds a DataTable filter from three parts: the fold-change test chosen by foldType,
-        /// control or external average NRC (log2) above value3, and the p-value test. The result is
-        /// wrapped and must also have a non-zero FC. Example: sample S, Up, upfold 2, value3 1,
+        /// control or external average NRC (log2) above normalizedRC, and the p-value test. The result is
+        /// wrapped and must also have a non-zero FC. Example: sample S, Up, upfold 2, normalizedRC 1,
         /// pValue 0.05 gives "(([S_FC] &gt; 2) AND ([C_Avg_NRC_Log2] &gt; 1 OR [E_Avg_NRC_Log2]
         /// &gt; 1) AND [S_PV] &lt; 0.05) AND [S_FC] &lt;&gt; 0".
         /// </summary>
-        public override string GetSignificantExpression(string sample, float upfold, float dnfold, float value3, float pValue, FoldType foldType)
+        public override string GetSignificantExpression(string sample, float upfold, float dnfold, float normalizedRC, float pValue, FoldType foldType)
         {
             string expression = string.Empty;
 
@@ -74,9 +74,9 @@ namespace ExcelAddIn1.Reports.Version3
             }
 
             expression += " AND (";
-            expression += "[" + controlName + "_Avg_NRC_Log2] > " + value3.ToString(CultureInfo.InvariantCulture);
+            expression += "[" + controlName + "_Avg_NRC_Log2] > " + normalizedRC.ToString(CultureInfo.InvariantCulture);
             expression += " OR ";
-            expression += "[" + externalName + "_Avg_NRC_Log2] > " + value3.ToString(CultureInfo.InvariantCulture);
+            expression += "[" + externalName + "_Avg_NRC_Log2] > " + normalizedRC.ToString(CultureInfo.InvariantCulture);
             expression += ")";
             
 
@@ -141,8 +141,8 @@ namespace ExcelAddIn1.Reports.Version3
             for (int i = 0; i < rows.Length; i++)
             {
                 // A non-string ID adds null.
-                var geneAll = rows[i][this.PrimaryKey] as string;
-                signGenes.Add(geneAll);
+                var id = rows[i][this.PrimaryKey] as string;
+                signGenes.Add(id);
             }
 
             var genes = signGenes.Intersect(this.GetGeneListWithGeneGroup(go)).ToList();
@@ -174,8 +174,8 @@ namespace ExcelAddIn1.Reports.Version3
             var rows = this.table.Select(expression);
             for (int i = 0; i < rows.Length; i++)
             {
-                var geneAll = rows[i][this.PrimaryKey] as string;
-                signGenes.Add(geneAll);
+                var id = rows[i][this.PrimaryKey] as string;
+                signGenes.Add(id);
             }
 
             var genes = signGenes.Intersect(this.GetGeneListWithGeneGroup(go)).ToList();
@@ -270,11 +270,11 @@ namespace ExcelAddIn1.Reports.Version3
         /// </summary>
         string IReportGeneGraph.GetFoldchange(string key)
         {
-            int innerValue = int.MinValue;
-            innerValue = Convert.ToInt32(key);
-            if (innerValue > 0)
+            int rowNumber = int.MinValue;
+            rowNumber = Convert.ToInt32(key);
+            if (rowNumber > 0)
             {
-                var row = this.table.Rows[innerValue - 1];
+                var row = this.table.Rows[rowNumber - 1];
                 var foldChangeList = new List<float>();
                 foreach (var compare in this.compareList)
                 {
@@ -291,13 +291,13 @@ namespace ExcelAddIn1.Reports.Version3
 
         string IReportGeneGraph.GetExpressionValue(string key)
         {
-            int innerValue = int.MinValue;
-            innerValue = Convert.ToInt32(key);
-            if (innerValue > 0)
+            int rowNumber = int.MinValue;
+            rowNumber = Convert.ToInt32(key);
+            if (rowNumber > 0)
             {
                 
                 // key 1 reads the first row.
-                var row = this.table.Rows[innerValue - 1];
+                var row = this.table.Rows[rowNumber - 1];
 
                 List<string> samples = new List<string>(); 
 

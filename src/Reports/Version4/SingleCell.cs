@@ -106,7 +106,7 @@ namespace ExcelAddIn1.Reports.Version4
         }
 
         //IReportChartController ------------------------------------------------------------------
-        public override string GetSignificantExpression(string sample, float upfold, float dnfold, float value3, float pValue, FoldType foldType)
+        public override string GetSignificantExpression(string sample, float upfold, float dnfold, float normalizedRC, float pValue, FoldType foldType)
         {
             string expression = string.Empty;
             string control_name = GetControlName(sample);
