@@ -37,14 +37,14 @@ namespace ExcelAddIn1.Reports.Version3
             // columns.
             compareList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(Info.SampleList);
 
-            var DataHeader = new List<string>();
-            DataHeader = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(Info.GetProperties("DataHeaders"));
+            var dataHeaders = new List<string>();
+            dataHeaders = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(Info.GetProperties("DataHeaders"));
 
             Dictionary<string, List<object>> dict = new Dictionary<string, List<object>>();
 
             // Each header names a property holding one column's values as a JSON array. The header
             // text becomes the column name in the table.
-            foreach (string header in DataHeader)
+            foreach (string header in dataHeaders)
             {
                 dict.Add(header, Newtonsoft.Json.JsonConvert.DeserializeObject<List<object>>(Info.GetProperties(header)));
             }
@@ -175,26 +175,26 @@ namespace ExcelAddIn1.Reports.Version3
             // Group names share the property store with the data headers read in
             // GenerateReportData, since each group's JSON is stored under its own name.
             ExcelUtils.SetProperties(Sheet, "GeneGroupList", Newtonsoft.Json.JsonConvert.SerializeObject(geneGroupDict.Keys));
-            foreach (var dict in geneGroupDict)
+            foreach (var item in geneGroupDict)
             {
-                ri.SetProperties(dict.Key, Newtonsoft.Json.JsonConvert.SerializeObject(dict.Value));
+                ri.SetProperties(item.Key, Newtonsoft.Json.JsonConvert.SerializeObject(item.Value));
             }
 
 
             //=====2021/10/04 CT Gene 그룹 추가
             ExcelUtils.SetProperties(Sheet, "GeneGroupList_CT", Newtonsoft.Json.JsonConvert.SerializeObject(geneGroupDict2.Keys));
-            foreach (var dict in geneGroupDict2)
+            foreach (var item in geneGroupDict2)
             {
-                ri.SetProperties(dict.Key, Newtonsoft.Json.JsonConvert.SerializeObject(dict.Value));
+                ri.SetProperties(item.Key, Newtonsoft.Json.JsonConvert.SerializeObject(item.Value));
             }
             //=====2021/10/04 CT Gene 그룹 추가
 
 
             //=====2021/10/11 HVG Gene 그룹 추가
             ExcelUtils.SetProperties(Sheet, "GeneGroupList_HVG", Newtonsoft.Json.JsonConvert.SerializeObject(geneGroupDict3.Keys));
-            foreach (var dict in geneGroupDict3)
+            foreach (var item in geneGroupDict3)
             {
-                ri.SetProperties(dict.Key, Newtonsoft.Json.JsonConvert.SerializeObject(dict.Value));
+                ri.SetProperties(item.Key, Newtonsoft.Json.JsonConvert.SerializeObject(item.Value));
             }
             //=====2021/10/11 HVG Gene 그룹 추가
         }
