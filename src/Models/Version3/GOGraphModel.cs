@@ -23,7 +23,6 @@ namespace ExcelAddIn1.Models.Version3
         /// </summary>
         public void Make(IReportGOGraph controller, string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN)
         {
-            var table = controller.GetDataTable();
             Significant significantInfo = null;
 
             List<string> geneList = null; // 추가

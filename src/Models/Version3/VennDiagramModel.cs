@@ -19,11 +19,9 @@ namespace ExcelAddIn1.Models.Version3
                     return;
                 }
                 sampleNames = new List<string>(samples);
-                var dt = controller.GetDataTable();
                 int j = 0;
                 var key = new string[] { "A", "B", "C", "D" };
 
-                string acc = string.Empty;
                 RegionData rdata = null;
                 Hashtable filterCondition;
                 List<string> genelist;

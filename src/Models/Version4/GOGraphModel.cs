@@ -30,7 +30,6 @@ namespace ExcelAddIn1.Models.Version4
         /// </summary>
         public void Make(IReportGOGraph controller, string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN)
         {
-            DataTable table = controller.GetDataTable();
             Significant significant = null;
             List<string> geneList = null;
 

@@ -208,7 +208,6 @@ namespace ExcelAddIn1.Reports.Version3
                 list.Add(pk); // list 에 추가
             }
             //====== Dn과를 동시에 만족하는 ID가 만들어졌고========
-            var geneGroup = GetGeneListWithGeneGroup(go);
             list = list.Intersect(GetGeneListWithGeneGroup(go)).ToList(); // 리포트 전체 Gene 별로 체크된 Gene그룹 중 무엇인지 골라내서 리스트 가져온 것과 Dn파라미터에 속하는 gene리스트의 교집합을 추출
             return list;
         }

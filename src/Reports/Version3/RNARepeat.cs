@@ -270,8 +270,7 @@ namespace ExcelAddIn1.Reports.Version3
         /// </summary>
         string IReportGeneGraph.GetFoldchange(string key)
         {
-            int rowNumber = int.MinValue;
-            rowNumber = Convert.ToInt32(key);
+            int rowNumber = Convert.ToInt32(key);
             if (rowNumber > 0)
             {
                 var row = this.table.Rows[rowNumber - 1];
@@ -291,8 +290,7 @@ namespace ExcelAddIn1.Reports.Version3
 
         string IReportGeneGraph.GetExpressionValue(string key)
         {
-            int rowNumber = int.MinValue;
-            rowNumber = Convert.ToInt32(key);
+            int rowNumber = Convert.ToInt32(key);
             if (rowNumber > 0)
             {
                 

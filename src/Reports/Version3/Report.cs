@@ -37,8 +37,7 @@ namespace ExcelAddIn1.Reports.Version3
             // columns.
             compareList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(Info.SampleList);
 
-            var dataHeaders = new List<string>();
-            dataHeaders = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(Info.GetProperties("DataHeaders"));
+            var dataHeaders = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(Info.GetProperties("DataHeaders"));
 
             Dictionary<string, List<object>> dict = new Dictionary<string, List<object>>();
 

@@ -52,13 +52,11 @@ namespace ExcelAddIn1.Reports.Version4
                 return this.table;
             }
 
-            string sampleName = string.Empty;
             this.compareList = JsonConvert.DeserializeObject<List<string>>(Info.SampleList);
             this.hvg = JsonConvert.DeserializeObject<List<string>>(Info.GeneGroupList_HVG);
 
-            List<string> tableHeaders = new List<string>();
             // Each header names a property that holds that column's values as a JSON array.
-            tableHeaders = JsonConvert.DeserializeObject<List<string>>(Info.GetProperties("DataHeaders"));
+            List<string> tableHeaders = JsonConvert.DeserializeObject<List<string>>(Info.GetProperties("DataHeaders"));
 
             Dictionary<string, List<object>> originData = new Dictionary<string, List<object>>();
             foreach (var c in tableHeaders)

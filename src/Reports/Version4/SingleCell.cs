@@ -345,8 +345,7 @@ namespace ExcelAddIn1.Reports.Version4
         /// </summary>
         string IReportGeneGraph.GetFoldchange(string key)
         {
-            int id = int.MinValue;
-            id = Convert.ToInt32(key);
+            int id = Convert.ToInt32(key);
 
             if (id < 0)
             {
@@ -373,8 +372,7 @@ namespace ExcelAddIn1.Reports.Version4
 
         string IReportGeneGraph.GetExpressionValue(string key)
         {
-            int id = int.MinValue;
-            id = Convert.ToInt32(key);
+            int id = Convert.ToInt32(key);
 
             if (id < 0)
             {
