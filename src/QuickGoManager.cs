@@ -16,12 +16,12 @@ namespace ExcelAddIn1
                 string[] comments = { "//", "'", "#", "!" };
                 // Lines starting with a comment prefix are dropped; leading whitespace is not
                 // trimmed first.
-                var arr = File.ReadAllLines(fileName).Where(X =>
-                    !comments.Any(Y => X.StartsWith(Y))).ToArray();
+                var lines = File.ReadAllLines(fileName).Where(line =>
+                    !comments.Any(prefix => line.StartsWith(prefix))).ToArray();
 
-                for (int i = 0; i < arr.Length; i++)
+                for (int i = 0; i < lines.Length; i++)
                 {
-                    string[] row = arr[i].Split('\t');
+                    string[] row = lines[i].Split('\t');
                     // The third tab-separated column holds the symbol; the first occurrence is
                     // kept, in file order.
                     if (row.Length > 2 && !string.IsNullOrEmpty(row[2]) && !geneSymbols.Contains(row[2]))
@@ -57,19 +57,19 @@ namespace ExcelAddIn1
         {
             List<string> geneSymbols = new List<string>();
 
-            string[] arr = geneList.Split(',');
+            string[] items = geneList.Split(',');
             // Item zero is skipped. A spaced item yields its second token, so " ACTB" gives
             // "ACTB". Duplicates are kept.
-            for (int i = 1; i < arr.Length; i++)
+            for (int i = 1; i < items.Length; i++)
             {
-                if (arr[i].Split(' ').Length > 1)
+                if (items[i].Split(' ').Length > 1)
                 {
-                    string symbol = arr[i].Split(' ')[1];
+                    string symbol = items[i].Split(' ')[1];
                     geneSymbols.Add(symbol);
                 }
                 else
                 {
-                    geneSymbols.Add(arr[i]);
+                    geneSymbols.Add(items[i]);
                 }
             }
             return geneSymbols;
