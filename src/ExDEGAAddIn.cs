@@ -189,9 +189,9 @@ namespace ExcelAddIn1
         /// <param name="e"></param>
         private void OnApplication_WorkbookClosed(object sender, Code.WorkbookClosedEventArgs e)
         {
-            string sheetName = $"{e.Name}|GoToolPane";
+            string paneName = $"{e.Name}|GoToolPane";
 
-            int key = sheetName.GetHashCode();
+            int key = paneName.GetHashCode();
             if (paneDict.ContainsKey(key))
                 CustomTaskPanes.Remove(paneDict[key]);
             paneDict.Remove(key);
@@ -221,9 +221,8 @@ namespace ExcelAddIn1
                     dlg.ShowDialog();
 
 
-                    dynamic tmpSheet = Application.ActiveSheet;
-                    Worksheet sheet2 = tmpSheet;
-                    sheet2.Unprotect(SheetPassword);
+                    Worksheet sheet = Application.ActiveSheet;
+                    sheet.Unprotect(SheetPassword);
 
 
                     var report = GetReport(Wb.Name);
@@ -248,9 +247,8 @@ namespace ExcelAddIn1
         private void OpenGoAnalysisToolPane_Metagenome()
         {
             // 서식변경
-            dynamic tmp = Application.ActiveSheet;
-            Worksheet wb = tmp;
-            wb.Unprotect(SheetPassword);
+            Worksheet sheet = Application.ActiveSheet;
+            sheet.Unprotect(SheetPassword);
 
             GoAnalysisToolPane.DockPosition = MsoCTPDockPosition.msoCTPDockPositionRight;
             GoAnalysisToolPane.Width = 350;
@@ -265,9 +263,8 @@ namespace ExcelAddIn1
         private void OpenGoToolPane_Metagenome()
         {
             // 서식변경
-            dynamic tmp = Application.ActiveSheet;
-            Worksheet wb = tmp;
-            wb.Unprotect(SheetPassword);
+            Worksheet sheet = Application.ActiveSheet;
+            sheet.Unprotect(SheetPassword);
 
             GoToolPane.DockPosition = MsoCTPDockPosition.msoCTPDockPositionLeft;
             GoToolPane.Visible = true;
@@ -309,9 +306,8 @@ namespace ExcelAddIn1
             // 서식변경
             if (currentReport != null)
             {
-                dynamic tmp = Application.ActiveSheet;
-                Worksheet wb = tmp;
-                wb.Unprotect(SheetPassword);
+                Worksheet sheet = Application.ActiveSheet;
+                sheet.Unprotect(SheetPassword);
             }
         }
         #endregion
@@ -477,8 +473,8 @@ namespace ExcelAddIn1
         {
             get
             {
-                string sheetName = $"{Application.ActiveWorkbook.Name}|GoToolPane";
-                int key = sheetName.GetHashCode();
+                string paneName = $"{Application.ActiveWorkbook.Name}|GoToolPane";
+                int key = paneName.GetHashCode();
                 if (paneDict.ContainsKey(key) == false)
                     paneDict[key] = this.CustomTaskPanes.Add(new TaskPane.GeneGroupPane(), " ", Application.ActiveWindow);
                 return paneDict[key];
@@ -491,8 +487,8 @@ namespace ExcelAddIn1
         /// <returns>GeneGroupPane 클래스</returns>
         public TaskPane.GeneGroupPane GetGOTool(string bookName = "")
         {
-            string sheetName = $"{(string.IsNullOrEmpty(bookName) ? Application.ActiveWorkbook.Name : bookName )}|GoToolPane";
-            int key = sheetName.GetHashCode();
+            string paneName = $"{(string.IsNullOrEmpty(bookName) ? Application.ActiveWorkbook.Name : bookName )}|GoToolPane";
+            int key = paneName.GetHashCode();
             if (paneDict.ContainsKey(key) == false)
                 paneDict[key] = this.CustomTaskPanes.Add(new TaskPane.GeneGroupPane(), " ", Application.ActiveWindow);
             return paneDict[key].Control as TaskPane.GeneGroupPane;
@@ -525,8 +521,8 @@ namespace ExcelAddIn1
         {
             get
             {
-                string sheetName = $"{Application.ActiveWorkbook.Name}|GoAnalysisPane";
-                int key = sheetName.GetHashCode();
+                string paneName = $"{Application.ActiveWorkbook.Name}|GoAnalysisPane";
+                int key = paneName.GetHashCode();
                 if (paneDict.ContainsKey(key) == false)
                     paneDict[key] = this.CustomTaskPanes.Add(new TaskPane.GOAnalysisToolPane(), " ", Application.ActiveWindow);
                 return paneDict[key];
@@ -535,8 +531,8 @@ namespace ExcelAddIn1
 
         public TaskPane.GOAnalysisToolPane GetAnalysisTool(string bookName = "")
         {
-            string sheetName = $"{(string.IsNullOrEmpty(bookName) ? Application.ActiveWorkbook.Name  : bookName)}|GoAnalysisPane";
-            int key = sheetName.GetHashCode();
+            string paneName = $"{(string.IsNullOrEmpty(bookName) ? Application.ActiveWorkbook.Name  : bookName)}|GoAnalysisPane";
+            int key = paneName.GetHashCode();
             if (paneDict.ContainsKey(key) == false)
                 paneDict[key] = this.CustomTaskPanes.Add(new TaskPane.GOAnalysisToolPane(), " ", Application.ActiveWindow);
             return (paneDict[key].Control as TaskPane.GOAnalysisToolPane);
@@ -569,10 +565,10 @@ namespace ExcelAddIn1
         public GeneGraphTool GeneGraph
         {
             get {
-                string sheetName = Application.ActiveWorkbook.Name + "|GeneGraph";
-                int key = sheetName.GetHashCode();
+                string toolName = Application.ActiveWorkbook.Name + "|GeneGraph";
+                int key = toolName.GetHashCode();
                 if (graphDict.ContainsKey(key) == false)
-                    graphDict[key] = new GeneGraphTool(sheetName);
+                    graphDict[key] = new GeneGraphTool(toolName);
                 return graphDict[key] as GeneGraphTool;
             }            
         }
@@ -611,10 +607,10 @@ namespace ExcelAddIn1
         {
             get 
             {
-                string sheetName = Application.ActiveWorkbook.Name + "|VennDiagram";
-                int key = sheetName.GetHashCode();
+                string toolName = Application.ActiveWorkbook.Name + "|VennDiagram";
+                int key = toolName.GetHashCode();
                 if (graphDict.ContainsKey(key) == false)
-                    graphDict[key] = new VennGraphTool(sheetName);
+                    graphDict[key] = new VennGraphTool(toolName);
                 return graphDict[key] as VennGraphTool;
             }
         }

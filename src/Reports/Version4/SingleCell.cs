@@ -106,7 +106,7 @@ namespace ExcelAddIn1.Reports.Version4
         }
 
         //IReportChartController ------------------------------------------------------------------
-        public override string GetSignificantExpression(string sample, float upfold, float dnfold, float value3, float pValue, FoldType foldType)
+        public override string GetSignificantExpression(string sample, float upfold, float dnfold, float normalizedRC, float pValue, FoldType foldType)
         {
             string expression = string.Empty;
             string control_name = GetControlName(sample);
@@ -345,8 +345,7 @@ namespace ExcelAddIn1.Reports.Version4
         /// </summary>
         string IReportGeneGraph.GetFoldchange(string key)
         {
-            int id = int.MinValue;
-            id = Convert.ToInt32(key);
+            int id = Convert.ToInt32(key);
 
             if (id < 0)
             {
@@ -373,8 +372,7 @@ namespace ExcelAddIn1.Reports.Version4
 
         string IReportGeneGraph.GetExpressionValue(string key)
         {
-            int id = int.MinValue;
-            id = Convert.ToInt32(key);
+            int id = Convert.ToInt32(key);
 
             if (id < 0)
             {
