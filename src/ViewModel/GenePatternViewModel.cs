@@ -16,7 +16,7 @@ namespace ExcelAddIn1.ViewModel
     {
         List<string> Samples;
 
-        List<string> CustomerCities;
+        List<string> Operators;
 
         private ObservableCollection<ConditionModel> _conditions;
         public ObservableCollection<ConditionModel> Conditions { get => this._conditions; set => this._conditions = value; }
@@ -24,7 +24,7 @@ namespace ExcelAddIn1.ViewModel
         public GenePatternViewModel()
         {
             PopulateSamples();
-            PopulateCountries();
+            PopulateOperators();
             Conditions = new ObservableCollection<ConditionModel>();
             AddCondition();
             // Two conditions are the minimum. With fewer than two samples, the second call only
@@ -122,16 +122,16 @@ namespace ExcelAddIn1.ViewModel
         {
             get
             {
-                return this.CustomerCities;
+                return this.Operators;
             }
         }
 
-        private void PopulateCountries()
+        private void PopulateOperators()
         {
-            this.CustomerCities = new List<string>();
-            this.CustomerCities.Add("<");
-            this.CustomerCities.Add(">");
-            this.CustomerCities.Add("=");
+            this.Operators = new List<string>();
+            this.Operators.Add("<");
+            this.Operators.Add(">");
+            this.Operators.Add("=");
         }
 
         public class ConditionModel : NotificationObject

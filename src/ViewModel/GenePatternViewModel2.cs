@@ -17,12 +17,12 @@ namespace ExcelAddIn1.ViewModel
         public ObservableCollection<ConditionModel> Conditions { get; set; }
         List<string> Samples;
 
-        List<string> CustomerCities;
+        List<string> Operators;
 
         public GenePatternViewModel2()
         {
             PopulateSamples();
-            PopulateCountries();
+            PopulateOperators();
             Conditions = new ObservableCollection<ConditionModel>();
             // Two conditions are the minimum. With fewer than two samples, the second call only
             // shows the message.
@@ -63,16 +63,16 @@ namespace ExcelAddIn1.ViewModel
         public void PatternSearch()
         {
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
-            System.Data.DataTable tmp = report.GetDataTable();
+            System.Data.DataTable table = report.GetDataTable();
             string queryString = "";
 
             // Each condition is compared with the next one, so the last condition's Pattern is
             // never used. Conditions A '>', B '<', C give "[A_Avg_NRC_Log2]>[B_Avg_NRC_Log2] AND
             // [B_Avg_NRC_Log2]<[C_Avg_NRC_Log2]".
-            int condition = Conditions.Count - 1;
-            for (var i = 0; i < condition; i++)
+            int lastPair = Conditions.Count - 1;
+            for (var i = 0; i < lastPair; i++)
             {
-                if (i != (condition - 1))
+                if (i != (lastPair - 1))
                 {
                     queryString = queryString + "[" + Conditions[i].SampleName + "_Avg_NRC_Log2]" + Conditions[i].Pattern;
                     queryString = queryString +"[" + Conditions[i + 1].SampleName + "_Avg_NRC_Log2]";
@@ -86,10 +86,10 @@ namespace ExcelAddIn1.ViewModel
             }
 
             // DataTable.Select throws if a sample has no matching _Avg_NRC_Log2 column.
-            var query = tmp.Select(queryString);
+            var matchedRows = table.Select(queryString);
 
             // Field<string> requires the primary key column to hold strings.
-            List<string> filteredIds = query.AsEnumerable().Select(r => r.Field<string>(report.PrimaryKey)).ToList();
+            List<string> filteredIds = matchedRows.AsEnumerable().Select(r => r.Field<string>(report.PrimaryKey)).ToList();
             report.FilterWithKey(filteredIds.ToArray(), true);
         }
 
@@ -127,17 +127,17 @@ namespace ExcelAddIn1.ViewModel
         {
             get
             {
-                return this.CustomerCities;
+                return this.Operators;
             }
         }
-        private void PopulateCountries()
+        private void PopulateOperators()
         {
-            this.CustomerCities = new List<string>();
+            this.Operators = new List<string>();
             // These are the only operators offered for Pattern; '=' means equality in DataTable
             // expressions.
-            this.CustomerCities.Add("<");
-            this.CustomerCities.Add(">");
-            this.CustomerCities.Add("=");
+            this.Operators.Add("<");
+            this.Operators.Add(">");
+            this.Operators.Add("=");
         }
         public class ConditionModel : NotificationObject
         {
