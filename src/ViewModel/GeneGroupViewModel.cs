@@ -81,9 +81,9 @@ namespace ExcelAddIn1.ViewModel
 
         private int type = 1;
 
-        private int type1 = 1;
+        private int type_HVG = 1;
 
-        private int type2 = 1;
+        private int type_CT = 1;
         private List<string> groups;
         private List<string> groups_CT;
         private List<string> groups_HVG;
@@ -196,32 +196,32 @@ namespace ExcelAddIn1.ViewModel
             }
         }
 
-        public int Type1
+        public int Type_HVG
         {
             get
             {
-                return this.type1;
+                return this.type_HVG;
             }
 
             set
             {
-                this.type1 = value;
-                this.RaisePropertyChanged("Type1");
+                this.type_HVG = value;
+                this.RaisePropertyChanged("Type_HVG");
                 this.Filter();
             }
         }
 
-        public int Type2
+        public int Type_CT
         {
             get
             {
-                return this.type2;
+                return this.type_CT;
             }
 
             set
             {
-                this.type2 = value;
-                this.RaisePropertyChanged("Type2");
+                this.type_CT = value;
+                this.RaisePropertyChanged("Type_CT");
                 this.Filter();
             }
         }
@@ -381,10 +381,10 @@ namespace ExcelAddIn1.ViewModel
             }
             else if (selectedItem_HVG > 0)
             {
-                filterType = Type1;
+                filterType = Type_HVG;
             }
             else if (selectedItem_CT > 0)
-                filterType = Type2;
+                filterType = Type_CT;
             else
                 filterType = Type;
             report.GeneGroupFilterType = (FilterType)filterType;

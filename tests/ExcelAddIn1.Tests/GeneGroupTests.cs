@@ -63,7 +63,7 @@ namespace ExcelAddIn1.Tests
         public void TickingAGroupInThePaneSelectsItInTheReportAndTellsTheVennTool()
         {
             var report = ReportSheet.Load();
-            var pane = new ViewModel.GeneGroupViewModel { Type2 = (int)FilterType.OR };
+            var pane = new ViewModel.GeneGroupViewModel { Type_CT = (int)FilterType.OR };
             var ticked = new List<string>();
             ExDEGAEventManager.AddGeneGroupEvent = name => ticked.Add(name);
             ExDEGAEventManager.AllGeneEvent = () => ticked.Clear();
@@ -86,7 +86,7 @@ namespace ExcelAddIn1.Tests
         public void TickingACellTypeKeepsTheGeneGroupsOwnFilterType()
         {
             var report = ReportSheet.Load();
-            var pane = new ViewModel.GeneGroupViewModel { Type = (int)FilterType.OR, Type2 = (int)FilterType.AND };
+            var pane = new ViewModel.GeneGroupViewModel { Type = (int)FilterType.OR, Type_CT = (int)FilterType.AND };
             pane.GridItems_CT.Single(item => item.Name == "B cell").IsSelected = true;
             Assert.Equal(FilterType.AND, report.GeneGroupFilterType);
             Assert.Equal((int)FilterType.OR, pane.Type);
