@@ -79,11 +79,11 @@ namespace ExcelAddIn1.ViewModel
 
         private string isUpDnState = "Both";
 
-        private int type = 1;
+        private int type = (int)FilterType.AND;
 
-        private int type_HVG = 1;
+        private int type_HVG = (int)FilterType.AND;
 
-        private int type_CT = 1;
+        private int type_CT = (int)FilterType.AND;
         private List<string> groups;
         private List<string> groups_CT;
         private List<string> groups_HVG;
