@@ -309,7 +309,7 @@ namespace ExcelAddIn1.ViewModel
             List<string> geneGroups = new List<string>();
 
             string message = string.Empty;
-            int selectedItem = 0;
+            int selectedCount = 0;
             // Every item is pushed, selected or not, so after Filter the report's selection
             // matches the grids.
             foreach (ElementModel info in GridItems)
@@ -318,7 +318,7 @@ namespace ExcelAddIn1.ViewModel
                 {
                     report.AddSelectGeneGroup(info.Name);
                     ExDEGAEventManager.AddGeneGroupEvent?.Invoke(info.Name);
-                    selectedItem += 1;
+                    selectedCount += 1;
                 }
                 else
                 {
@@ -330,7 +330,7 @@ namespace ExcelAddIn1.ViewModel
             List<string> geneGroups_CT = new List<string>();
 
             string message_CT = string.Empty;
-            int selectedItem_CT = 0;
+            int selectedCount_CT = 0;
             if (GridItems_CT != null)
             {
                 foreach (ElementModel info in GridItems_CT)
@@ -339,7 +339,7 @@ namespace ExcelAddIn1.ViewModel
                     {
                         report.AddSelectGeneGroup2(info.Name);
                         ExDEGAEventManager.AddGeneGroupEvent?.Invoke(info.Name);
-                        selectedItem_CT += 1;
+                        selectedCount_CT += 1;
                     }
                     else
                     {
@@ -352,7 +352,7 @@ namespace ExcelAddIn1.ViewModel
             List<string> geneGroups_HVG = new List<string>();
 
             string message_HVG = string.Empty;
-            int selectedItem_HVG = 0;
+            int selectedCount_HVG = 0;
             if (GridItems_HVG != null)
             {
                 foreach (ElementModel info in GridItems_HVG)
@@ -361,7 +361,7 @@ namespace ExcelAddIn1.ViewModel
                     {
                         report.AddSelectGeneGroup3(info.Name);
                         ExDEGAEventManager.AddGeneGroupEvent?.Invoke(info.Name);
-                        selectedItem_HVG += 1;
+                        selectedCount_HVG += 1;
                     }
                     else
                     {
@@ -375,15 +375,15 @@ namespace ExcelAddIn1.ViewModel
             // Priority is gene group, then HVG, then cell type. The chosen value goes to the
             // report only, so each list keeps its own type.
             int filterType;
-            if (selectedItem > 0)
+            if (selectedCount > 0)
             {
                 filterType = Type;
             }
-            else if (selectedItem_HVG > 0)
+            else if (selectedCount_HVG > 0)
             {
                 filterType = Type_HVG;
             }
-            else if (selectedItem_CT > 0)
+            else if (selectedCount_CT > 0)
                 filterType = Type_CT;
             else
                 filterType = Type;
