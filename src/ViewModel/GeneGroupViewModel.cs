@@ -226,7 +226,6 @@ namespace ExcelAddIn1.ViewModel
             }
         }
 
-        List<string> SampleList = null;
         /// <summary>
         /// Rebuilds the three name lists from the report, dropping duplicates and keeping
         /// first-seen order. It then recreates the grid items and filters once.
@@ -265,7 +264,6 @@ namespace ExcelAddIn1.ViewModel
 
           
 
-            SampleList = new List<string>();
 
            
 
@@ -306,9 +304,6 @@ namespace ExcelAddIn1.ViewModel
         {
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
 
-            List<string> geneGroups = new List<string>();
-
-            string message = string.Empty;
             int selectedCount = 0;
             // Every item is pushed, selected or not, so after Filter the report's selection
             // matches the grids.
@@ -327,9 +322,6 @@ namespace ExcelAddIn1.ViewModel
                 }
             }
 
-            List<string> geneGroups_CT = new List<string>();
-
-            string message_CT = string.Empty;
             int selectedCount_CT = 0;
             if (GridItems_CT != null)
             {
@@ -349,9 +341,6 @@ namespace ExcelAddIn1.ViewModel
                 }
             }
 
-            List<string> geneGroups_HVG = new List<string>();
-
-            string message_HVG = string.Empty;
             int selectedCount_HVG = 0;
             if (GridItems_HVG != null)
             {
