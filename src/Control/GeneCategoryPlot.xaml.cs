@@ -61,15 +61,15 @@ namespace ExcelAddIn1.Control
                     // All three bar charts share this handler, so the same segment goes to all
                     // three up handlers. Each call follows clearing that chart's down series, so
                     // only one direction stays selected per chart.
-                    viewModel?.BarChard_UpSelected(e.SelectedSegment);
+                    viewModel?.BarChart_UpSelected(e.SelectedSegment);
 
                     //  down chartの選択解除
                     this.DownColumn_CT.SelectedIndex = -1;
-                    viewModel?.BarChard_UpSelected2(e.SelectedSegment);
+                    viewModel?.BarChart_UpSelected2(e.SelectedSegment);
 
                     //  down chartの選択解除
                     this.DownColumn_HVG.SelectedIndex = -1;
-                    viewModel?.BarChard_UpSelected3(e.SelectedSegment);
+                    viewModel?.BarChart_UpSelected3(e.SelectedSegment);
 
                     Debug.WriteLine("Up");
                 }
@@ -80,15 +80,15 @@ namespace ExcelAddIn1.Control
                     this.UpColumn.SelectedIndex = -1;
                     // This mirrors the up branch. Each chart's up series is cleared before its
                     // down handler receives the segment.
-                    viewModel?.BarChard_DownSelected(e.SelectedSegment);
+                    viewModel?.BarChart_DownSelected(e.SelectedSegment);
 
                     //  Up chartの選択解除
                     this.UpColumn_CT.SelectedIndex = -1;
-                    viewModel?.BarChard_DownSelected2(e.SelectedSegment);
+                    viewModel?.BarChart_DownSelected2(e.SelectedSegment);
 
                     //  Up chartの選択解除
                     this.UpColumn_HVG.SelectedIndex = -1;
-                    viewModel?.BarChard_DownSelected3(e.SelectedSegment);
+                    viewModel?.BarChart_DownSelected3(e.SelectedSegment);
 
                     Debug.WriteLine("Down");
                 }

@@ -423,7 +423,7 @@ namespace ExcelAddIn1.ViewModel
         /// <summary>
         /// Filters to the up genes of the clicked gene group, after selecting that group.
         /// </summary>
-        public void BarChard_UpSelected(ChartSegment selectedSegment)
+        public void BarChart_UpSelected(ChartSegment selectedSegment)
         {
             var model2 = selectedSegment.Item as Sales;
             if (model2 == null) { return; }
@@ -435,7 +435,7 @@ namespace ExcelAddIn1.ViewModel
         /// <summary>
         /// Filters to the down genes of the clicked gene group, after selecting that group.
         /// </summary>
-        public void BarChard_DownSelected(ChartSegment selectedSegment)
+        public void BarChart_DownSelected(ChartSegment selectedSegment)
         {
             var model2 = selectedSegment.Item as Sales;
             if (model2 == null) { return; }
@@ -458,7 +458,7 @@ namespace ExcelAddIn1.ViewModel
             report.FilterWithKey(model2.Genes_CT.ToArray(), true);
         }
 
-        public void BarChard_UpSelected2(ChartSegment selectedSegment)
+        public void BarChart_UpSelected2(ChartSegment selectedSegment)
         {
             var model2 = selectedSegment.Item as Sales_CT;
             if (model2 == null) { return; }
@@ -467,7 +467,7 @@ namespace ExcelAddIn1.ViewModel
             report.FilterWithKey(model2.UpGenes_CT.ToArray(), true);
         }
 
-        public void BarChard_DownSelected2(ChartSegment selectedSegment)
+        public void BarChart_DownSelected2(ChartSegment selectedSegment)
         {
             var model2 = selectedSegment.Item as Sales_CT;
             if (model2 == null) { return; }
@@ -489,7 +489,7 @@ namespace ExcelAddIn1.ViewModel
             report.FilterWithKey(model2.Genes_HVG.ToArray(), true);
         }
 
-        public void BarChard_UpSelected3(ChartSegment selectedSegment)
+        public void BarChart_UpSelected3(ChartSegment selectedSegment)
         {
             var model2 = selectedSegment.Item as Sales_HVG;
             if (model2 == null) { return; }
@@ -498,7 +498,7 @@ namespace ExcelAddIn1.ViewModel
             report.FilterWithKey(model2.UpGenes_HVG.ToArray(), true);
         }
 
-        public void BarChard_DownSelected3(ChartSegment selectedSegment)
+        public void BarChart_DownSelected3(ChartSegment selectedSegment)
         {
             var model2 = selectedSegment.Item as Sales_HVG;
             if (model2 == null) { return; }

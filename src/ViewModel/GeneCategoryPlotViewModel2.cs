@@ -172,7 +172,7 @@ namespace ExcelAddIn1.ViewModel
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
             report.UserInfo.GeneGroupViewModel.Select2(data.Category);
         }
-        public void BarChard_UpSelected(ChartSegment selectedSegment)
+        public void BarChart_UpSelected(ChartSegment selectedSegment)
         {
             Sales data = selectedSegment.Item as Sales;
 
@@ -183,7 +183,7 @@ namespace ExcelAddIn1.ViewModel
             // Runs after Select2, so the key filter with this category's up genes is applied last.
             report.FilterWithKey(data.UpGenes.ToArray(), true);
         }
-        public void BarChard_DownSelected(ChartSegment selectedSegment)
+        public void BarChart_DownSelected(ChartSegment selectedSegment)
         {
             Sales data = selectedSegment.Item as Sales;
 
