@@ -119,12 +119,12 @@ namespace ExcelAddIn1.ViewModel
 
                 // The found rows, none when no row's ID is in FindIDS (no search run yet), where
                 // CopyToDataTable would throw and end the constructor in its catch.
-                var dt = dt_full.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).ToArray();
-                var foldvalue = report.UserInfo.FoldValue;
+                var foundRows = dt_full.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).ToArray();
+                var foldUp = report.UserInfo.FoldValue;
                 // The down cutoff is the reciprocal of the up cutoff, so FoldValue 2 means up when
                 // above 2 and down when below 0.5. With a FoldValue above 1 no row can pass both
                 // tests.
-                var fold = 1.0f / report.UserInfo.FoldValue;
+                var foldDown = 1.0f / report.UserInfo.FoldValue;
                 List<string> keys_down = null;
                 List<string> keys_up = null;
 
@@ -140,7 +140,7 @@ namespace ExcelAddIn1.ViewModel
                     // > 2)". InvariantCulture keeps a decimal point that the DataTable expression
                     // parser reads, as in 1.5 rather than 1,5. With no filter samples the query is
                     // empty and Select returns every row.
-                    query = query + "([" + name + "_FC] > " + foldvalue.ToString(CultureInfo.InvariantCulture) + ")";
+                    query = query + "([" + name + "_FC] > " + foldUp.ToString(CultureInfo.InvariantCulture) + ")";
                 }
                 var rows = dt_full.Select(query);
                 var list_up = new List<string>();
@@ -162,7 +162,7 @@ namespace ExcelAddIn1.ViewModel
                     {
                         query = query + " AND ";
                     }
-                    query = query + "([" + name + "_FC] < " + fold.ToString(CultureInfo.InvariantCulture) + ")";
+                    query = query + "([" + name + "_FC] < " + foldDown.ToString(CultureInfo.InvariantCulture) + ")";
                 }
                 rows = dt_full.Select(query);
                 keys_down = rows.AsEnumerable().Select(r => r.Field<string>(report.PrimaryKey)).ToList();
@@ -177,31 +177,31 @@ namespace ExcelAddIn1.ViewModel
                 List<string> genes = null;
                 List<string> genes_up = null;
                 List<string> genes_down = null;
-                List<string> list = null;
+                List<string> groupGenes = null;
                 float max = 0;
-                foreach (var report_name in report.QuickGos)
+                foreach (var groupName in report.QuickGos)
                 {
-                    list = report.GetGeneListWithGeneGroup(report_name);
+                    groupGenes = report.GetGeneListWithGeneGroup(groupName);
                     // Intersect and Union both remove duplicates, so a gene listed twice in a
                     // group counts once in the up and down lists. It still counts twice in
-                    // list.Count, the divisor.
-                    genes_up = list.Intersect(keys_up).ToList();
-                    genes_down = list.Intersect(keys_down).ToList();
+                    // groupGenes.Count, the divisor.
+                    genes_up = groupGenes.Intersect(keys_up).ToList();
+                    genes_down = groupGenes.Intersect(keys_down).ToList();
                     genes = genes_up.Union(genes_down).ToList();
                     // Dividing floats by an empty group's count gives NaN, not an exception.
                     // Math.Max returns NaN once either argument is NaN, so one empty group makes
                     // max, and so YMaximum, NaN.
-                    var up = (float)genes_up.Count() / (float)list.Count() * 100;
-                    var down = (float)genes_down.Count() / (float)list.Count() * 100;
+                    var up = (float)genes_up.Count() / (float)groupGenes.Count() * 100;
+                    var down = (float)genes_down.Count() / (float)groupGenes.Count() * 100;
                     max = Math.Max(up, max);
                     max = Math.Max(down, max);
-                    this.SalesCollection.Add(new Sales { Category = report_name, UpPercent = up, DnPercent = down, Up = genes_up.Count, Down = genes_down.Count, UpGenes = genes_up, DownGenes = genes_down });
+                    this.SalesCollection.Add(new Sales { Category = groupName, UpPercent = up, DnPercent = down, Up = genes_up.Count, Down = genes_down.Count, UpGenes = genes_up, DownGenes = genes_down });
                     // Percent is a fraction from 0 to 1, while UpPercent and DnPercent run from 0
                     // to 100. For a group of 200 with 30 up and 10 down this gives UpPercent 15,
                     // DnPercent 5 and Percent 0.2. It sums the counts, so it can differ from
                     // genes.Count only if a gene is both up and down.
-                    var percent = ((float)genes_up.Count() + (float)genes_down.Count()) / list.Count();
-                    this.Data.Add(new Model { Category = report_name, Percent = percent, Count = list.Count, SignificantCount = genes.Count, SignificantUpCount = genes_up.Count, SignificantDnCount = genes_down.Count, Genes = genes });
+                    var percent = ((float)genes_up.Count() + (float)genes_down.Count()) / groupGenes.Count();
+                    this.Data.Add(new Model { Category = groupName, Percent = percent, Count = groupGenes.Count, SignificantCount = genes.Count, SignificantUpCount = genes_up.Count, SignificantDnCount = genes_down.Count, Genes = genes });
                 }
 
                 // This leaves headroom above the tallest bar: a max of 37.6 gives 43. Math.Round
@@ -236,9 +236,9 @@ namespace ExcelAddIn1.ViewModel
 
                 // The ID filter reads FindIDS from report, not report_CT. Both come from
                 // CurrentReport.
-                var dt_CT = dt_full_CT.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).ToArray();
-                var foldvalue_CT = report_CT.UserInfo.FoldValue;
-                var fold_CT = 1.0f / report_CT.UserInfo.FoldValue;
+                var foundRows_CT = dt_full_CT.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).ToArray();
+                var foldUp_CT = report_CT.UserInfo.FoldValue;
+                var foldDown_CT = 1.0f / report_CT.UserInfo.FoldValue;
                 List<string> keys_down_CT = null;
                 List<string> keys_up_CT = null;
 
@@ -249,7 +249,7 @@ namespace ExcelAddIn1.ViewModel
                     {
                         query_CT = query_CT + " AND ";
                     }
-                    query_CT = query_CT + "([" + name + "_FC] > " + foldvalue_CT.ToString(CultureInfo.InvariantCulture) + ")";
+                    query_CT = query_CT + "([" + name + "_FC] > " + foldUp_CT.ToString(CultureInfo.InvariantCulture) + ")";
                 }
                 var rows_CT = dt_full_CT.Select(query_CT);
                 var list_up_CT = new List<string>();
@@ -267,7 +267,7 @@ namespace ExcelAddIn1.ViewModel
                     {
                         query_CT = query_CT + " AND ";
                     }
-                    query_CT = query_CT + "([" + name + "_FC] < " + fold_CT.ToString(CultureInfo.InvariantCulture) + ")";
+                    query_CT = query_CT + "([" + name + "_FC] < " + foldDown_CT.ToString(CultureInfo.InvariantCulture) + ")";
                 }
                 rows_CT = dt_full_CT.Select(query_CT);
                 keys_down_CT = rows_CT.AsEnumerable().Select(r => r.Field<string>(report_CT.PrimaryKey)).ToList();
@@ -282,23 +282,23 @@ namespace ExcelAddIn1.ViewModel
                 List<string> genes_CT = null;
                 List<string> genes_up_CT = null;
                 List<string> genes_down_CT = null;
-                List<string> list_CT = null;
+                List<string> groupGenes_CT = null;
                 float max_CT = 0;
                 // Cell types come from report.CellType and their gene lists from
                 // GetGeneListWithGeneGroup2. The same up and down rules apply as for gene groups.
-                foreach (var report_CT_name in report.CellType)
+                foreach (var groupName_CT in report.CellType)
                 {
-                    list_CT = report_CT.GetGeneListWithGeneGroup2(report_CT_name);
-                    genes_up_CT = list_CT.Intersect(keys_up_CT).ToList();
-                    genes_down_CT = list_CT.Intersect(keys_down_CT).ToList();
+                    groupGenes_CT = report_CT.GetGeneListWithGeneGroup2(groupName_CT);
+                    genes_up_CT = groupGenes_CT.Intersect(keys_up_CT).ToList();
+                    genes_down_CT = groupGenes_CT.Intersect(keys_down_CT).ToList();
                     genes_CT = genes_up_CT.Union(genes_down_CT).ToList();
-                    var up_CT = (float)genes_up_CT.Count() / (float)list_CT.Count() * 100;
-                    var down_CT = (float)genes_down_CT.Count() / (float)list_CT.Count() * 100;
+                    var up_CT = (float)genes_up_CT.Count() / (float)groupGenes_CT.Count() * 100;
+                    var down_CT = (float)genes_down_CT.Count() / (float)groupGenes_CT.Count() * 100;
                     max_CT = Math.Max(up_CT, max_CT);
                     max_CT = Math.Max(down_CT, max_CT);
-                    this.SalesCollection_CT.Add(new Sales_CT { Category_CT = report_CT_name, UpPercent_CT = up_CT, DnPercent_CT = down_CT, Up_CT = genes_up_CT.Count, Down_CT = genes_down_CT.Count, UpGenes_CT = genes_up_CT, DownGenes_CT = genes_down_CT });
-                    var percent_CT = ((float)genes_up_CT.Count() + (float)genes_down_CT.Count()) / list_CT.Count();
-                    this.Data_CT.Add(new Model_CT { Category_CT = report_CT_name, Percent_CT = percent_CT, Count_CT = list_CT.Count, SignificantCount_CT = genes_CT.Count, SignificantUpCount_CT = genes_up_CT.Count, SignificantDnCount_CT = genes_down_CT.Count, Genes_CT = genes_CT });
+                    this.SalesCollection_CT.Add(new Sales_CT { Category_CT = groupName_CT, UpPercent_CT = up_CT, DnPercent_CT = down_CT, Up_CT = genes_up_CT.Count, Down_CT = genes_down_CT.Count, UpGenes_CT = genes_up_CT, DownGenes_CT = genes_down_CT });
+                    var percent_CT = ((float)genes_up_CT.Count() + (float)genes_down_CT.Count()) / groupGenes_CT.Count();
+                    this.Data_CT.Add(new Model_CT { Category_CT = groupName_CT, Percent_CT = percent_CT, Count_CT = groupGenes_CT.Count, SignificantCount_CT = genes_CT.Count, SignificantUpCount_CT = genes_up_CT.Count, SignificantDnCount_CT = genes_down_CT.Count, Genes_CT = genes_CT });
                 }
 
                 // This is the same headroom rule as YMaximum: the rounded highest cell type
@@ -331,9 +331,9 @@ namespace ExcelAddIn1.ViewModel
                     dt_full_HVG.Rows[k]["ID"] = ids_HVG[k];
                 }
 
-                var dt_HVG = dt_full_HVG.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).ToArray();
-                var foldvalue_HVG = report_HVG.UserInfo.FoldValue;
-                var fold_HVG = 1.0f / report_HVG.UserInfo.FoldValue;
+                var foundRows_HVG = dt_full_HVG.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r["ID"])).ToArray();
+                var foldUp_HVG = report_HVG.UserInfo.FoldValue;
+                var foldDown_HVG = 1.0f / report_HVG.UserInfo.FoldValue;
                 List<string> keys_down_HVG = null;
                 List<string> keys_up_HVG = null;
 
@@ -344,7 +344,7 @@ namespace ExcelAddIn1.ViewModel
                     {
                         query_HVG = query_HVG + " AND ";
                     }
-                    query_HVG = query_HVG + "([" + name + "_FC] > " + foldvalue_HVG.ToString(CultureInfo.InvariantCulture) + ")";
+                    query_HVG = query_HVG + "([" + name + "_FC] > " + foldUp_HVG.ToString(CultureInfo.InvariantCulture) + ")";
                 }
                 var rows_HVG = dt_full_HVG.Select(query_HVG);
                 var list_up_HVG = new List<string>();
@@ -362,7 +362,7 @@ namespace ExcelAddIn1.ViewModel
                     {
                         query_HVG = query_HVG + " AND ";
                     }
-                    query_HVG = query_HVG + "([" + name + "_FC] < " + fold_HVG.ToString(CultureInfo.InvariantCulture) + ")";
+                    query_HVG = query_HVG + "([" + name + "_FC] < " + foldDown_HVG.ToString(CultureInfo.InvariantCulture) + ")";
                 }
                 rows_HVG = dt_full_HVG.Select(query_HVG);
                 keys_down_HVG = rows_HVG.AsEnumerable().Select(r => r.Field<string>(report_HVG.PrimaryKey)).ToList();
@@ -377,23 +377,23 @@ namespace ExcelAddIn1.ViewModel
                 List<string> genes_HVG = null;
                 List<string> genes_up_HVG = null;
                 List<string> genes_down_HVG = null;
-                List<string> list_HVG = null;
+                List<string> groupGenes_HVG = null;
                 float max_HVG = 0;
                 // Variable-gene sets come from report.HVG and their gene lists from
                 // GetGeneListWithGeneGroup3.
-                foreach (var report_HVG_name in report.HVG)
+                foreach (var groupName_HVG in report.HVG)
                 {
-                    list_HVG = report_HVG.GetGeneListWithGeneGroup3(report_HVG_name);
-                    genes_up_HVG = list_HVG.Intersect(keys_up_HVG).ToList();
-                    genes_down_HVG = list_HVG.Intersect(keys_down_HVG).ToList();
+                    groupGenes_HVG = report_HVG.GetGeneListWithGeneGroup3(groupName_HVG);
+                    genes_up_HVG = groupGenes_HVG.Intersect(keys_up_HVG).ToList();
+                    genes_down_HVG = groupGenes_HVG.Intersect(keys_down_HVG).ToList();
                     genes_HVG = genes_up_HVG.Union(genes_down_HVG).ToList();
-                    var up_HVG = (float)genes_up_HVG.Count() / (float)list_HVG.Count() * 100;
-                    var down_HVG = (float)genes_down_HVG.Count() / (float)list_HVG.Count() * 100;
+                    var up_HVG = (float)genes_up_HVG.Count() / (float)groupGenes_HVG.Count() * 100;
+                    var down_HVG = (float)genes_down_HVG.Count() / (float)groupGenes_HVG.Count() * 100;
                     max_HVG = Math.Max(up_HVG, max_HVG);
                     max_HVG = Math.Max(down_HVG, max_HVG);
-                    this.SalesCollection_HVG.Add(new Sales_HVG { Category_HVG = report_HVG_name, UpPercent_HVG = up_HVG, DnPercent_HVG = down_HVG, Up_HVG = genes_up_HVG.Count, Down_HVG = genes_down_HVG.Count, UpGenes_HVG = genes_up_HVG, DownGenes_HVG = genes_down_HVG });
-                    var percent_HVG = ((float)genes_up_HVG.Count() + (float)genes_down_HVG.Count()) / list_HVG.Count();
-                    this.Data_HVG.Add(new Model_HVG { Category_HVG = report_HVG_name, Percent_HVG = percent_HVG, Count_HVG = list_HVG.Count, SignificantCount_HVG = genes_HVG.Count, SignificantUpCount_HVG = genes_up_HVG.Count, SignificantDnCount_HVG = genes_down_HVG.Count, Genes_HVG = genes_HVG });
+                    this.SalesCollection_HVG.Add(new Sales_HVG { Category_HVG = groupName_HVG, UpPercent_HVG = up_HVG, DnPercent_HVG = down_HVG, Up_HVG = genes_up_HVG.Count, Down_HVG = genes_down_HVG.Count, UpGenes_HVG = genes_up_HVG, DownGenes_HVG = genes_down_HVG });
+                    var percent_HVG = ((float)genes_up_HVG.Count() + (float)genes_down_HVG.Count()) / groupGenes_HVG.Count();
+                    this.Data_HVG.Add(new Model_HVG { Category_HVG = groupName_HVG, Percent_HVG = percent_HVG, Count_HVG = groupGenes_HVG.Count, SignificantCount_HVG = genes_HVG.Count, SignificantUpCount_HVG = genes_up_HVG.Count, SignificantDnCount_HVG = genes_down_HVG.Count, Genes_HVG = genes_HVG });
                 }
 
                 // This is the same headroom rule for the variable-gene bars.
@@ -412,12 +412,12 @@ namespace ExcelAddIn1.ViewModel
         /// </summary>
         internal void PieChart_Selected(ChartSegment selectedSegment)
         {
-            var model2 = selectedSegment.Item as Model;
-            if (model2 == null) { return; }
-            Debug.WriteLine(model2.Category);
+            var item = selectedSegment.Item as Model;
+            if (item == null) { return; }
+            Debug.WriteLine(item.Category);
             var report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select(model2.Category);
-            report.FilterWithKey(model2.Genes.ToArray(), true);
+            report.UserInfo.GeneGroupViewModel.Select(item.Category);
+            report.FilterWithKey(item.Genes.ToArray(), true);
         }
 
         /// <summary>
@@ -425,11 +425,11 @@ namespace ExcelAddIn1.ViewModel
         /// </summary>
         public void BarChart_UpSelected(ChartSegment selectedSegment)
         {
-            var model2 = selectedSegment.Item as Sales;
-            if (model2 == null) { return; }
+            var item = selectedSegment.Item as Sales;
+            if (item == null) { return; }
             var report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select(model2.Category);
-            report.FilterWithKey(model2.UpGenes.ToArray(), true);
+            report.UserInfo.GeneGroupViewModel.Select(item.Category);
+            report.FilterWithKey(item.UpGenes.ToArray(), true);
         }
 
         /// <summary>
@@ -437,11 +437,11 @@ namespace ExcelAddIn1.ViewModel
         /// </summary>
         public void BarChart_DownSelected(ChartSegment selectedSegment)
         {
-            var model2 = selectedSegment.Item as Sales;
-            if (model2 == null) { return; }
+            var item = selectedSegment.Item as Sales;
+            if (item == null) { return; }
             var report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select(model2.Category);
-            report.FilterWithKey(model2.DownGenes.ToArray(), true);
+            report.UserInfo.GeneGroupViewModel.Select(item.Category);
+            report.FilterWithKey(item.DownGenes.ToArray(), true);
         }
 
         /// <summary>
@@ -450,30 +450,30 @@ namespace ExcelAddIn1.ViewModel
         /// </summary>
         internal void PieChart_Selected2(ChartSegment selectedSegment)
         {
-            var model2 = selectedSegment.Item as Model_CT;
-            if (model2 == null) { return; }
-            Debug.WriteLine(model2.Category_CT);
+            var item = selectedSegment.Item as Model_CT;
+            if (item == null) { return; }
+            Debug.WriteLine(item.Category_CT);
             var report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select2(model2.Category_CT);
-            report.FilterWithKey(model2.Genes_CT.ToArray(), true);
+            report.UserInfo.GeneGroupViewModel.Select2(item.Category_CT);
+            report.FilterWithKey(item.Genes_CT.ToArray(), true);
         }
 
         public void BarChart_UpSelected2(ChartSegment selectedSegment)
         {
-            var model2 = selectedSegment.Item as Sales_CT;
-            if (model2 == null) { return; }
+            var item = selectedSegment.Item as Sales_CT;
+            if (item == null) { return; }
             var report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select2(model2.Category_CT);
-            report.FilterWithKey(model2.UpGenes_CT.ToArray(), true);
+            report.UserInfo.GeneGroupViewModel.Select2(item.Category_CT);
+            report.FilterWithKey(item.UpGenes_CT.ToArray(), true);
         }
 
         public void BarChart_DownSelected2(ChartSegment selectedSegment)
         {
-            var model2 = selectedSegment.Item as Sales_CT;
-            if (model2 == null) { return; }
+            var item = selectedSegment.Item as Sales_CT;
+            if (item == null) { return; }
             var report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select2(model2.Category_CT);
-            report.FilterWithKey(model2.DownGenes_CT.ToArray(), true);
+            report.UserInfo.GeneGroupViewModel.Select2(item.Category_CT);
+            report.FilterWithKey(item.DownGenes_CT.ToArray(), true);
         }
 
         /// <summary>
@@ -481,30 +481,30 @@ namespace ExcelAddIn1.ViewModel
         /// </summary>
         internal void PieChart_Selected3(ChartSegment selectedSegment)
         {
-            var model2 = selectedSegment.Item as Model_HVG;
-            if (model2 == null) { return; }
-            Debug.WriteLine(model2.Category_HVG);
+            var item = selectedSegment.Item as Model_HVG;
+            if (item == null) { return; }
+            Debug.WriteLine(item.Category_HVG);
             var report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select3(model2.Category_HVG);
-            report.FilterWithKey(model2.Genes_HVG.ToArray(), true);
+            report.UserInfo.GeneGroupViewModel.Select3(item.Category_HVG);
+            report.FilterWithKey(item.Genes_HVG.ToArray(), true);
         }
 
         public void BarChart_UpSelected3(ChartSegment selectedSegment)
         {
-            var model2 = selectedSegment.Item as Sales_HVG;
-            if (model2 == null) { return; }
+            var item = selectedSegment.Item as Sales_HVG;
+            if (item == null) { return; }
             var report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select3(model2.Category_HVG);
-            report.FilterWithKey(model2.UpGenes_HVG.ToArray(), true);
+            report.UserInfo.GeneGroupViewModel.Select3(item.Category_HVG);
+            report.FilterWithKey(item.UpGenes_HVG.ToArray(), true);
         }
 
         public void BarChart_DownSelected3(ChartSegment selectedSegment)
         {
-            var model2 = selectedSegment.Item as Sales_HVG;
-            if (model2 == null) { return; }
+            var item = selectedSegment.Item as Sales_HVG;
+            if (item == null) { return; }
             var report = Globals.ExDEGAAddIn.CurrentReport;
-            report.UserInfo.GeneGroupViewModel.Select3(model2.Category_HVG);
-            report.FilterWithKey(model2.DownGenes_HVG.ToArray(), true);
+            report.UserInfo.GeneGroupViewModel.Select3(item.Category_HVG);
+            report.FilterWithKey(item.DownGenes_HVG.ToArray(), true);
         }
 
         /// <summary>
