@@ -32,40 +32,26 @@ namespace ExcelAddIn1.ViewModel
                     // Reads the non-public ObjectID field of each DataRow through reflection. The
                     // up and down gene lists below hold these strings, not primary key values.
                     FieldInfo field = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
-                    var val = field.GetValue(dr);
-                    string str = val.ToString();
-                    objectIds.Add(str);
+                    objectIds.Add(field.GetValue(dr).ToString());
                 }
-                // copyTable is the same DataTable object as reportTable, so the column added below
-                // changes the report's own table.
-                var copyTable = reportTable;
-                var columnNames = reportTable.Columns.Cast<DataColumn>().Select(dc => dc.ColumnName).ToArray();
-
+                // The column added below changes the report's own table.
                 var parentColumn = new DataColumn("ID", typeof(string));
                 DataRow row = null;
 
                 // Each run appends ID as the last column, so a repeat run drops the last column
                 // before adding a fresh one.
-                if (copyTable.Columns.Contains("ID")) { copyTable.Columns.RemoveAt(copyTable.Columns.Count - 1); }
-                copyTable.Columns.Add(parentColumn);
+                if (reportTable.Columns.Contains("ID")) { reportTable.Columns.RemoveAt(reportTable.Columns.Count - 1); }
+                reportTable.Columns.Add(parentColumn);
                 for (int i = 0; i < objectIds.Count; i++)
                 {
                     // Each row gets its own ID; objectIds was read in the same row order.
-                    row = copyTable.Rows[i];
+                    row = reportTable.Rows[i];
                     row[parentColumn] = objectIds[i];
                 }
 
-                int cnt = 0;
-                foreach (DataRow dr in reportTable.Rows)
-                {
-                    cnt++;
-                }
-
-                var columnNames1 = copyTable.Columns.Cast<DataColumn>().Select(dc => dc.ColumnName).ToArray();
-
                 // The found rows, none when no row's ID is in FindIDS, where CopyToDataTable would
                 // throw and end the constructor in the catch with empty chart collections.
-                DataRow[] hybridTable = copyTable.AsEnumerable()
+                DataRow[] hybridTable = reportTable.AsEnumerable()
                    .Where(r => report.UserInfo.FindIDS.Contains(r["ID"]))
                    .ToArray();
                 // Filtered Data일때의 Cell Type 계산 (아마도?)
@@ -88,20 +74,13 @@ namespace ExcelAddIn1.ViewModel
                     // returns every row.
                     queryString += "([" + selectedSample + "_FC] > " + foldUp.ToString(CultureInfo.InvariantCulture) + ")";
                 }
-                cnt = 0;
-                foreach (DataRow dr in reportTable.Rows)
-                {
-
-                }
-                Debug.WriteLine(cnt);
-                DataRow[] filteredRows = copyTable.Select(queryString);
-                List<string> upGenes1 = new List<string>();
+                DataRow[] filteredRows = reportTable.Select(queryString);
+                upGenes = new List<string>();
                 foreach (DataRow dr in filteredRows)
                 {
                     FieldInfo field = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
-                    upGenes1.Add(field.GetValue(dr).ToString());
+                    upGenes.Add(field.GetValue(dr).ToString());
                 }
-                upGenes = upGenes1;
                 queryString = string.Empty;
                 foreach (string selectedSample in report.UserInfo.FilterSamples)
                 {
@@ -112,15 +91,14 @@ namespace ExcelAddIn1.ViewModel
 
                     queryString += "([" + selectedSample + "_FC] < " + foldDn.ToString(CultureInfo.InvariantCulture) + ")";
                 }
-                filteredRows = copyTable.Select(queryString);
+                filteredRows = reportTable.Select(queryString);
                 dnGenes = filteredRows.AsEnumerable().Select(r => r.Field<string>(report.PrimaryKey)).ToList<string>();
-                List<string> dnGenes1 = new List<string>();
+                dnGenes = new List<string>();
                 foreach (DataRow dr in filteredRows)
                 {
                     FieldInfo field = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
-                    dnGenes1.Add(field.GetValue(dr).ToString());
+                    dnGenes.Add(field.GetValue(dr).ToString());
                 }
-                dnGenes = dnGenes1;
                 // Start
                 List<string> totalGenes = null;
                 List<string> upGenes2 = null;
