@@ -35,23 +35,23 @@ namespace ExcelAddIn1.ViewModel
                     objectIds.Add(field.GetValue(dr).ToString());
                 }
                 // The column added below changes the report's own table.
-                var parentColumn = new DataColumn("ID", typeof(string));
+                var idColumn = new DataColumn("ID", typeof(string));
                 DataRow row = null;
 
                 // Each run appends ID as the last column, so a repeat run drops the last column
                 // before adding a fresh one.
                 if (reportTable.Columns.Contains("ID")) { reportTable.Columns.RemoveAt(reportTable.Columns.Count - 1); }
-                reportTable.Columns.Add(parentColumn);
+                reportTable.Columns.Add(idColumn);
                 for (int i = 0; i < objectIds.Count; i++)
                 {
                     // Each row gets its own ID; objectIds was read in the same row order.
                     row = reportTable.Rows[i];
-                    row[parentColumn] = objectIds[i];
+                    row[idColumn] = objectIds[i];
                 }
 
                 // The found rows, none when no row's ID is in FindIDS, where CopyToDataTable would
                 // throw and end the constructor in the catch with empty chart collections.
-                DataRow[] hybridTable = reportTable.AsEnumerable()
+                DataRow[] foundRows = reportTable.AsEnumerable()
                    .Where(r => report.UserInfo.FindIDS.Contains(r["ID"]))
                    .ToArray();
                 // Filtered Data일때의 Cell Type 계산 (아마도?)
@@ -101,8 +101,8 @@ namespace ExcelAddIn1.ViewModel
                 }
                 // Start
                 List<string> totalGenes = null;
-                List<string> upGenes2 = null;
-                List<string> dnGenes2 = null;
+                List<string> cellTypeUpGenes = null;
+                List<string> cellTypeDnGenes = null;
                 List<string> geneList = null;
                 float maxValue = 0.0f;
                 foreach (string celltype in report.CellType)
@@ -110,21 +110,21 @@ namespace ExcelAddIn1.ViewModel
                     geneList = report.GetGeneListWithGeneGroup2(celltype);
                     // Intersect compares strings exactly and drops duplicates from the group's
                     // gene list.
-                    upGenes2 = geneList.Intersect(upGenes).ToList();
-                    dnGenes2 = geneList.Intersect(dnGenes).ToList();
+                    cellTypeUpGenes = geneList.Intersect(upGenes).ToList();
+                    cellTypeDnGenes = geneList.Intersect(dnGenes).ToList();
 
-                    totalGenes = upGenes2.Union(dnGenes2).ToList();
+                    totalGenes = cellTypeUpGenes.Union(cellTypeDnGenes).ToList();
 
                     // This is a percent of the cell type's gene list: 12 up of 240 genes gives 5.
                     // An empty gene list gives NaN, not an exception.
-                    float upPercent = (float)upGenes2.Count() / (float)geneList.Count() * 100;
-                    float dnPercent = (float)dnGenes2.Count() / (float)geneList.Count() * 100;
+                    float upPercent = (float)cellTypeUpGenes.Count() / (float)geneList.Count() * 100;
+                    float dnPercent = (float)cellTypeDnGenes.Count() / (float)geneList.Count() * 100;
                     maxValue = Math.Max(upPercent, maxValue);
                     maxValue = Math.Max(dnPercent, maxValue);
-                    SalesCollection.Add(new Sales { Category = celltype, UpPercent = upPercent, DnPercent = dnPercent, Up = upGenes2.Count(), Down = dnGenes2.Count(), UpGenes = upGenes2, DownGenes = dnGenes2 });
+                    SalesCollection.Add(new Sales { Category = celltype, UpPercent = upPercent, DnPercent = dnPercent, Up = cellTypeUpGenes.Count(), Down = cellTypeDnGenes.Count(), UpGenes = cellTypeUpGenes, DownGenes = cellTypeDnGenes });
                     // Pie Chart Data
-                    float percent = (((float)upGenes2.Count() + (float)dnGenes2.Count()) / (float)geneList.Count());
-                    Data.Add(new Model() { Category = celltype, Percent = percent, Count = geneList.Count(), SignificantCount = totalGenes.Count(), SignificantUpCount = upGenes2.Count(), SignificantDnCount = dnGenes2.Count(), Genes = totalGenes });
+                    float percent = (((float)cellTypeUpGenes.Count() + (float)cellTypeDnGenes.Count()) / (float)geneList.Count());
+                    Data.Add(new Model() { Category = celltype, Percent = percent, Count = geneList.Count(), SignificantCount = totalGenes.Count(), SignificantUpCount = cellTypeUpGenes.Count(), SignificantDnCount = cellTypeDnGenes.Count(), Genes = totalGenes });
                 }
                 // Leaves headroom above the tallest bar: a top value of 37.6 gives an axis maximum
                 // of 39.
