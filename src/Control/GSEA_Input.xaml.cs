@@ -15,7 +15,7 @@ namespace ExcelAddIn1.Control {
             HeatmapViewModel model = this.DataContext as HeatmapViewModel;
             if (model != null)
             {
-                model.ExportData_Gasegct();
+                model.ExportData_GseaGct();
             }
 
         }

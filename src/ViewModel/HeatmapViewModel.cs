@@ -488,7 +488,7 @@ namespace ExcelAddIn1.ViewModel
         /// (.gct 1.2): the version line, the row and column counts, the header line, then one line
         /// per gene (symbol, description, values).
         /// </summary>
-        internal void ExportData_Gasegct()
+        internal void ExportData_GseaGct()
         {
             if (!IsSelectedElement())
             {
