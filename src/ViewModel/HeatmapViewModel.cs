@@ -204,11 +204,11 @@ namespace ExcelAddIn1.ViewModel
             // Keeps only rows whose primary-key value is in the user's find list. The result keeps
             // the source row order.
             var values = source.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r[report.PrimaryKey]));//from original data
-            System.Data.DataView sellectedView = values.AsDataView();
+            System.Data.DataView selectedView = values.AsDataView();
 
-            List<string> compares = new List<string>();
+            List<string> headers = new List<string>();
             List<string> columns = new List<string>();
-            // compares holds the report header to read and columns holds the display name for it.
+            // headers holds the report header to read and columns holds the display name for it.
             // The two lists are filled in step, so index i matches in both.
             if (type == (int)TYPE.Foldchange)
             {
@@ -216,7 +216,7 @@ namespace ExcelAddIn1.ViewModel
                 {
                     if (m.IsSelected)
                     {
-                        compares.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.Foldchange));
+                        headers.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.Foldchange));
                         columns.Add(m.Name);
                         
                     }
@@ -228,23 +228,23 @@ namespace ExcelAddIn1.ViewModel
                 {
                     if (m.IsSelected)
                     {
-                        compares.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.NormalizedRC_Log2));
+                        headers.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.NormalizedRC_Log2));
                         columns.Add(m.Name);
                     }
                 }
             }
             // Column order follows the order of ExportElements, not the order of ticking. Rows are
             // not de-duplicated.
-            System.Data.DataTable selected = sellectedView.ToTable(false, compares.ToArray());
+            System.Data.DataTable selected = selectedView.ToTable(false, headers.ToArray());
             // Renames by position, which relies on ToTable returning the columns in the order they
             // were requested.
-            for(int i = 0; i < compares.Count; i++)
+            for(int i = 0; i < headers.Count; i++)
             {
                 selected.Columns[i].ColumnName = columns[i];
             }
             // Built from the same view as selected, so the gene symbol at index i belongs to row i
             // of selected.
-            System.Data.DataTable genesymbol = sellectedView.ToTable(false, report.GetGeneSymbol());
+            System.Data.DataTable genesymbol = selectedView.ToTable(false, report.GetGeneSymbol());
             List<string> genesymbolList = genesymbol.AsEnumerable().Select(r => r.Field<string>(report.GetGeneSymbol())).ToList();
 
             AddGeneSymbolColumn(selected, genesymbolList);
@@ -312,9 +312,9 @@ namespace ExcelAddIn1.ViewModel
                 source.Rows[i]["ID"] = IDS[i];
             }
             var values = source.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r[report.PrimaryKey]));//from original data
-            System.Data.DataView sellectedView = values.AsDataView();
+            System.Data.DataView selectedView = values.AsDataView();
 
-            List<string> compares = new List<string>();
+            List<string> headers = new List<string>();
             List<string> columns = new List<string>();
             if (type == (int)TYPE.Foldchange)
             {
@@ -322,7 +322,7 @@ namespace ExcelAddIn1.ViewModel
                 {
                     if (m.IsSelected)
                     {
-                        compares.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.Foldchange));
+                        headers.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.Foldchange));
                         columns.Add(m.Name);
                         
                     }
@@ -334,17 +334,17 @@ namespace ExcelAddIn1.ViewModel
                 {
                     if (m.IsSelected)
                     {
-                        compares.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.NormalizedRC_Log2));
+                        headers.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.NormalizedRC_Log2));
                         columns.Add(m.Name);
                     }
                 }
             }
-            System.Data.DataTable selected = sellectedView.ToTable(false, compares.ToArray());
-            for(int i = 0; i < compares.Count; i++)
+            System.Data.DataTable selected = selectedView.ToTable(false, headers.ToArray());
+            for(int i = 0; i < headers.Count; i++)
             {
                 selected.Columns[i].ColumnName = columns[i];
             }
-            System.Data.DataTable genesymbol = sellectedView.ToTable(false, report.GetGeneSymbol());
+            System.Data.DataTable genesymbol = selectedView.ToTable(false, report.GetGeneSymbol());
             List<string> genesymbolList = genesymbol.AsEnumerable().Select(r => r.Field<string>(report.GetGeneSymbol())).ToList();
 
             AddGeneSymbolColumn(selected, genesymbolList);
@@ -406,9 +406,9 @@ namespace ExcelAddIn1.ViewModel
 
 
             var values = source.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r[report.PrimaryKey]));//from original data
-            System.Data.DataView sellectedView = values.AsDataView();
+            System.Data.DataView selectedView = values.AsDataView();
 
-            List<string> compares = new List<string>();
+            List<string> headers = new List<string>();
             List<string> columns = new List<string>();
 
             int count = 0;
@@ -421,7 +421,7 @@ namespace ExcelAddIn1.ViewModel
                 {
                     if (m.IsSelected)
                     {
-                        compares.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.Foldchange));
+                        headers.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.Foldchange));
                         columns.Add(m.Name);
                         count++;
                         if (count > 1)
@@ -439,20 +439,20 @@ namespace ExcelAddIn1.ViewModel
                 {
                     if (m.IsSelected)
                     {
-                        compares.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.NormalizedRC_Log2));
+                        headers.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.NormalizedRC_Log2));
                         columns.Add(m.Name);
                     }
                 }
             }
-            System.Data.DataTable selected = sellectedView.ToTable(false, compares.ToArray());
-            for (int i = 0; i < compares.Count; i++)
+            System.Data.DataTable selected = selectedView.ToTable(false, headers.ToArray());
+            for (int i = 0; i < headers.Count; i++)
             {
                 selected.Columns[i].ColumnName = columns[i];
             }
             // The colour mapping must run before the gene symbol column is added, because it
             // converts every column it finds.
             CalculateFoldchange2(selected);
-            System.Data.DataTable genesymbol = sellectedView.ToTable(false, report.GetGeneSymbol());
+            System.Data.DataTable genesymbol = selectedView.ToTable(false, report.GetGeneSymbol());
             List<string> genesymbolList = genesymbol.AsEnumerable().Select(r => r.Field<string>(report.GetGeneSymbol())).ToList();
 
             AddGeneSymbolColumn(selected, genesymbolList);
@@ -571,9 +571,9 @@ namespace ExcelAddIn1.ViewModel
 
 
             var values = source.AsEnumerable().Where(r => report.UserInfo.FindIDS.Contains(r[report.PrimaryKey]));//from original data
-            System.Data.DataView sellectedView = values.AsDataView();
+            System.Data.DataView selectedView = values.AsDataView();
 
-            List<string> compares = new List<string>();
+            List<string> headers = new List<string>();
             List<string> columns = new List<string>();
             if (type == (int)TYPE.Foldchange)
             {
@@ -581,7 +581,7 @@ namespace ExcelAddIn1.ViewModel
                 {
                     if (m.IsSelected)
                     {
-                        compares.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.Foldchange));
+                        headers.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.Foldchange));
                         columns.Add(m.Name);
 
                     }
@@ -593,13 +593,13 @@ namespace ExcelAddIn1.ViewModel
                 {
                     if (m.IsSelected)
                     {
-                        compares.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.NormalizedRC_Log2));
+                        headers.Add(report.GetHeaderName(m.Name, BaseReport.HEADERTYPE.NormalizedRC_Log2));
                         columns.Add(m.Name);
                     }
                 }
             }
-            System.Data.DataTable selected = sellectedView.ToTable(false, compares.ToArray());
-            System.Data.DataTable genesymbol = sellectedView.ToTable(false, report.GetGeneSymbol());
+            System.Data.DataTable selected = selectedView.ToTable(false, headers.ToArray());
+            System.Data.DataTable genesymbol = selectedView.ToTable(false, report.GetGeneSymbol());
             List<string> genesymbolList = genesymbol.AsEnumerable().Select(r => r.Field<string>(report.GetGeneSymbol())).ToList();
 
             Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog();
@@ -781,7 +781,7 @@ namespace ExcelAddIn1.ViewModel
         /// </summary>
         private void CalculateReadCountByMedian(System.Data.DataTable selected)
         {
-            double log = 0;
+            double linear = 0;
             double median = 0;
             int col = selected.Columns.Count;
             for (int i = 0; i < selected.Rows.Count; i++)
@@ -797,8 +797,8 @@ namespace ExcelAddIn1.ViewModel
                 median = items.Median();
                 for (int j = 0; j < col; j++)
                 {
-                    log = Math.Pow(2, (double)selected.Rows[i][j]);
-                    selected.Rows[i][j] = Math.Log(log / median, 2);
+                    linear = Math.Pow(2, (double)selected.Rows[i][j]);
+                    selected.Rows[i][j] = Math.Log(linear / median, 2);
 
                 }
             }
