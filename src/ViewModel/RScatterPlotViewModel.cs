@@ -16,7 +16,7 @@ namespace ExcelAddIn1.ViewModel
     {
         public string Title { get; set; }
 
-        private Uri filename = null;
+        private Uri webAddress = null;
         private Stream docStream;
         private bool start_worker = false;
         private readonly BackgroundWorker worker = new BackgroundWorker();
@@ -33,10 +33,10 @@ namespace ExcelAddIn1.ViewModel
 
         public Uri WebAddress
         {
-            get { return this.filename; }
+            get { return this.webAddress; }
             set
             {
-                this.filename = value;
+                this.webAddress = value;
                 RaisePropertyChanged("WebAddress");
             }
         }
@@ -107,17 +107,17 @@ namespace ExcelAddIn1.ViewModel
             string control = report.GetControlName(CompareName);
             string external = report.GetExternalName(CompareName);
 
-            string CONTROL = report.GetHeaderName(control, BaseReport.HEADERTYPE.NormalizedRC_Log2);
-            string Sample = report.GetHeaderName(external, BaseReport.HEADERTYPE.NormalizedRC_Log2);
+            string controlHeader = report.GetHeaderName(control, BaseReport.HEADERTYPE.NormalizedRC_Log2);
+            string sampleHeader = report.GetHeaderName(external, BaseReport.HEADERTYPE.NormalizedRC_Log2);
 
             
             DataView source = new DataView(report.GetDataTable());
-            DataTable selected = source.ToTable("Selected", false, "ID", "Gene Symbol", CONTROL, Sample);
+            DataTable selected = source.ToTable("Selected", false, "ID", "Gene Symbol", controlHeader, sampleHeader);
 
             // The value columns are renamed to fixed names, so consumers do not depend on the
             // report's header naming.
-            selected.Columns[CONTROL].ColumnName = "Control";
-            selected.Columns[Sample].ColumnName = "Sample";
+            selected.Columns[controlHeader].ColumnName = "Control";
+            selected.Columns[sampleHeader].ColumnName = "Sample";
 
             return selected;
         }
