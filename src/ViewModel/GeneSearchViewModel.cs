@@ -10,16 +10,16 @@ namespace ExcelAddIn1.ViewModel
 {
     public class GeneSearchViewModel : NotificationObject
     {
-        private string search;
+        private string keySearch;
         public string KeySearch
         {
             get
             {
-                return this.search;
+                return this.keySearch;
             }
             set
             {
-                this.search = value;
+                this.keySearch = value;
                 this.RaisePropertyChanged("KeySearch");
             }
         }
@@ -27,7 +27,7 @@ namespace ExcelAddIn1.ViewModel
         {
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
 
-            Microsoft.Office.Interop.Excel.Range search = null;
+            Microsoft.Office.Interop.Excel.Range hit = null;
 
             Microsoft.Office.Interop.Excel.Range datarange = null;
 
@@ -50,29 +50,29 @@ namespace ExcelAddIn1.ViewModel
                     // This is a part match, so the keyword also hits cells that merely contain it.
                     // Find returns null when nothing matches; the address call below then throws,
                     // and the catch reports no matching data.
-                    search = datarange
+                    hit = datarange
                         .Find(KeySearch, Type.Missing, Type.Missing, XlLookAt.xlPart, Type.Missing, XlSearchDirection.xlNext, Type.Missing, Type.Missing, Type.Missing);
 
                     List<int> rowindex = new List<int>();
                     // Address of first cell found
-                    string firstaddress = search.get_Address(Type.Missing, Type.Missing, XlReferenceStyle.xlA1, Type.Missing, Type.Missing);
+                    string firstaddress = hit.get_Address(Type.Missing, Type.Missing, XlReferenceStyle.xlA1, Type.Missing, Type.Missing);
 
                     do
                     {
                         // Rows 1 and 2 are skipped, and each row counts once however many of its
                         // cells match. Sheet row 10 gives index 8.
-                        if(search.Row>2 && !rowindex.Contains(search.Row - 2))
+                        if(hit.Row>2 && !rowindex.Contains(hit.Row - 2))
                         {
-                            rowindex.Add(search.Row - 2);
+                            rowindex.Add(hit.Row - 2);
                         }
 
                         // FindNext wraps round, so the loop ends on returning to the first hit.
                         // Each hit is released once the next one is found.
-                        Microsoft.Office.Interop.Excel.Range next = datarange.FindNext(search);
-                        Marshal.ReleaseComObject(search);
-                        search = next;
+                        Microsoft.Office.Interop.Excel.Range next = datarange.FindNext(hit);
+                        Marshal.ReleaseComObject(hit);
+                        hit = next;
                     }
-                    while (search.get_Address(Type.Missing, Type.Missing, XlReferenceStyle.xlA1, Type.Missing, Type.Missing) != firstaddress);
+                    while (hit.get_Address(Type.Missing, Type.Missing, XlReferenceStyle.xlA1, Type.Missing, Type.Missing) != firstaddress);
 
 
                     // The count is of matching rows, not cells.
@@ -101,7 +101,7 @@ namespace ExcelAddIn1.ViewModel
                 catch (Exception e)
                 {
                     // Only a missing first match is "no match"; any other error is shown as it is.
-                    MessageBox.Show(search == null ? "No matching data." : e.Message);
+                    MessageBox.Show(hit == null ? "No matching data." : e.Message);
                     
                 }
                 finally
@@ -109,9 +109,9 @@ namespace ExcelAddIn1.ViewModel
                     // Restored on every path, including no match.
                     Globals.ExDEGAAddIn.Application.ScreenUpdating = true;
 
-                    if (search != null)
+                    if (hit != null)
                     {
-                        Marshal.ReleaseComObject(search);
+                        Marshal.ReleaseComObject(hit);
                     }
 
                     if (datarange != null)
