@@ -233,20 +233,20 @@ namespace ExcelAddIn1.ViewModel
             try
             {
                 BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
-                IList<CompareEntry> array = new List<CompareEntry>();
-                IList<ControlEntry> array2 = new List<ControlEntry>();
-                IList<TestEntry> array3 = new List<TestEntry>();
-                foreach (var cmp in report.Compares)
+                IList<CompareEntry> compareList = new List<CompareEntry>();
+                IList<ControlEntry> controlList = new List<ControlEntry>();
+                IList<TestEntry> testList = new List<TestEntry>();
+                foreach (var compareName in report.Compares)
                 {
-                    array.Add(new CompareEntry(cmp));
+                    compareList.Add(new CompareEntry(compareName));
                     // A compare is "test / control": "T1 / C" gives control "C" and test "T1".
-                    string ctl_nm = report.GetControlName(cmp);
-                    array2.Add(new ControlEntry(ctl_nm));
-                    array3.Add(new TestEntry(report.GetExternalName(cmp)));
+                    string controlName = report.GetControlName(compareName);
+                    controlList.Add(new ControlEntry(controlName));
+                    testList.Add(new TestEntry(report.GetExternalName(compareName)));
                 }
-                compareEntries = new CollectionView(array);
-                control = new CollectionView(array2);
-                test = new CollectionView(array3);
+                compareEntries = new CollectionView(compareList);
+                control = new CollectionView(controlList);
+                test = new CollectionView(testList);
             }
             catch (Exception ex)
             { }
@@ -280,11 +280,11 @@ namespace ExcelAddIn1.ViewModel
             XMinimum = (float)Xlist.Min();
             XMaximum = (float)Xlist.Max();
 
-            // The X axis is made symmetric around 0: min -3 and max 1.5 give s = 3 and a range of
+            // The X axis is made symmetric around 0: min -3 and max 1.5 give halfRange = 3 and a range of
             // -3 to 3.
-            float s = Math.Max(Math.Abs(XMinimum), Math.Abs(XMaximum));
-            XMinimum = -s;
-            XMaximum = s;
+            float halfRange = Math.Max(Math.Abs(XMinimum), Math.Abs(XMaximum));
+            XMinimum = -halfRange;
+            XMaximum = halfRange;
 
             List<double> Ylist = new List<double>();
             foreach (DataRow row in dt.Rows)
@@ -493,10 +493,10 @@ namespace ExcelAddIn1.ViewModel
             }
             XMaximum = FCs.Max();
 
-            // One extra unit each side: min -2 and max 1.5 give s = 3 and a range of -3 to 3.
-            float s = Math.Max(Math.Abs(XMinimum), Math.Abs(XMaximum))+1;
-            XMinimum = -s;
-            XMaximum = s;
+            // One extra unit each side: min -2 and max 1.5 give halfRange = 3 and a range of -3 to 3.
+            float halfRange = Math.Max(Math.Abs(XMinimum), Math.Abs(XMaximum))+1;
+            XMinimum = -halfRange;
+            XMaximum = halfRange;
 
             // As in Update: the plotted -log10 p-values, with one unit of headroom above the
             // highest point; the fold lines below span this range.
@@ -541,8 +541,8 @@ namespace ExcelAddIn1.ViewModel
                 {
                     // One-sided test whose alternative is that control values are greater than
                     // test values.
-                    MannWhitneyWilcoxonTest test1 = new MannWhitneyWilcoxonTest(control_arr, test_arr,Accord.Statistics.Testing.TwoSampleHypothesis.FirstValueIsGreaterThanSecond);
-                    PVs.Add(test1.PValue);
+                    MannWhitneyWilcoxonTest mannWhitney = new MannWhitneyWilcoxonTest(control_arr, test_arr,Accord.Statistics.Testing.TwoSampleHypothesis.FirstValueIsGreaterThanSecond);
+                    PVs.Add(mannWhitney.PValue);
                 }
                 catch {
                     // Any row whose test throws gets 0.999, so PVs keeps one entry per row.
@@ -749,28 +749,28 @@ namespace ExcelAddIn1.ViewModel
                 // A fixed 80 px by 20 px offset from the pixel of value 0 is turned back into axis
                 // units, so the label box keeps its screen size at any axis range; this holds only
                 // while 0 lies on a linear axis.
-                double tmp_x = sfChart.ValueToPoint(sfChart.PrimaryAxis, 0) + 80;
-                double tmp_y = sfChart.ValueToPoint(sfChart.SecondaryAxis, 0) + 20;
-                double tmp2_x = sfChart.PointToValue(sfChart.PrimaryAxis, new Point(tmp_x, 0));
-                double tmp2_y = sfChart.PointToValue(sfChart.SecondaryAxis, new Point(0, tmp_y));
+                double widthPixel = sfChart.ValueToPoint(sfChart.PrimaryAxis, 0) + 80;
+                double heightPixel = sfChart.ValueToPoint(sfChart.SecondaryAxis, 0) + 20;
+                double labelWidth = sfChart.PointToValue(sfChart.PrimaryAxis, new Point(widthPixel, 0));
+                double labelHeight = sfChart.PointToValue(sfChart.SecondaryAxis, new Point(0, heightPixel));
 
-                // This gives the same value as tmp2_y; Y1 is moved by it away from the point, and
+                // This gives the same value as labelHeight; Y1 is moved by it away from the point, and
                 // Y2 adds it again, so the box ends at the point's own height.
-                double tmp_z = sfChart.ValueToPoint(sfChart.SecondaryAxis, 0) + 20;
-                double tmp2_z = sfChart.PointToValue(sfChart.SecondaryAxis, new Point(0, tmp_z));
+                double offsetPixel = sfChart.ValueToPoint(sfChart.SecondaryAxis, 0) + 20;
+                double labelOffset = sfChart.PointToValue(sfChart.SecondaryAxis, new Point(0, offsetPixel));
 
                 // The casts throw InvalidCastException on DBNull; a null or empty symbol falls
                 // back to the primary key so the label is never blank.
-                var n_tmp = (string)selectedDataRow[0][report.GetGeneSymbol()];
-                if (String.IsNullOrEmpty(n_tmp))
+                var labelText = (string)selectedDataRow[0][report.GetGeneSymbol()];
+                if (String.IsNullOrEmpty(labelText))
                 {
-                    n_tmp = (string)selectedDataRow[0][report.PrimaryKey];
+                    labelText = (string)selectedDataRow[0][report.PrimaryKey];
                 }
-                annotation.Text = n_tmp;
+                annotation.Text = labelText;
                 annotation.X1 = cellValueX;
-                annotation.Y1 = cellValueY - tmp2_z;
-                annotation.X2 = (double)annotation.X1 + tmp2_x;
-                annotation.Y2 = (double)annotation.Y1 + tmp2_y;
+                annotation.Y1 = cellValueY - labelOffset;
+                annotation.X2 = (double)annotation.X1 + labelWidth;
+                annotation.Y2 = (double)annotation.Y1 + labelHeight;
                 annotation.AddLine(sfChart, cellValueX, cellValueY);
 
                 sfChart.Annotations.Add(annotation);
@@ -785,7 +785,7 @@ namespace ExcelAddIn1.ViewModel
         {
             var sfChart = sender as SfChart;
             var segment = e.SelectedSegment.Item as List<Object>;
-            var segitem = segment[e.SelectedIndex] as ScatterModel;
+            var scatterPoint = segment[e.SelectedIndex] as ScatterModel;
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
             DataTable dt = report.GetDataTable();
             string compare = SelectedValue;
@@ -795,12 +795,12 @@ namespace ExcelAddIn1.ViewModel
             string pv_cl = report.GetHeaderName(compare, BaseReport.HEADERTYPE.pValue);
             // Turns the plotted -log10 value back into a p-value, e.g. 2 becomes 0.01, so the row
             // can be looked up by its stored columns.
-            double fc = Math.Pow(10, -segitem.YValue);
+            double pointPValue = Math.Pow(10, -scatterPoint.YValue);
             // The point's X is the row's stored value, so it matches exactly; the p-value comes
             // back from the round trip only close to the stored one, so it matches within a
             // relative tolerance (0 still matches 0). With no match nothing is drawn, and with
             // several matches only the first is labelled.
-            DataRow[] selectedDataRow = dt.AsEnumerable().Where(r => r.Field<double>(fc_cl) == segitem.XValue && Math.Abs(r.Field<double>(pv_cl) - fc) <= 1e-9 * r.Field<double>(pv_cl)).ToArray();
+            DataRow[] selectedDataRow = dt.AsEnumerable().Where(r => r.Field<double>(fc_cl) == scatterPoint.XValue && Math.Abs(r.Field<double>(pv_cl) - pointPValue) <= 1e-9 * r.Field<double>(pv_cl)).ToArray();
             if (selectedDataRow.Length != 0)
             {
                 LineRectangleAnnotation annotation = new LineRectangleAnnotation();
@@ -814,25 +814,25 @@ namespace ExcelAddIn1.ViewModel
                 annotation.Stroke = null;
                 annotation.Fill = null;
 
-                double tmp_x = sfChart.ValueToPoint(sfChart.PrimaryAxis, 0) + 80;
-                double tmp_y = sfChart.ValueToPoint(sfChart.SecondaryAxis, 0) + 20;
-                double tmp2_x = sfChart.PointToValue(sfChart.PrimaryAxis, new Point(tmp_x, 0));
-                double tmp2_y = sfChart.PointToValue(sfChart.SecondaryAxis, new Point(0, tmp_y));
+                double widthPixel = sfChart.ValueToPoint(sfChart.PrimaryAxis, 0) + 80;
+                double heightPixel = sfChart.ValueToPoint(sfChart.SecondaryAxis, 0) + 20;
+                double labelWidth = sfChart.PointToValue(sfChart.PrimaryAxis, new Point(widthPixel, 0));
+                double labelHeight = sfChart.PointToValue(sfChart.SecondaryAxis, new Point(0, heightPixel));
 
-                double tmp_z = sfChart.ValueToPoint(sfChart.SecondaryAxis, 0) + 20;
-                double tmp2_z = sfChart.PointToValue(sfChart.SecondaryAxis, new Point(0, tmp_z));
+                double offsetPixel = sfChart.ValueToPoint(sfChart.SecondaryAxis, 0) + 20;
+                double labelOffset = sfChart.PointToValue(sfChart.SecondaryAxis, new Point(0, offsetPixel));
 
-                var n_tmp = (string)selectedDataRow[0][report.GetGeneSymbol()];
-                if (String.IsNullOrEmpty(n_tmp))
+                var labelText = (string)selectedDataRow[0][report.GetGeneSymbol()];
+                if (String.IsNullOrEmpty(labelText))
                 {
-                    n_tmp = (string)selectedDataRow[0][report.PrimaryKey];
+                    labelText = (string)selectedDataRow[0][report.PrimaryKey];
                 }
-                annotation.Text = n_tmp;
-                annotation.X1 = segitem.XValue;
-                annotation.Y1 = segitem.YValue - tmp2_z;
-                annotation.X2 = (double)annotation.X1 + tmp2_x;
-                annotation.Y2 = (double)annotation.Y1 + tmp2_y;
-                annotation.AddLine(sfChart, segitem.XValue, segitem.YValue);
+                annotation.Text = labelText;
+                annotation.X1 = scatterPoint.XValue;
+                annotation.Y1 = scatterPoint.YValue - labelOffset;
+                annotation.X2 = (double)annotation.X1 + labelWidth;
+                annotation.Y2 = (double)annotation.Y1 + labelHeight;
+                annotation.AddLine(sfChart, scatterPoint.XValue, scatterPoint.YValue);
 
                 sfChart.Annotations.Add(annotation);
             }
