@@ -257,7 +257,6 @@ namespace ExcelAddIn1.ViewModel
         {
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
             DataTable dt = report.GetDataTable();
-            DataView dataView = new DataView(report.GetDataTable());
             string compare = SelectedValue;
             string control_name = report.GetControlName(compare);
             string exp_name = report.GetExternalName(compare);
@@ -267,7 +266,6 @@ namespace ExcelAddIn1.ViewModel
             float folddn = -(float)Math.Log(FoldValue, 2);
             Title = exp_name + " / " + control_name;
             List<double> Xlist = new List<double>();
-            String[] headerNames = dt.Columns.Cast<DataColumn>().Select(dc => dc.ColumnName).ToArray();
             foreach (DataRow row in dt.Rows)
             {
                 object val = row[compare + "_FC_Log2"];
@@ -296,7 +294,6 @@ namespace ExcelAddIn1.ViewModel
             YMinimum = (float)Ylist.Min();
             // One unit of headroom above the highest point: a top of 4.2 gives 5.2.
             YMaximum = (float)Ylist.Max() + 1;
-            List<int> v = new List<int>();
 
             string filter = "";
             // Up: fold at or beyond +foldup and p strictly below pValue. Rows beyond either fold
@@ -476,7 +473,6 @@ namespace ExcelAddIn1.ViewModel
                 FCs.Add(test[i] - control[i]);
             }
 
-            DataView dataView = new DataView(report.GetDataTable());
             string compare = SelectedValue;
             string control_name = report.GetControlName(compare);
             string exp_name = report.GetExternalName(compare);
@@ -521,7 +517,6 @@ namespace ExcelAddIn1.ViewModel
                 n++;
             }
             DataTable pv_dt = dt.DefaultView.ToTable(false, keys);
-            String[] headerNames = pv_dt.Columns.Cast<DataColumn>().Select(x => x.ColumnName).ToArray();
 
             foreach (DataRow r in pv_dt.Rows)
             {
@@ -549,8 +544,6 @@ namespace ExcelAddIn1.ViewModel
                     PVs.Add(0.999);
                 }
             }
-            var ppp = PVs.Min();
-            List<int> v = new List<int>();
 
             string filter = "";
             filter = $"([{compare}_FC_Log2] >= {foldup.ToString(CultureInfo.InvariantCulture)})";
@@ -665,8 +658,7 @@ namespace ExcelAddIn1.ViewModel
         public int Selected2(SfChart sfChart,String id)
         {
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
-            DataTable dt = report.GetDataTable();
-            DataTable selectedDataTable = dt;
+            DataTable selectedDataTable = report.GetDataTable();
             List<string> ids = new List<string>();
             int n = 1;
             foreach (DataRow dr in selectedDataTable.Rows)
@@ -706,8 +698,7 @@ namespace ExcelAddIn1.ViewModel
         public void Selected(SfChart sfChart, string id)
         {
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
-            DataTable dt = report.GetDataTable();
-            DataTable selectedDataTable = dt;
+            DataTable selectedDataTable = report.GetDataTable();
             List<string> ids = new List<string>();
             int n = 1;
             foreach (DataRow dr in selectedDataTable.Rows)
