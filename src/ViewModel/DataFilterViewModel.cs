@@ -56,7 +56,7 @@ namespace ExcelAddIn1.ViewModel
                 Samples = new ObservableCollection<ElementModel>(report.Compares.Distinct().Select(name => new ElementModel { Name = name, model = this }));
                 report.UserInfo.DataFilterViewModel = this;
             }
-            catch (Exception ex)
+            catch (Exception)
             { }
         }
 

@@ -130,7 +130,7 @@ namespace ExcelAddIn1.ViewModel
                 // of 39.
                 YMaximum = (float)Math.Round(maxValue) + 1;
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }

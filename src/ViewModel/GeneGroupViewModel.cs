@@ -98,7 +98,7 @@ namespace ExcelAddIn1.ViewModel
                 Globals.ExDEGAAddIn.CurrentReport.UserInfo.GeneGroupViewModel = this;
                 Update();
             }
-            catch (Exception ex)
+            catch (Exception)
             { }
         }
 

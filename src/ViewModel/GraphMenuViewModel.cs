@@ -16,7 +16,7 @@ namespace ExcelAddIn1.ViewModel
                 // the exception is swallowed and the value stays false.
                 IsReapeat = (info.AnalysisType == AnalysisType.Repeat || info.AnalysisType == AnalysisType.Repeat_One || info.AnalysisType == AnalysisType.Repeat_Two) || info.AnalysisType == AnalysisType.SingleCell;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }

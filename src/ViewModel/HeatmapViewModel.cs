@@ -123,7 +123,7 @@ namespace ExcelAddIn1.ViewModel
                 }
                 PopulateCompares();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }

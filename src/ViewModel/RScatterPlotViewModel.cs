@@ -90,7 +90,7 @@ namespace ExcelAddIn1.ViewModel
                 }
                 compareEntries = new CollectionView(comparelist);
             }
-            catch(Exception ex)
+            catch(Exception)
             {
 
             }

@@ -248,7 +248,7 @@ namespace ExcelAddIn1.ViewModel
                 control = new CollectionView(controlList);
                 test = new CollectionView(testList);
             }
-            catch (Exception ex)
+            catch (Exception)
             { }
             Zoom = ZoomEntry.ZOOM80;
         }
