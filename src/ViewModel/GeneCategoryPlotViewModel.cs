@@ -191,8 +191,8 @@ namespace ExcelAddIn1.ViewModel
                     // Dividing floats by an empty group's count gives NaN, not an exception.
                     // Math.Max returns NaN once either argument is NaN, so one empty group makes
                     // max, and so YMaximum, NaN.
-                    var up = (float)genes_up.Count() / (float)groupGenes.Count() * 100;
-                    var down = (float)genes_down.Count() / (float)groupGenes.Count() * 100;
+                    var up = (float)genes_up.Count() / groupGenes.Count() * 100;
+                    var down = (float)genes_down.Count() / groupGenes.Count() * 100;
                     max = Math.Max(up, max);
                     max = Math.Max(down, max);
                     this.SalesCollection.Add(new Sales { Category = groupName, UpPercent = up, DnPercent = down, Up = genes_up.Count, Down = genes_down.Count, UpGenes = genes_up, DownGenes = genes_down });
@@ -200,7 +200,7 @@ namespace ExcelAddIn1.ViewModel
                     // to 100. For a group of 200 with 30 up and 10 down this gives UpPercent 15,
                     // DnPercent 5 and Percent 0.2. It sums the counts, so it can differ from
                     // genes.Count only if a gene is both up and down.
-                    var percent = ((float)genes_up.Count() + (float)genes_down.Count()) / groupGenes.Count();
+                    var percent = ((float)genes_up.Count() + genes_down.Count()) / groupGenes.Count();
                     this.Data.Add(new Model { Category = groupName, Percent = percent, Count = groupGenes.Count, SignificantCount = genes.Count, SignificantUpCount = genes_up.Count, SignificantDnCount = genes_down.Count, Genes = genes });
                 }
 
@@ -292,12 +292,12 @@ namespace ExcelAddIn1.ViewModel
                     genes_up_CT = groupGenes_CT.Intersect(keys_up_CT).ToList();
                     genes_down_CT = groupGenes_CT.Intersect(keys_down_CT).ToList();
                     genes_CT = genes_up_CT.Union(genes_down_CT).ToList();
-                    var up_CT = (float)genes_up_CT.Count() / (float)groupGenes_CT.Count() * 100;
-                    var down_CT = (float)genes_down_CT.Count() / (float)groupGenes_CT.Count() * 100;
+                    var up_CT = (float)genes_up_CT.Count() / groupGenes_CT.Count() * 100;
+                    var down_CT = (float)genes_down_CT.Count() / groupGenes_CT.Count() * 100;
                     max_CT = Math.Max(up_CT, max_CT);
                     max_CT = Math.Max(down_CT, max_CT);
                     this.SalesCollection_CT.Add(new Sales_CT { Category_CT = groupName_CT, UpPercent_CT = up_CT, DnPercent_CT = down_CT, Up_CT = genes_up_CT.Count, Down_CT = genes_down_CT.Count, UpGenes_CT = genes_up_CT, DownGenes_CT = genes_down_CT });
-                    var percent_CT = ((float)genes_up_CT.Count() + (float)genes_down_CT.Count()) / groupGenes_CT.Count();
+                    var percent_CT = ((float)genes_up_CT.Count() + genes_down_CT.Count()) / groupGenes_CT.Count();
                     this.Data_CT.Add(new Model_CT { Category_CT = groupName_CT, Percent_CT = percent_CT, Count_CT = groupGenes_CT.Count, SignificantCount_CT = genes_CT.Count, SignificantUpCount_CT = genes_up_CT.Count, SignificantDnCount_CT = genes_down_CT.Count, Genes_CT = genes_CT });
                 }
 
@@ -387,12 +387,12 @@ namespace ExcelAddIn1.ViewModel
                     genes_up_HVG = groupGenes_HVG.Intersect(keys_up_HVG).ToList();
                     genes_down_HVG = groupGenes_HVG.Intersect(keys_down_HVG).ToList();
                     genes_HVG = genes_up_HVG.Union(genes_down_HVG).ToList();
-                    var up_HVG = (float)genes_up_HVG.Count() / (float)groupGenes_HVG.Count() * 100;
-                    var down_HVG = (float)genes_down_HVG.Count() / (float)groupGenes_HVG.Count() * 100;
+                    var up_HVG = (float)genes_up_HVG.Count() / groupGenes_HVG.Count() * 100;
+                    var down_HVG = (float)genes_down_HVG.Count() / groupGenes_HVG.Count() * 100;
                     max_HVG = Math.Max(up_HVG, max_HVG);
                     max_HVG = Math.Max(down_HVG, max_HVG);
                     this.SalesCollection_HVG.Add(new Sales_HVG { Category_HVG = groupName_HVG, UpPercent_HVG = up_HVG, DnPercent_HVG = down_HVG, Up_HVG = genes_up_HVG.Count, Down_HVG = genes_down_HVG.Count, UpGenes_HVG = genes_up_HVG, DownGenes_HVG = genes_down_HVG });
-                    var percent_HVG = ((float)genes_up_HVG.Count() + (float)genes_down_HVG.Count()) / groupGenes_HVG.Count();
+                    var percent_HVG = ((float)genes_up_HVG.Count() + genes_down_HVG.Count()) / groupGenes_HVG.Count();
                     this.Data_HVG.Add(new Model_HVG { Category_HVG = groupName_HVG, Percent_HVG = percent_HVG, Count_HVG = groupGenes_HVG.Count, SignificantCount_HVG = genes_HVG.Count, SignificantUpCount_HVG = genes_up_HVG.Count, SignificantDnCount_HVG = genes_down_HVG.Count, Genes_HVG = genes_HVG });
                 }
 

@@ -117,13 +117,13 @@ namespace ExcelAddIn1.ViewModel
 
                     // This is a percent of the cell type's gene list: 12 up of 240 genes gives 5.
                     // An empty gene list gives NaN, not an exception.
-                    float upPercent = (float)cellTypeUpGenes.Count() / (float)geneList.Count() * 100;
-                    float dnPercent = (float)cellTypeDnGenes.Count() / (float)geneList.Count() * 100;
+                    float upPercent = (float)cellTypeUpGenes.Count() / geneList.Count() * 100;
+                    float dnPercent = (float)cellTypeDnGenes.Count() / geneList.Count() * 100;
                     maxValue = Math.Max(upPercent, maxValue);
                     maxValue = Math.Max(dnPercent, maxValue);
                     SalesCollection.Add(new Sales { Category = celltype, UpPercent = upPercent, DnPercent = dnPercent, Up = cellTypeUpGenes.Count(), Down = cellTypeDnGenes.Count(), UpGenes = cellTypeUpGenes, DownGenes = cellTypeDnGenes });
                     // Pie Chart Data
-                    float percent = (((float)cellTypeUpGenes.Count() + (float)cellTypeDnGenes.Count()) / (float)geneList.Count());
+                    float percent = (((float)cellTypeUpGenes.Count() + cellTypeDnGenes.Count()) / geneList.Count());
                     Data.Add(new Model() { Category = celltype, Percent = percent, Count = geneList.Count(), SignificantCount = totalGenes.Count(), SignificantUpCount = cellTypeUpGenes.Count(), SignificantDnCount = cellTypeDnGenes.Count(), Genes = totalGenes });
                 }
                 // Leaves headroom above the tallest bar: a top value of 37.6 gives an axis maximum
