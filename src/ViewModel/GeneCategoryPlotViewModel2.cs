@@ -32,40 +32,26 @@ namespace ExcelAddIn1.ViewModel
                     // Reads the non-public ObjectID field of each DataRow through reflection. The
                     // up and down gene lists below hold these strings, not primary key values.
                     FieldInfo field = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
-                    var val = field.GetValue(dr);
-                    string str = val.ToString();
-                    objectIds.Add(str);
+                    objectIds.Add(field.GetValue(dr).ToString());
                 }
-                // copyTable is the same DataTable object as reportTable, so the column added below
-                // changes the report's own table.
-                var copyTable = reportTable;
-                var columnNames = reportTable.Columns.Cast<DataColumn>().Select(dc => dc.ColumnName).ToArray();
-
-                var parentColumn = new DataColumn("ID", typeof(string));
+                // The column added below changes the report's own table.
+                var idColumn = new DataColumn("ID", typeof(string));
                 DataRow row = null;
 
                 // Each run appends ID as the last column, so a repeat run drops the last column
                 // before adding a fresh one.
-                if (copyTable.Columns.Contains("ID")) { copyTable.Columns.RemoveAt(copyTable.Columns.Count - 1); }
-                copyTable.Columns.Add(parentColumn);
+                if (reportTable.Columns.Contains("ID")) { reportTable.Columns.RemoveAt(reportTable.Columns.Count - 1); }
+                reportTable.Columns.Add(idColumn);
                 for (int i = 0; i < objectIds.Count; i++)
                 {
                     // Each row gets its own ID; objectIds was read in the same row order.
-                    row = copyTable.Rows[i];
-                    row[parentColumn] = objectIds[i];
+                    row = reportTable.Rows[i];
+                    row[idColumn] = objectIds[i];
                 }
-
-                int cnt = 0;
-                foreach (DataRow dr in reportTable.Rows)
-                {
-                    cnt++;
-                }
-
-                var columnNames1 = copyTable.Columns.Cast<DataColumn>().Select(dc => dc.ColumnName).ToArray();
 
                 // The found rows, none when no row's ID is in FindIDS, where CopyToDataTable would
                 // throw and end the constructor in the catch with empty chart collections.
-                DataRow[] hybridTable = copyTable.AsEnumerable()
+                DataRow[] foundRows = reportTable.AsEnumerable()
                    .Where(r => report.UserInfo.FindIDS.Contains(r["ID"]))
                    .ToArray();
                 // Filtered Data일때의 Cell Type 계산 (아마도?)
@@ -88,20 +74,13 @@ namespace ExcelAddIn1.ViewModel
                     // returns every row.
                     queryString += "([" + selectedSample + "_FC] > " + foldUp.ToString(CultureInfo.InvariantCulture) + ")";
                 }
-                cnt = 0;
-                foreach (DataRow dr in reportTable.Rows)
-                {
-
-                }
-                Debug.WriteLine(cnt);
-                DataRow[] filteredRows = copyTable.Select(queryString);
-                List<string> upGenes1 = new List<string>();
+                DataRow[] filteredRows = reportTable.Select(queryString);
+                upGenes = new List<string>();
                 foreach (DataRow dr in filteredRows)
                 {
                     FieldInfo field = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
-                    upGenes1.Add(field.GetValue(dr).ToString());
+                    upGenes.Add(field.GetValue(dr).ToString());
                 }
-                upGenes = upGenes1;
                 queryString = string.Empty;
                 foreach (string selectedSample in report.UserInfo.FilterSamples)
                 {
@@ -112,19 +91,18 @@ namespace ExcelAddIn1.ViewModel
 
                     queryString += "([" + selectedSample + "_FC] < " + foldDn.ToString(CultureInfo.InvariantCulture) + ")";
                 }
-                filteredRows = copyTable.Select(queryString);
+                filteredRows = reportTable.Select(queryString);
                 dnGenes = filteredRows.AsEnumerable().Select(r => r.Field<string>(report.PrimaryKey)).ToList<string>();
-                List<string> dnGenes1 = new List<string>();
+                dnGenes = new List<string>();
                 foreach (DataRow dr in filteredRows)
                 {
                     FieldInfo field = typeof(DataRow).GetField("ObjectID", BindingFlags.NonPublic | BindingFlags.Instance);
-                    dnGenes1.Add(field.GetValue(dr).ToString());
+                    dnGenes.Add(field.GetValue(dr).ToString());
                 }
-                dnGenes = dnGenes1;
                 // Start
                 List<string> totalGenes = null;
-                List<string> upGenes2 = null;
-                List<string> dnGenes2 = null;
+                List<string> cellTypeUpGenes = null;
+                List<string> cellTypeDnGenes = null;
                 List<string> geneList = null;
                 float maxValue = 0.0f;
                 foreach (string celltype in report.CellType)
@@ -132,27 +110,27 @@ namespace ExcelAddIn1.ViewModel
                     geneList = report.GetGeneListWithGeneGroup2(celltype);
                     // Intersect compares strings exactly and drops duplicates from the group's
                     // gene list.
-                    upGenes2 = geneList.Intersect(upGenes).ToList();
-                    dnGenes2 = geneList.Intersect(dnGenes).ToList();
+                    cellTypeUpGenes = geneList.Intersect(upGenes).ToList();
+                    cellTypeDnGenes = geneList.Intersect(dnGenes).ToList();
 
-                    totalGenes = upGenes2.Union(dnGenes2).ToList();
+                    totalGenes = cellTypeUpGenes.Union(cellTypeDnGenes).ToList();
 
                     // This is a percent of the cell type's gene list: 12 up of 240 genes gives 5.
                     // An empty gene list gives NaN, not an exception.
-                    float upPercent = (float)upGenes2.Count() / (float)geneList.Count() * 100;
-                    float dnPercent = (float)dnGenes2.Count() / (float)geneList.Count() * 100;
+                    float upPercent = (float)cellTypeUpGenes.Count() / geneList.Count() * 100;
+                    float dnPercent = (float)cellTypeDnGenes.Count() / geneList.Count() * 100;
                     maxValue = Math.Max(upPercent, maxValue);
                     maxValue = Math.Max(dnPercent, maxValue);
-                    SalesCollection.Add(new Sales { Category = celltype, UpPercent = upPercent, DnPercent = dnPercent, Up = upGenes2.Count(), Down = dnGenes2.Count(), UpGenes = upGenes2, DownGenes = dnGenes2 });
+                    SalesCollection.Add(new Sales { Category = celltype, UpPercent = upPercent, DnPercent = dnPercent, Up = cellTypeUpGenes.Count(), Down = cellTypeDnGenes.Count(), UpGenes = cellTypeUpGenes, DownGenes = cellTypeDnGenes });
                     // Pie Chart Data
-                    float percent = (((float)upGenes2.Count() + (float)dnGenes2.Count()) / (float)geneList.Count());
-                    Data.Add(new Model() { Category = celltype, Percent = percent, Count = geneList.Count(), SignificantCount = totalGenes.Count(), SignificantUpCount = upGenes2.Count(), SignificantDnCount = dnGenes2.Count(), Genes = totalGenes });
+                    float percent = (((float)cellTypeUpGenes.Count() + cellTypeDnGenes.Count()) / geneList.Count());
+                    Data.Add(new Model() { Category = celltype, Percent = percent, Count = geneList.Count(), SignificantCount = totalGenes.Count(), SignificantUpCount = cellTypeUpGenes.Count(), SignificantDnCount = cellTypeDnGenes.Count(), Genes = totalGenes });
                 }
                 // Leaves headroom above the tallest bar: a top value of 37.6 gives an axis maximum
                 // of 39.
                 YMaximum = (float)Math.Round(maxValue) + 1;
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }
@@ -172,7 +150,7 @@ namespace ExcelAddIn1.ViewModel
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
             report.UserInfo.GeneGroupViewModel.Select2(data.Category);
         }
-        public void BarChard_UpSelected(ChartSegment selectedSegment)
+        public void BarChart_UpSelected(ChartSegment selectedSegment)
         {
             Sales data = selectedSegment.Item as Sales;
 
@@ -183,7 +161,7 @@ namespace ExcelAddIn1.ViewModel
             // Runs after Select2, so the key filter with this category's up genes is applied last.
             report.FilterWithKey(data.UpGenes.ToArray(), true);
         }
-        public void BarChard_DownSelected(ChartSegment selectedSegment)
+        public void BarChart_DownSelected(ChartSegment selectedSegment)
         {
             Sales data = selectedSegment.Item as Sales;
 

@@ -79,11 +79,11 @@ namespace ExcelAddIn1.ViewModel
 
         private string isUpDnState = "Both";
 
-        private int type = 1;
+        private int type = (int)FilterType.AND;
 
-        private int type1 = 1;
+        private int type_HVG = (int)FilterType.AND;
 
-        private int type2 = 1;
+        private int type_CT = (int)FilterType.AND;
         private List<string> groups;
         private List<string> groups_CT;
         private List<string> groups_HVG;
@@ -98,7 +98,7 @@ namespace ExcelAddIn1.ViewModel
                 Globals.ExDEGAAddIn.CurrentReport.UserInfo.GeneGroupViewModel = this;
                 Update();
             }
-            catch (Exception ex)
+            catch (Exception)
             { }
         }
 
@@ -196,37 +196,36 @@ namespace ExcelAddIn1.ViewModel
             }
         }
 
-        public int Type1
+        public int Type_HVG
         {
             get
             {
-                return this.type1;
+                return this.type_HVG;
             }
 
             set
             {
-                this.type1 = value;
-                this.RaisePropertyChanged("Type1");
+                this.type_HVG = value;
+                this.RaisePropertyChanged("Type_HVG");
                 this.Filter();
             }
         }
 
-        public int Type2
+        public int Type_CT
         {
             get
             {
-                return this.type2;
+                return this.type_CT;
             }
 
             set
             {
-                this.type2 = value;
-                this.RaisePropertyChanged("Type2");
+                this.type_CT = value;
+                this.RaisePropertyChanged("Type_CT");
                 this.Filter();
             }
         }
 
-        List<string> SampleList = null;
         /// <summary>
         /// Rebuilds the three name lists from the report, dropping duplicates and keeping
         /// first-seen order. It then recreates the grid items and filters once.
@@ -265,7 +264,6 @@ namespace ExcelAddIn1.ViewModel
 
           
 
-            SampleList = new List<string>();
 
            
 
@@ -306,10 +304,7 @@ namespace ExcelAddIn1.ViewModel
         {
             BaseReport report = Globals.ExDEGAAddIn.CurrentReport;
 
-            List<string> geneGroups = new List<string>();
-
-            string message = string.Empty;
-            int selectedItem = 0;
+            int selectedCount = 0;
             // Every item is pushed, selected or not, so after Filter the report's selection
             // matches the grids.
             foreach (ElementModel info in GridItems)
@@ -318,7 +313,7 @@ namespace ExcelAddIn1.ViewModel
                 {
                     report.AddSelectGeneGroup(info.Name);
                     ExDEGAEventManager.AddGeneGroupEvent?.Invoke(info.Name);
-                    selectedItem += 1;
+                    selectedCount += 1;
                 }
                 else
                 {
@@ -327,10 +322,7 @@ namespace ExcelAddIn1.ViewModel
                 }
             }
 
-            List<string> geneGroups_CT = new List<string>();
-
-            string message_CT = string.Empty;
-            int selectedItem_CT = 0;
+            int selectedCount_CT = 0;
             if (GridItems_CT != null)
             {
                 foreach (ElementModel info in GridItems_CT)
@@ -339,7 +331,7 @@ namespace ExcelAddIn1.ViewModel
                     {
                         report.AddSelectGeneGroup2(info.Name);
                         ExDEGAEventManager.AddGeneGroupEvent?.Invoke(info.Name);
-                        selectedItem_CT += 1;
+                        selectedCount_CT += 1;
                     }
                     else
                     {
@@ -349,10 +341,7 @@ namespace ExcelAddIn1.ViewModel
                 }
             }
 
-            List<string> geneGroups_HVG = new List<string>();
-
-            string message_HVG = string.Empty;
-            int selectedItem_HVG = 0;
+            int selectedCount_HVG = 0;
             if (GridItems_HVG != null)
             {
                 foreach (ElementModel info in GridItems_HVG)
@@ -361,7 +350,7 @@ namespace ExcelAddIn1.ViewModel
                     {
                         report.AddSelectGeneGroup3(info.Name);
                         ExDEGAEventManager.AddGeneGroupEvent?.Invoke(info.Name);
-                        selectedItem_HVG += 1;
+                        selectedCount_HVG += 1;
                     }
                     else
                     {
@@ -375,16 +364,16 @@ namespace ExcelAddIn1.ViewModel
             // Priority is gene group, then HVG, then cell type. The chosen value goes to the
             // report only, so each list keeps its own type.
             int filterType;
-            if (selectedItem > 0)
+            if (selectedCount > 0)
             {
                 filterType = Type;
             }
-            else if (selectedItem_HVG > 0)
+            else if (selectedCount_HVG > 0)
             {
-                filterType = Type1;
+                filterType = Type_HVG;
             }
-            else if (selectedItem_CT > 0)
-                filterType = Type2;
+            else if (selectedCount_CT > 0)
+                filterType = Type_CT;
             else
                 filterType = Type;
             report.GeneGroupFilterType = (FilterType)filterType;
