@@ -27,10 +27,10 @@ namespace ExcelAddIn1.Dialogs
 
         private void OnLoad(object sender, EventArgs e)
         {
-            var analyTool = Globals.ExDEGAAddIn.GetGOTool(bookName);
-            var plotTool = Globals.ExDEGAAddIn.GetAnalysisTool(bookName);
+            var geneGroupPane = Globals.ExDEGAAddIn.GetGOTool(bookName);
+            var analysisPane = Globals.ExDEGAAddIn.GetAnalysisTool(bookName);
             // Disabled while this dialog is open; OnFormClosed enables it again.
-            plotTool.Page.IsEnabled = false;
+            analysisPane.Page.IsEnabled = false;
             this.vennDiagramTool2.OnLoaded();
             this.vennDiagramTool2.OnView += OnView;
             this.vennDiagramTool2.OnAll += OnAll;
@@ -113,9 +113,9 @@ namespace ExcelAddIn1.Dialogs
 
         private void OnFormClosed(object sender, FormClosedEventArgs e)
         {
-            var analyTool = Globals.ExDEGAAddIn.GetGOTool(bookName);
-            var plotTool = Globals.ExDEGAAddIn.GetAnalysisTool(bookName);
-            plotTool.Page.IsEnabled = true;
+            var geneGroupPane = Globals.ExDEGAAddIn.GetGOTool(bookName);
+            var analysisPane = Globals.ExDEGAAddIn.GetAnalysisTool(bookName);
+            analysisPane.Page.IsEnabled = true;
             Globals.ExDEGAAddIn.ClosedTool(this.Name);
         }
 
