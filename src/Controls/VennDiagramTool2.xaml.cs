@@ -158,20 +158,20 @@ namespace ExcelAddIn1.Controls
                 item = new ComboBoxItem();
                 item.Content = value;
                 item.Selected += this.OnPValue_Changed;
-                this.mIntensityComboBox.Items.Add(item);
+                this.mPValueComboBox.Items.Add(item);
             }
             // Handlers are attached before this line, so selecting the default item sets pValue
             // through OnPValue_Changed. Until then pValue keeps its initial 2.
-            this.mIntensityComboBox.SelectedIndex = report.Default_PV_Index;
+            this.mPValueComboBox.SelectedIndex = report.Default_PV_Index;
 
             // Enabled only for analysis types at or after Pair in the enum order.
             if (false == (this.report.Info.AnalysisType < AnalysisType.Pair))
             {
-                this.mIntensityComboBox.IsEnabled = true;
+                this.mPValueComboBox.IsEnabled = true;
             }
             else
             {
-                this.mIntensityComboBox.IsEnabled = false;
+                this.mPValueComboBox.IsEnabled = false;
             }
         }
 
