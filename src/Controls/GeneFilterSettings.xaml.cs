@@ -215,12 +215,12 @@ namespace ExcelAddIn1.Controls
                 }
                 // ItemsSource is set to null before the new list is assigned, so the checkboxes
                 // are regenerated from the fresh copy.
-                icTodoList.ItemsSource = null;
-                icTodoList.ItemsSource = geneGroupInfos;
+                geneGroupList.ItemsSource = null;
+                geneGroupList.ItemsSource = geneGroupInfos;
             }
             else
             {
-                icTodoList.ItemsSource = null;
+                geneGroupList.ItemsSource = null;
             }
         }
 
