@@ -177,11 +177,11 @@ namespace ExcelAddIn1.Controls
         }
 
         /// <summary>
-        /// p_datas holds "name+category" entries for DoWork2. datas receives whatever the pathway
+        /// pathwayEntries holds "name+category" entries for DoWork2. sentPathways receives whatever the pathway
         /// window last sent.
         /// </summary>
-        public List<string> p_datas = null;
-        public List<string> datas = null;
+        public List<string> pathwayEntries = null;
+        public List<string> sentPathways = null;
 
 
 
@@ -673,7 +673,7 @@ namespace ExcelAddIn1.Controls
         /// </summary>
         private void HumanProto(List<string> data)
         {
-            p_datas = data;
+            pathwayEntries = data;
 
 
             BackgroundWorker Worker = new BackgroundWorker();
@@ -695,28 +695,28 @@ namespace ExcelAddIn1.Controls
         private void DoWork2(object sender, DoWorkEventArgs e)
         {
             List<string> geneSymbols = new List<string>();
-            // This replaces '&' with '_' in place. p_datas is the list the caller passed in, so
+            // This replaces '&' with '_' in place. pathwayEntries is the list the caller passed in, so
             // the caller's list changes as well.
-            for (int i = 0; i < p_datas.Count; i++)
+            for (int i = 0; i < pathwayEntries.Count; i++)
             {
-                p_datas[i] = p_datas[i].ToString().Replace("&", "_");
+                pathwayEntries[i] = pathwayEntries[i].ToString().Replace("&", "_");
             }
 
-            for (int index = 0; index < p_datas.Count; index++)
+            for (int index = 0; index < pathwayEntries.Count; index++)
             {
 
                 // The category name is the text after the first '+', so "p1&p2+cat" becomes
                 // "p1_p2+cat" with the name "cat". An entry without '+' throws
                 // IndexOutOfRangeException on the next line.
-                GOName = p_datas[index].Split('+')[0];
+                GOName = pathwayEntries[index].Split('+')[0];
 
 
-                string filename = p_datas[index].Split('+')[1];
-                string p_name = p_datas[index].Split('+')[0];
-                GOName = filename;
+                string categoryName = pathwayEntries[index].Split('+')[1];
+                string p_name = pathwayEntries[index].Split('+')[0];
+                GOName = categoryName;
 
 
-                List<string> symbolList = QuickGoManager.PCR_GetSymbolFromQuickGoFile(p_datas[index]);
+                List<string> symbolList = QuickGoManager.PCR_GetSymbolFromQuickGoFile(pathwayEntries[index]);
                 // On a name clash the existing group is opened in the editor instead of being
                 // replaced.
                 if (!AddGroup(GOName, symbolList, Colors.Green))
@@ -728,16 +728,16 @@ namespace ExcelAddIn1.Controls
         }
 
         /// <summary>
-        /// The pathway window is modal. Its FormSendEvent stores the selection in datas, and
+        /// The pathway window is modal. Its FormSendEvent stores the selection in sentPathways, and
         /// HumanProto runs on that value once the window closes; a window closed without sending
         /// imports nothing.
         /// </summary>
         public void Button_Click_2(object sender, RoutedEventArgs e)
         {
 
-            Pathway_proto control2 = new Pathway_proto();
+            Pathway_proto pathwayPicker = new Pathway_proto();
 
-            control2.FormSendEvent += delegate (List<string> item)
+            pathwayPicker.FormSendEvent += delegate (List<string> item)
             {
                 DataAction(item);
             };
@@ -748,18 +748,18 @@ namespace ExcelAddIn1.Controls
                 Height = 520,
                 Width = 800
             };
-            myWindow.Content = control2;
+            myWindow.Content = pathwayPicker;
 
-            datas = null;
+            sentPathways = null;
             myWindow.ShowDialog();
-            if (datas != null)
+            if (sentPathways != null)
             {
-                HumanProto(datas);
+                HumanProto(sentPathways);
             }
         }
         private void DataAction(List<string> item)
         {
-            this.datas = item;
+            this.sentPathways = item;
         }
         // 여기까지 H:qiagen pathway control 용 code //
     }
