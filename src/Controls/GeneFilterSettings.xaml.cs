@@ -294,9 +294,9 @@ namespace ExcelAddIn1.Controls
         /// Opens the editor on a named group without needing a ticked checkbox. The import paths
         /// use it when a name clash occurs.
         /// </summary>
-        private void OnEditGroup_Add(string GOName)
+        private void OnEditGroup_Add(string groupName)
         {
-            currentSelectGeneGroup = GOName;
+            currentSelectGeneGroup = groupName;
             GeneGroupInfo geneGroup = GetGroup(currentSelectGeneGroup);
             AddGroupName = geneGroup.GroupName;
             if (geneGroup.GroupIDs.Count > 0)
