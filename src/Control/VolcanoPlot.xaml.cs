@@ -50,7 +50,7 @@ namespace ExcelAddIn1.Control
             ViewModel.VolcanoPlotViewModel viewModel = DataContext as ViewModel.VolcanoPlotViewModel;
 
             // Keep the user's zoom so it can be restored once the image is written.
-            float src = viewModel.ScaleValue;
+            float userScale = viewModel.ScaleValue;
             viewModel.ScaleValue = 1;
 
             Microsoft.Win32.SaveFileDialog sfd = new Microsoft.Win32.SaveFileDialog();
@@ -65,7 +65,7 @@ namespace ExcelAddIn1.Control
             if (sfd.ShowDialog() == true)
                 Save(grid, sfd.FileName);
 
-            viewModel.ScaleValue = src;
+            viewModel.ScaleValue = userScale;
             scrollviewer.ScrollToHorizontalOffset(horz);
             scrollviewer.ScrollToVerticalOffset(vert);
         }
@@ -122,10 +122,10 @@ namespace ExcelAddIn1.Control
             {
                 // Rendering at 96 dpi maps one layout unit to one pixel. Sizes are truncated, so
                 // an ActualWidth of 640.7 gives a bitmap 640 pixels wide.
-                RenderTargetBitmap rnedterBitmap = new RenderTargetBitmap((int)SaveElement.ActualWidth, (int)SaveElement.ActualHeight,
+                RenderTargetBitmap renderBitmap = new RenderTargetBitmap((int)SaveElement.ActualWidth, (int)SaveElement.ActualHeight,
                 96, 96, PixelFormats.Pbgra32);
-                rnedterBitmap.Render(SaveElement);
-                bitmapEncoder.Frames.Add(BitmapFrame.Create(rnedterBitmap));
+                renderBitmap.Render(SaveElement);
+                bitmapEncoder.Frames.Add(BitmapFrame.Create(renderBitmap));
                 // create file
                 using (Stream fs = File.Create(fileName))
                 {
@@ -195,16 +195,16 @@ namespace ExcelAddIn1.Control
             string[] rowDelimiter = { "\r\n" };
             string[] genes = viewModel.GeneSelectList.Split(rowDelimiter, System.StringSplitOptions.RemoveEmptyEntries);
 
-            var InValidGene = 0;
+            var foundValidGene = 0;
             foreach (string gene in genes)
             {
                 if (viewModel?.Selected2(scatterchart, gene) != 0)
                 {
-                    InValidGene = 1;
+                    foundValidGene = 1;
                     viewModel?.Selected(scatterchart, gene);
                 }
             }
-            if (InValidGene == 0)
+            if (foundValidGene == 0)
             {
                 MessageBox.Show("Please use [ID] number.");
             }
@@ -259,22 +259,22 @@ namespace ExcelAddIn1.Control
         {
             ViewModel.VolcanoPlotViewModel viewModel = DataContext as ViewModel.VolcanoPlotViewModel;
             RepeatButton btn = sender as RepeatButton;
-            List<float> p = new List<float>(new float[] { 0.001f, 0.005f, 0.01f, 0.05f, 0.1f, 0.5f, 1 });
+            List<float> pValueSteps = new List<float>(new float[] { 0.001f, 0.005f, 0.01f, 0.05f, 0.1f, 0.5f, 1 });
 
 
             if (btn.Name == "upbutton")
             {
                 // The nearest entry above or below is taken, so a value between entries, e.g. 0.03,
                 // goes up to 0.05 and down to 0.01.
-                var value = p.FindIndex(v => v > viewModel.pValue);
-                value = value < 0 ? p.Count - 1 : value;
-                viewModel.pValue = p[value];
+                var index = pValueSteps.FindIndex(v => v > viewModel.pValue);
+                index = index < 0 ? pValueSteps.Count - 1 : index;
+                viewModel.pValue = pValueSteps[index];
             }
             else
             {
-                var value = p.FindLastIndex(v => v < viewModel.pValue);
-                value = Math.Max(value, 0);
-                viewModel.pValue = p[value];
+                var index = pValueSteps.FindLastIndex(v => v < viewModel.pValue);
+                index = Math.Max(index, 0);
+                viewModel.pValue = pValueSteps[index];
             }
         }
     }
