@@ -138,21 +138,21 @@ namespace ExcelAddIn1.Controls
                         find = report.Sheet.UsedRange.FindNext(find);
                     } while (find.get_Address(Type.Missing, Type.Missing, Excel.XlReferenceStyle.xlA1) != firstAddress);
 
-                    MessageBoxResult yes = MessageBox.Show("Match Count: " + rows.Count, "찾기 결과", MessageBoxButton.YesNo);
+                    MessageBoxResult result = MessageBox.Show("Match Count: " + rows.Count, "찾기 결과", MessageBoxButton.YesNo);
 
-                    if (yes == MessageBoxResult.Yes)
+                    if (result == MessageBoxResult.Yes)
                     {
                         List<string> keyData = report.GetKeyData(false);
-                        List<string> datas = new List<string>();
+                        List<string> matchedKeys = new List<string>();
 
                         foreach (int row in rows)
                         {
                             // Converts the stored row back to a zero-based index into the key
                             // list.
-                            datas.Add(keyData[row - 1]);
+                            matchedKeys.Add(keyData[row - 1]);
                         }
 
-                        report.FilterWithKey(datas.ToArray(), true);
+                        report.FilterWithKey(matchedKeys.ToArray(), true);
                     }
                     else
                     {
@@ -242,9 +242,9 @@ namespace ExcelAddIn1.Controls
         private void OnDataExport_KEGG(object sender, RoutedEventArgs e)
         {
 
-            ViewModel.HeatmapViewModel listview = keggInput.DataContext as ViewModel.HeatmapViewModel;
+            ViewModel.HeatmapViewModel viewModel = keggInput.DataContext as ViewModel.HeatmapViewModel;
 
-            listview.ExportData3();
+            viewModel.ExportData3();
         }
 
         private void OnDataExport_DAVID(object sender, RoutedEventArgs e)
