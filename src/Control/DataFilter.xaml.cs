@@ -42,23 +42,23 @@ namespace ExcelAddIn1.Control
 
         private void upbutton_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            var dc = Globals.ExDEGAAddIn.CurrentReport.UserInfo.DataFilterViewModel;
-            var b = sender as RepeatButton;
+            var viewModel = Globals.ExDEGAAddIn.CurrentReport.UserInfo.DataFilterViewModel;
+            var button = sender as RepeatButton;
 
-            var list = new List<float>(new float[] { 1e-3f, 5e-3f, 1e-2f, 5e-2f, 1e-1f, 0.5f, 1f });
+            var pValueSteps = new List<float>(new float[] { 1e-3f, 5e-3f, 1e-2f, 5e-2f, 1e-1f, 0.5f, 1f });
 
             // Steps to the nearest entry above or below, so a value between entries moves too.
-            if (b.Name == "upbutton")
+            if (button.Name == "upbutton")
             {
-                var index = list.FindIndex(v => v > dc.pValue);
-                index = index < 0 ? list.Count - 1 : index;
-                dc.pValue = list[index];
+                var index = pValueSteps.FindIndex(v => v > viewModel.pValue);
+                index = index < 0 ? pValueSteps.Count - 1 : index;
+                viewModel.pValue = pValueSteps[index];
             }
             else
             {
-                var index = list.FindLastIndex(v => v < dc.pValue);
+                var index = pValueSteps.FindLastIndex(v => v < viewModel.pValue);
                 index = Math.Max(index, 0);
-                dc.pValue = list[index];
+                viewModel.pValue = pValueSteps[index];
             }
         }
 

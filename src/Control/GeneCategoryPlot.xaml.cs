@@ -204,10 +204,10 @@ namespace ExcelAddIn1.Control
         {
             // Dispatch keys on the x:Name set in the XAML, so renaming a Save menu item changes
             // which branch runs.
-            var m = e.OriginalSource as MenuItem;
-            var s = m.Name.ToString();
+            var menuItem = e.OriginalSource as MenuItem;
+            var name = menuItem.Name.ToString();
 
-            switch (s)
+            switch (name)
             {
                 case "PieSave": { PiePlotSave(Graph3); } break;
                 case "BarSave": { BarPlotSave(Graph4); } break;
