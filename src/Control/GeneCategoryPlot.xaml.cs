@@ -205,7 +205,7 @@ namespace ExcelAddIn1.Control
             // Dispatch keys on the x:Name set in the XAML, so renaming a Save menu item changes
             // which branch runs.
             var menuItem = e.OriginalSource as MenuItem;
-            var name = menuItem.Name.ToString();
+            var name = menuItem.Name;
 
             switch (name)
             {

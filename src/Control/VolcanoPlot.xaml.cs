@@ -88,7 +88,7 @@ namespace ExcelAddIn1.Control
         /// </summary>
         private void Save(FrameworkElement grid, string fileName)
         {
-            FrameworkElement SaveElement = grid as FrameworkElement;
+            FrameworkElement SaveElement = grid;
             string ext = null;
             ext = new FileInfo(fileName).Extension.ToLower(CultureInfo.InvariantCulture);
             BitmapEncoder bitmapEncoder = null;
@@ -149,7 +149,7 @@ namespace ExcelAddIn1.Control
         }
         private void OnContextMenu_Click(object sender, RoutedEventArgs e)
         {
-            string name = (e.OriginalSource as MenuItem).Name.ToString();
+            string name = (e.OriginalSource as MenuItem).Name;
             switch (name)
             {
                 case "Selector":
@@ -247,7 +247,7 @@ namespace ExcelAddIn1.Control
                 downbutton = pValue.Template.FindName("downbutton", pValue) as RepeatButton;
                 if (upbutton != null) upbutton.PreviewMouseDown += upbutton_PreviewMouseDown;
                 // Both buttons share one handler, which tells them apart by Name.
-                if (downbutton != null) downbutton.PreviewMouseDown += upbutton_PreviewMouseDown; ;
+                if (downbutton != null) downbutton.PreviewMouseDown += upbutton_PreviewMouseDown;
             }
         }
 

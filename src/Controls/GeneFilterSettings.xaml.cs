@@ -699,7 +699,7 @@ namespace ExcelAddIn1.Controls
             // the caller's list changes as well.
             for (int i = 0; i < pathwayEntries.Count; i++)
             {
-                pathwayEntries[i] = pathwayEntries[i].ToString().Replace("&", "_");
+                pathwayEntries[i] = pathwayEntries[i].Replace("&", "_");
             }
 
             for (int index = 0; index < pathwayEntries.Count; index++)

@@ -50,7 +50,7 @@ namespace ExcelAddIn1.Dialogs
             VennGraph vennGraph = new Controls.VennGraph();
             this.vennController = vennGraph as IVennGraphController;
             this.pageTransition1.TransitionType = WpfPageTransitions.PageTransitionType.Fade;
-            this.pageTransition1.ShowPage(vennGraph as System.Windows.Controls.UserControl);
+            this.pageTransition1.ShowPage(vennGraph);
         }
 
         /// <summary>
