@@ -247,8 +247,6 @@ namespace ExcelAddIn1.Control
         /// <param name="fileName">ファイル名</param>
         private void Save(FrameworkElement grid, string fileName)
         {
-            FrameworkElement frameworkElement = grid;
-
             string extension = null;
             // The extension is lower-cased with the invariant culture, so "Chart.PNG" matches
             // ".png" under any user locale.
@@ -270,12 +268,12 @@ namespace ExcelAddIn1.Control
                 default: encoder = new BmpBitmapEncoder(); break;
             }
 
-            if (frameworkElement != null)
+            if (grid != null)
             {
                 // The pixel size is the laid-out size truncated to int. At 96 DPI one unit is one
                 // pixel, so a 450.7 x 300.2 element gives a 450 x 300 image.
-                RenderTargetBitmap rendertargetbitmap = new RenderTargetBitmap((int)frameworkElement.ActualWidth, (int)frameworkElement.ActualHeight, 96, 96, PixelFormats.Pbgra32);
-                rendertargetbitmap.Render(frameworkElement);
+                RenderTargetBitmap rendertargetbitmap = new RenderTargetBitmap((int)grid.ActualWidth, (int)grid.ActualHeight, 96, 96, PixelFormats.Pbgra32);
+                rendertargetbitmap.Render(grid);
 
                 encoder.Frames.Add(BitmapFrame.Create(rendertargetbitmap));
                 // File.Create replaces an existing file. The dialog's overwrite prompt is the only

@@ -88,7 +88,6 @@ namespace ExcelAddIn1.Control
         /// </summary>
         private void Save(FrameworkElement grid, string fileName)
         {
-            FrameworkElement SaveElement = grid;
             string ext = null;
             ext = new FileInfo(fileName).Extension.ToLower(CultureInfo.InvariantCulture);
             BitmapEncoder bitmapEncoder = null;
@@ -118,13 +117,13 @@ namespace ExcelAddIn1.Control
                     bitmapEncoder = new BmpBitmapEncoder();
                     break;
             }
-            if (SaveElement != null)
+            if (grid != null)
             {
                 // Rendering at 96 dpi maps one layout unit to one pixel. Sizes are truncated, so
                 // an ActualWidth of 640.7 gives a bitmap 640 pixels wide.
-                RenderTargetBitmap renderBitmap = new RenderTargetBitmap((int)SaveElement.ActualWidth, (int)SaveElement.ActualHeight,
+                RenderTargetBitmap renderBitmap = new RenderTargetBitmap((int)grid.ActualWidth, (int)grid.ActualHeight,
                 96, 96, PixelFormats.Pbgra32);
-                renderBitmap.Render(SaveElement);
+                renderBitmap.Render(grid);
                 bitmapEncoder.Frames.Add(BitmapFrame.Create(renderBitmap));
                 // create file
                 using (Stream fs = File.Create(fileName))

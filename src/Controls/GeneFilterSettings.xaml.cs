@@ -349,11 +349,10 @@ namespace ExcelAddIn1.Controls
                 return false;
             }
 
-            string geneSymbols = addGeneSymbol;
             // CRLF is folded first so that no stray '\r' stays on a symbol. For example,
             // "TP53,BRCA1|EGFR\r\n\r\n" splits into TP53, BRCA1, EGFR, "" and "", and the two
             // empty entries are dropped by the next line.
-            List<string> symbolList = geneSymbols.Replace("\r\n", "\n").Replace(",", "\n").Replace("|", "\n").Split('\n').ToList();
+            List<string> symbolList = addGeneSymbol.Replace("\r\n", "\n").Replace(",", "\n").Replace("|", "\n").Split('\n').ToList();
             symbolList?.RemoveAll(IsNullOrEmpty);
             if (symbolList?.Count == 0)
             {
