@@ -429,7 +429,6 @@ namespace ExcelAddIn1.Controls
         private void DoWork(object sender, DoWorkEventArgs e)
         {
             OpenAddQuickGO = Visibility.Visible;
-            List<string> geneSymbols = new List<string>();
             for (int index = 0; index < openQuickGOFiles.Length; index++)
             {
                 GOName = openQuickGOFiles[index].Split('.')[0];
@@ -693,7 +692,6 @@ namespace ExcelAddIn1.Controls
 
         private void DoWork2(object sender, DoWorkEventArgs e)
         {
-            List<string> geneSymbols = new List<string>();
             // This replaces '&' with '_' in place. pathwayEntries is the list the caller passed in, so
             // the caller's list changes as well.
             for (int i = 0; i < pathwayEntries.Count; i++)
@@ -711,7 +709,6 @@ namespace ExcelAddIn1.Controls
 
 
                 string categoryName = pathwayEntries[index].Split('+')[1];
-                string p_name = pathwayEntries[index].Split('+')[0];
                 GOName = categoryName;
 
 
