@@ -38,9 +38,9 @@ namespace ExcelAddIn1.Controls
             }
         }
 
-        public string Option1 { get; set; }
-        public string Option2 { get; set; }
-        public string Option3 { get; set; }
+        public string FoldchangeTitle { get; set; }
+        public string RCTitle { get; set; }
+        public string PValueTitle { get; set; }
 
         List<string> selectSampleList = new List<string>();
 
@@ -65,7 +65,7 @@ namespace ExcelAddIn1.Controls
             InitFVController();
             InitRCVController();
             InitPVController();
-            // Bindings to Option1 to Option3 resolve against this control, once they are set.
+            // Bindings to FoldchangeTitle, RCTitle and PValueTitle resolve against this control, once they are set.
             this.DataContext = this;
         }
         void AddSampleFilter(string name)
@@ -106,7 +106,7 @@ namespace ExcelAddIn1.Controls
         {
             ComboBoxItem item = null;
             IReportInfo report = this.report as IReportInfo;
-            Option1 = report.FC_Title_Values;
+            FoldchangeTitle = report.FC_Title_Values;
             foreach (string value in report.FC_Values)
             {
                 item = new ComboBoxItem();
@@ -129,7 +129,7 @@ namespace ExcelAddIn1.Controls
         {
             ComboBoxItem item = null;
             IReportInfo report = this.report as IReportInfo;
-            Option2 = report.B_Controller_Title;
+            RCTitle = report.B_Controller_Title;
             string[] rc = new string[] { "0.2", "0.4", "0.6", "0.8", "1.0" };
             foreach (string value in rc)
             {
@@ -152,7 +152,7 @@ namespace ExcelAddIn1.Controls
         {
             ComboBoxItem item = null;
             IReportInfo report = this.report as IReportInfo;
-            Option3 = report.C_Controller_Title;
+            PValueTitle = report.C_Controller_Title;
             foreach (string value in report.PV_Values)
             {
                 item = new ComboBoxItem();
