@@ -209,12 +209,12 @@ namespace ExcelAddIn1.Control
 
             switch (name)
             {
-                case "PieSave": { PiePlotSave(Graph3); } break;
-                case "BarSave": { BarPlotSave(Graph4); } break;
-                case "PieSave2": { PiePlotSave(Graph5); } break;
-                case "BarSave2": { BarPlotSave(Graph6); } break;
-                case "PieSave3": { PiePlotSave(Graph1); } break;
-                case "BarSave3": { BarPlotSave(Graph2); } break;
+                case "PieSave": { PiePlotSave(PieGraph_HVG); } break;
+                case "BarSave": { BarPlotSave(BarGraph_HVG); } break;
+                case "PieSave2": { PiePlotSave(PieGraph_CT); } break;
+                case "BarSave2": { BarPlotSave(BarGraph_CT); } break;
+                case "PieSave3": { PiePlotSave(PieGraph); } break;
+                case "BarSave3": { BarPlotSave(BarGraph); } break;
             }
         }
 
