@@ -39,7 +39,7 @@ namespace ExcelAddIn1.Control
             try
             {
                 this.Version = "Version " + Globals.ExDEGAAddIn.Version;
-                this.Info1 = "This Excel file is the Lordalor's report.";
+                this.Info = "This Excel file is the Lordalor's report.";
                 
                 this.IsStartEnabled = true;
                 this.IsUpdateEnabled = ExDEGAUpdater.UpdateCheck(Globals.ExDEGAAddIn.Version);
@@ -122,7 +122,7 @@ namespace ExcelAddIn1.Control
             }
         }
 
-        public string Info1 { get; set; }
+        public string Info { get; set; }
 
         string desc;
         public string Description
