@@ -13,11 +13,11 @@ namespace ExcelAddIn1
         DataTable GetDataTable();
         string GetTotalExpression(string go = "");
         /// <summary>
-        /// p1 and p2 default to float.MinValue but p3 defaults to NaN; NaN never compares equal to
-        /// itself, so test p3 with float.IsNaN.
+        /// foldChange and normalizedRC default to float.MinValue but pValue defaults to NaN; NaN never compares equal to
+        /// itself, so test pValue with float.IsNaN.
         /// </summary>
-        string GetUpExpression(string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN, string go = "");
-        string GetDnExpression(string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN, string go = "");
+        string GetUpExpression(string sample, float foldChange = float.MinValue, float normalizedRC = float.MinValue, float pValue = float.NaN, string go = "");
+        string GetDnExpression(string sample, float foldChange = float.MinValue, float normalizedRC = float.MinValue, float pValue = float.NaN, string go = "");
         List<string> GetTotalWithGeneSymbol(string go = "");
         List<string> GetUpWithGeneSymbol(string sample, string go = "", System.Collections.Hashtable options = null);
         List<string> GetDnWithGeneSymbol(string sample, string go = "", System.Collections.Hashtable options = null);

@@ -18,10 +18,10 @@ namespace ExcelAddIn1.Models.Version3
         }
 
         /// <summary>
-        /// p1 to p3 are not passed on. The up and down lists use the report's current thresholds
+        /// foldChange, normalizedRC and pValue are not passed on. The up and down lists use the report's current thresholds
         /// and arrive already restricted to each group.
         /// </summary>
-        public void Make(IReportGOGraph controller, string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN)
+        public void Make(IReportGOGraph controller, string sample, float foldChange = float.MinValue, float normalizedRC = float.MinValue, float pValue = float.NaN)
         {
             Significant significantInfo = null;
 
@@ -58,10 +58,10 @@ namespace ExcelAddIn1.Models.Version3
 
         /// <summary>
         /// Counts come straight from DataTable.Select, so each cell-type name must exist as a table
-        /// column holding 'O', or Select throws. p1 and p2 override the report thresholds unless
+        /// column holding 'O', or Select throws. foldChange and normalizedRC override the report thresholds unless
         /// left at float.MinValue.
         /// </summary>
-        public void Make_CT(IReportGOGraph controller, string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN)
+        public void Make_CT(IReportGOGraph controller, string sample, float foldChange = float.MinValue, float normalizedRC = float.MinValue, float pValue = float.NaN)
         {
             var table = controller.GetDataTable();
 
@@ -85,7 +85,7 @@ namespace ExcelAddIn1.Models.Version3
                     significantInfo.AllGene.Add(pk);
                 }
 
-                rows = table.Select(controller.GetUpExpression(sample, p1, p2, p3, go)); // filter 
+                rows = table.Select(controller.GetUpExpression(sample, foldChange, normalizedRC, pValue, go)); // filter 
                 significantInfo.significantUpCount = rows.Length; // 필터된 Gene 개수
                 for (int i = 0; i < rows.Length; ++i)
                 {
@@ -93,7 +93,7 @@ namespace ExcelAddIn1.Models.Version3
                     significantInfo.UpGene.Add(pk);
                 }
 
-                rows = table.Select(controller.GetDnExpression(sample, p1, p2, p3, go));
+                rows = table.Select(controller.GetDnExpression(sample, foldChange, normalizedRC, pValue, go));
                 significantInfo.significantDnCount = rows.Length;
                 for (int i = 0; i < rows.Length; ++i)
                 {
@@ -114,7 +114,7 @@ namespace ExcelAddIn1.Models.Version3
         /// Same steps as Make_CT for the p-value groups. Each group name must therefore also be a
         /// table column with 'O' markers.
         /// </summary>
-        public void Make_HVG(IReportGOGraph controller, string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN)
+        public void Make_HVG(IReportGOGraph controller, string sample, float foldChange = float.MinValue, float normalizedRC = float.MinValue, float pValue = float.NaN)
         {
             var table = controller.GetDataTable();
 
@@ -137,7 +137,7 @@ namespace ExcelAddIn1.Models.Version3
                     significantInfo.AllGene.Add(pk);
                 }
 
-                rows = table.Select(controller.GetUpExpression(sample, p1, p2, p3, go)); // filter 
+                rows = table.Select(controller.GetUpExpression(sample, foldChange, normalizedRC, pValue, go)); // filter 
                 significantInfo.significantUpCount = rows.Length; // 필터된 Gene 개수
                 for (int i = 0; i < rows.Length; ++i)
                 {
@@ -145,7 +145,7 @@ namespace ExcelAddIn1.Models.Version3
                     significantInfo.UpGene.Add(pk);
                 }
 
-                rows = table.Select(controller.GetDnExpression(sample, p1, p2, p3, go));
+                rows = table.Select(controller.GetDnExpression(sample, foldChange, normalizedRC, pValue, go));
                 significantInfo.significantDnCount = rows.Length;
                 for (int i = 0; i < rows.Length; ++i)
                 {

@@ -26,9 +26,9 @@ namespace ExcelAddIn1.Models.Version4
 
         /// <summary>
         /// Up and down lists come from the controller's gene-symbol methods. In SingleCell these
-        /// read their thresholds from the report's own fields, not from p1 to p3.
+        /// read their thresholds from the report's own fields, not from foldChange, normalizedRC and pValue.
         /// </summary>
-        public void Make(IReportGOGraph controller, string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN)
+        public void Make(IReportGOGraph controller, string sample, float foldChange = float.MinValue, float normalizedRC = float.MinValue, float pValue = float.NaN)
         {
             Significant significant = null;
             List<string> geneList = null;
@@ -69,7 +69,7 @@ namespace ExcelAddIn1.Models.Version4
         }
 
         //Cell Type
-        public void Make_CT(IReportGOGraph controller, string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN)
+        public void Make_CT(IReportGOGraph controller, string sample, float foldChange = float.MinValue, float normalizedRC = float.MinValue, float pValue = float.NaN)
         {
             DataTable table = controller.GetDataTable();
             string gene = string.Empty;
@@ -92,7 +92,7 @@ namespace ExcelAddIn1.Models.Version4
                     significant.AllGene.Add(gene);
                 }
 
-                rows = table.Select(controller.GetUpExpression(sample, p1, p2, p3, go));
+                rows = table.Select(controller.GetUpExpression(sample, foldChange, normalizedRC, pValue, go));
                 significant.significantUpCount = rows.Length;
                 for (int index = 0; index < rows.Length; index++)
                 {
@@ -100,7 +100,7 @@ namespace ExcelAddIn1.Models.Version4
                     significant.UpGene.Add(gene);
                 }
 
-                rows = table.Select(controller.GetDnExpression(sample, p1, p2, p3, go));
+                rows = table.Select(controller.GetDnExpression(sample, foldChange, normalizedRC, pValue, go));
                 significant.significantDnCount = rows.Length;
                 for (int index = 0; index < rows.Length; index++)
                 {
@@ -120,7 +120,7 @@ namespace ExcelAddIn1.Models.Version4
         }
 
         //highly variable gene
-        public void Make_HVG(IReportGOGraph controller, string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN)
+        public void Make_HVG(IReportGOGraph controller, string sample, float foldChange = float.MinValue, float normalizedRC = float.MinValue, float pValue = float.NaN)
         {
             DataTable table = controller.GetDataTable();
             string gene = string.Empty;
@@ -138,7 +138,7 @@ namespace ExcelAddIn1.Models.Version4
                     significant.AllGene.Add(gene);
                 }
 
-                rows = table.Select(controller.GetUpExpression(sample, p1, p2, p3, go));
+                rows = table.Select(controller.GetUpExpression(sample, foldChange, normalizedRC, pValue, go));
                 significant.significantUpCount = rows.Length;
                 for (int index = 0; index < rows.Length; index++)
                 {
@@ -146,7 +146,7 @@ namespace ExcelAddIn1.Models.Version4
                     significant.UpGene.Add(gene);
                 }
 
-                rows = table.Select(controller.GetDnExpression(sample, p1, p2, p3, go));
+                rows = table.Select(controller.GetDnExpression(sample, foldChange, normalizedRC, pValue, go));
                 significant.significantDnCount = rows.Length;
                 for (int index = 0; index < rows.Length; index++)
                 {

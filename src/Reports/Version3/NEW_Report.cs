@@ -83,19 +83,19 @@ namespace ExcelAddIn1.Reports.Version3
         }
 
         /// <summary>
-        /// p1 and p2 fall back to the report's current fold and read-count settings while left at
-        /// float.MinValue, and p3 is not read. Example: p1 = 3 gives "[S_FC] &gt; 3 AND (...)" with
+        /// foldChange and normalizedRC fall back to the report's current fold and read-count settings while left at
+        /// float.MinValue, and pValue is not read. Example: foldChange = 3 gives "[S_FC] &gt; 3 AND (...)" with
         /// the report's NormalizedRC.
         /// </summary>
-        string IReportGOGraph.GetUpExpression(string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN, string go = "")
+        string IReportGOGraph.GetUpExpression(string sample, float foldChange = float.MinValue, float normalizedRC = float.MinValue, float pValue = float.NaN, string go = "")
         {
             string expression = string.Empty;
 
             string control = GetControlName(sample);
             string test = GetExternalName(sample);
 
-            float UpFoldChange = float.MinValue == p1 ? base.UPFoldchange : p1;
-            float NormaizedValue = float.MinValue == p2 ? base.NormalizedRC : p2;
+            float UpFoldChange = float.MinValue == foldChange ? base.UPFoldchange : foldChange;
+            float NormaizedValue = float.MinValue == normalizedRC ? base.NormalizedRC : normalizedRC;
 
             if (!string.IsNullOrEmpty(go))
             {
@@ -116,15 +116,15 @@ namespace ExcelAddIn1.Reports.Version3
         /// <summary>
         /// Same fallback rules as GetUpExpression, applied to the down threshold.
         /// </summary>
-        string IReportGOGraph.GetDnExpression(string sample, float p1 = float.MinValue, float p2 = float.MinValue, float p3 = float.NaN, string go = "")
+        string IReportGOGraph.GetDnExpression(string sample, float foldChange = float.MinValue, float normalizedRC = float.MinValue, float pValue = float.NaN, string go = "")
         {
             string expression = string.Empty;
 
             string control = GetControlName(sample);
             string test = GetExternalName(sample);
 
-            float DnFoldChange = float.MinValue == p1 ? base.DNFoldchange : p1;
-            float NormaizedValue = float.MinValue == p2 ? base.NormalizedRC : p2;
+            float DnFoldChange = float.MinValue == foldChange ? base.DNFoldchange : foldChange;
+            float NormaizedValue = float.MinValue == normalizedRC ? base.NormalizedRC : normalizedRC;
 
             if (!string.IsNullOrEmpty(go))
             {

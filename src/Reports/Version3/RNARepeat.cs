@@ -98,12 +98,12 @@ namespace ExcelAddIn1.Reports.Version3
             throw new NotSupportedException();
         }
 
-        string IReportGOGraph.GetUpExpression(string sample, float p1, float p2, float p3, string go)
+        string IReportGOGraph.GetUpExpression(string sample, float foldChange, float normalizedRC, float pValue, string go)
         {
             throw new NotSupportedException();
         }
 
-        string IReportGOGraph.GetDnExpression(string sample, float p1, float p2, float p3, string go)
+        string IReportGOGraph.GetDnExpression(string sample, float foldChange, float normalizedRC, float pValue, string go)
         {
             throw new NotSupportedException();
         }

@@ -146,12 +146,12 @@ namespace ExcelAddIn1.Reports.Version4
             throw new System.NotSupportedException();
         }
 
-        string IReportGOGraph.GetUpExpression(string sample, float p1, float p2, float p3, string go)
+        string IReportGOGraph.GetUpExpression(string sample, float foldChange, float normalizedRC, float pValue, string go)
         {
             throw new System.NotSupportedException();
         }
 
-        string IReportGOGraph.GetDnExpression(string sample, float p1, float p2, float p3, string go)
+        string IReportGOGraph.GetDnExpression(string sample, float foldChange, float normalizedRC, float pValue, string go)
         {
             throw new System.NotSupportedException();
         }
